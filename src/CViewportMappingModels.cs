@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CViewportMappingModels
+{
+	public GameObject model;
+	public Texture texture;
+}

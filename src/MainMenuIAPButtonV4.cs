@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class MainMenuIAPButtonV4 : MainMenuActiveElement3D
+{
+	
+}

@@ -1,0 +1,306 @@
+using PelveTec.AdventureEngine;
+using UnityEngine;
+using PelveTec.GameEngine.GameData;
+using PelveTec.GameEngine.Loader;
+using PelveTec.AdventureEngine.ActionLogic;
+using PelveTec.AdventureEngine.ViewLogic;
+using PelveTec.GameEngine;
+using PelveTec.AdventureEngine.ViewModes.Default;
+using PelveTec.AdventureEngine.Adventure;
+using PelveTec.AdventureEngine.ViewModes.Default.ActionView;
+using PelveTec.AdventureEngine.ViewComponents;
+using PelveTec.AdventureEngine.MiniGames;
+
+using MiniGames.AMCARC10SFI01;
+using PelveTec.AdventureEngine.ActionLogic.ActionLogic_Actions;
+using PelveTec.AdventureEngine.ActionLogic.ActionLogic_Actions.AdventureLogic_Conditions;
+using PelveTec.AdventureEngine.CutScene;
+using PelveTec.AdventureEngine.CutScene.CutSceneEvents;
+using PelveTec.AdventureEngine.CutScene.CutSceneEvents.CutSceneModules;
+using PelveTec.AdventureEngine.IGUI;
+using PelveTec.AdventureEngine.MiniGames.MiniGameJump;
+using PelveTec.AdventureEngine.MiniGames.MiniGamePuzzles;
+using PelveTec.AdventureEngine.MiniGames.MiniGamePuzzles.Slices;
+using PelveTec.AdventureEngine.Secondary;
+using PelveTec.AdventureEngine.ViewComponents.ActionView;
+using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Grids;
+using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Grids.ActionView_Cells;
+using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Patterns;
+using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Patterns.Generation;
+using PelveTec.AdventureEngine.ViewComponents.InventoryView;
+using PelveTec.AdventureEngine.ViewElements;
+using PelveTec.AdventureEngine.ViewElements.ActiveViewElements;
+using PelveTec.AdventureEngine.ViewElements.ActiveViewElements.DefaultActiveViewElementScripts;
+using PelveTec.AdventureEngine.ViewElements.CharacterViewElements;
+using PelveTec.AdventureEngine.ViewElements.CharacterViewElements.BookViewElementComponents;
+using PelveTec.AdventureEngine.ViewElements.CharacterViewElements.CharacterViewElementScripts;
+using PelveTec.AdventureEngine.ViewElements.CharacterViewElements.CharacterViewElementScripts.C3DCharacterAccessoriesScripts;
+using PelveTec.AdventureEngine.ViewElements.GeneratedViewElements;
+using PelveTec.AdventureEngine.ViewElements.InteractiveMiniGames;
+using PelveTec.AdventureEngine.ViewElements.InteractiveSequences;
+using PelveTec.AdventureEngine.ViewElements.Photo;
+using PelveTec.AdventureEngine.ViewElements.VisualEnhancements;
+using PelveTec.AdventureEngine.ViewElements.VisualEnhancements.Augmenter;
+using PelveTec.AdventureEngine.ViewElements.VisualEnhancements.HUD;
+using PelveTec.AdventureEngine.ViewElements.VisualEnhancements.RamScreen;
+using PelveTec.AdventureEngine.ViewModes.Default.ActionView.ActionViewElementAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.ActionView.ActionViewGridCellAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.ActionView.ActionViewPatternAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.ActionView.ActionViewPatternQueueAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.InventoryView;
+using PelveTec.AdventureEngine.ViewModes.Default.ViewElements.ActiveViewElements.ActiveViewElementAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.ViewElements.AnimationViewElementAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.ViewElements.CharacterViewElements.CharacterViewElementAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.ViewElements.GroupViewElements.GroupViewElementAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.ViewElements.ItemViewElementAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.ViewElements.PlayerActionContainerViewElementAnimations;
+using PelveTec.AdventureEngine.ViewModes.Default.ViewElements.VideoViewElements.VideoViewElementAnimations;
+using PelveTec.AdventureEngine.ViewModes.Generic.ActionLogicProxiesBank;
+using PelveTec.AdventureEngine.ViewModes.Generic.IGUI;
+using PelveTec.AdventureEngine.ViewModes.Generic.InventoryViewElementAnimations;
+using PelveTec.GameEngine.GameData.Tags;
+using PelveTec.GameEngine.GameData.Tags.CustomTags;
+using PelveTec.GameEngine.GameData.Tags.CustomTags.ProgressionTags;
+using PelveTec.GameEngine.GameData.Tags.CustomTags.ProgressionTags.MiniGameProgressionTags;
+using PelveTec.GameEngine.GameData.Tags.SpecificTags;
+using PelveTec.GameEngine.GameData.Utility;
+using PelveTec.GameEngine.Loader.AssetsLoading.Cache;
+using PelveTec.GameEngine.Loader.AssetsLoading.Local;
+using PelveTec.GameEngine.Loader.AssetsLoading.Remote;
+using PelveTec.GameEngine.Localization;
+using PelveTec.GameEngine.Logic;
+using PelveTec.GameEngine.Parsers;
+using PelveTec.GameEngine.Parsers.DTD;
+using PelveTec.GameEngine.Parsers.DTD.CustomElementDefinitions.CustomDefinitions;
+using PelveTec.GameEngine.Parsers.Iphone;
+using PelveTec.GameEngine.VisualEffects.BackGroundEffects;
+using PelveTec.GameEngine.VisualEffects.VisualEffects2D;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureComponents;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureComponents.ActionPlayerInterfaceComponents;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureComponents.ActionPlayerInterfaceComponents.ActionPlayerInterfaceCells;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureComponents.ActionPlayerInterfaceComponents.ActionPlayerInterfacePatterns.PatternGeneration;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureComponents.ActionPlayerInterfaceComponents.ActionPlayerInterfacePatterns.PatternInterfaces;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureComponents.InventoryViewComponents;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic.AdventureActionLogics;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic.AdventureActionLogics.GeneralActions;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic.AdventureActionLogics.GeneralActions.AdventureLogic_Conditions;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic.AdventureActionLogics.GeneralActions.CharacterActions;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic.AdventureActionLogics.GeneralActions.InventoryActions;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic.AdventureActionLogics.GeneralActions.ItemActions;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.GenericViewModel;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.GenericViewModel.ViewElements;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.GenericViewModel.ViewElements.CharacterViewElementComponents;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.GenericViewModel.ViewElements.GroupViewElements;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.GenericViewModel.ViewElements.ItemActionViewElements;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.GenericViewModel.ViewElements.MiniGameViewElements;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.GenericViewModel.ViewElements.PlayerActionContainerElements;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.GenericViewModel.ViewElements.VideoViewElements;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.ModelInterfaceGenericViewModel;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureView.ModelInterfaceGenericViewModel.ModelPortView;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceSystem;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceSystem.ModelInterfaceAssets;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceSystem.ModelInterfaceLogging;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceSystem.ModelInterfaceSocial;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceSystem.ModelInterfaceTag;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceSystem.ModelInterfaceUtility;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaces;
+using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaces.ModelInterfaceGeneralActions;
+using UnityEngine;
+
+public class AMCARC05_SFI02 : InteractiveBackGround
+{
+    public IAdventureElementView _baphometIO;
+    protected Vector3 _camTargetPosition = new Vector3(0.01619055f, 0.1519394f, 0.07564203f);
+    protected Vector3 _camOriginalPosition = new Vector3(0.02620277f, 0.02620277f, 0.0926566f);
+    protected Vector3 _camOriginalRotation;
+
+    protected bool animationFlag = false;
+
+    public AMCARC05_SFI02()
+    {
+    }
+
+    public override void Initialize()
+    {
+        base.Initialize();
+
+        _baphometIO = MiniGamesUtils.CreateNewActiveViewElementOnGameObject("ITEM_BaphometOnPanni", "OBSERVE", OnBaphometObserve );
+        Adventure.current.view.AddElement(_baphometIO);
+
+        _camOriginalRotation = Camera.main.transform.rotation.eulerAngles;
+        _stateManager.Change(new AMCARC05_SFI02_State0(this));
+
+    }
+
+    public override void Update()
+    {
+        base.Update();
+        Vector3 offsetDirection = (_camTargetPosition - _camOriginalPosition).normalized;
+        float y = (Screen.height - Input.mousePosition.y) / Screen.height;
+        float x = (Screen.width - Input.mousePosition.x) / Screen.width;
+        Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, _camTargetPosition - offsetDirection * y / 100 - Vector3.left * x / 100, 4);
+        Camera.main.transform.position = new Vector3(Mathf.Clamp(Camera.main.transform.position.x, -0.009543203f, 0.02945537f), Mathf.Clamp(Camera.main.transform.position.y, 0, 0.164f), Camera.main.transform.position.z);
+
+        if (Adventure.current.logic.GetElementByID("ITEM_BaphometOnPanni").IsState("AVVELENANDO"))
+        {
+            GameObject dropsparticles = GameObject.Find("Drops");
+            if (dropsparticles != null)
+        {
+                    if (!dropsparticles.GetComponent<ParticleSystem>().enableEmission)
+                    {
+                        dropsparticles.GetComponent<ParticleSystem>().enableEmission = true;
+        }
+            }
+   
+            if (!animationFlag)
+            {
+                Easing.easeFloat(0, 1f, 1f, EasingType.Linear).setOnEasingComplete(() =>
+                {
+                    Easing.easeFloat(0, 0.4f, 0.4f, EasingType.InCubic).setOnEasingProgressFloat((es, val) => 
+                    {
+                        GameObject dropsplash = GameObject.Find("DropSplash");
+
+                        if (dropsplash != null)
+                        {
+                            dropsplash.renderer.material.SetColor("_TintColor", new Color(1, 1, 1, val));
+                        }
+                    });
+                });
+
+                animationFlag = true;
+            }
+        }
+    }
+
+    public void OnBaphometObserve(ActionLogic action)
+    {
+
+    }
+
+}
+
+
+
+
+
+#region States
+namespace MiniGames.AMCARC10SFI01
+{
+    public class AMCARC05_SFI02_BaseState : MiniGameState
+    {
+        protected AMCARC05_SFI02 _parent = null;
+        protected float _time = 0;
+
+        public AMCARC05_SFI02_BaseState(AMCARC05_SFI02 parent_)
+        {
+            _parent = parent_;
+        }
+
+        public override void Update()
+        {
+            base.Update();
+            _time += Time.deltaTime;
+        }
+    }
+
+    public class AMCARC05_SFI02_State0 : AMCARC05_SFI02_BaseState
+    {
+        public AMCARC05_SFI02_State0(AMCARC05_SFI02 parent_)
+            : base(parent_)
+        {
+
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+
+        public override void Update()
+        {
+            base.Update();
+        }
+
+        public override void OnNextSolutionStep()
+        {
+            base.OnNextSolutionStep();
+
+            if (AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild("ITEM_Veleno"))
+            {
+                MiniGamesUtils.AutomationDragOnAdventureViewElement("ITEM_Veleno", "ITEM_BaphometOnPanni");
+                _stateManager.Change(new AMCARC05_SFI02_State1(_parent));
+            }
+            else
+            {
+                Easing.easeFloat(0, 1f, 0.75f, EasingType.Linear).setOnEasingComplete(() =>
+                {
+                    _parent.Exit();
+                });
+            }
+        }
+    }
+
+    public class AMCARC05_SFI02_State1 : AMCARC05_SFI02_BaseState
+    {
+        public AMCARC05_SFI02_State1(AMCARC05_SFI02 parent_)
+            : base(parent_)
+        {
+
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+
+        public override void Update()
+        {
+            base.Update();
+        }
+
+        public override void OnNextSolutionStep()
+        {
+            base.OnNextSolutionStep();
+        }
+    }
+}
+#endregion
+
+#region Gemme Special Effects
+//Questa classe imposta gli emitter di particelle per la singola gemma.
+
+public class EmitterGemma : MonoBehaviour
+{
+    private float timer;
+
+    public bool isStarted = false;
+    public GameObject gemma;
+
+    private void Start()
+    {
+        timer = Time.time;
+    }
+
+    private void Update()
+    {
+        if (!isStarted)
+        {
+            if (gemma.renderer.enabled)
+            {
+                timer = Time.time;
+                gameObject.particleEmitter.emit = true;
+                isStarted = true;
+            }
+        }
+        else
+        {
+            if (Time.time - timer > 1)
+            {
+                gameObject.particleEmitter.emit = false;
+            }
+        }
+    }
+}
+
+#endregion

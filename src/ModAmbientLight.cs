@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ModAmbientLight : MonoBehaviour {
+
+	public Color AmbientLight;
+
+	void Start () {
+
+	}
+	
+	void Update () {
+		RenderSettings.ambientLight = AmbientLight;
+	}
+}

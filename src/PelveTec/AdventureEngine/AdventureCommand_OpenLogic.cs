@@ -1,0 +1,8 @@
+namespace PelveTec.AdventureEngine{
+	public class AdventureCommand_OpenLogic : AdventureCommandLogic{
+		public override void Initialize(){
+			base.Initialize();
+			variables.SetFloat("MaxTime",1);
+		}
+	}
+}

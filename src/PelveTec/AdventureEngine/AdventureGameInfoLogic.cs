@@ -1,0 +1,3 @@
+namespace PelveTec.AdventureEngine{
+	public class AdventureGameInfoLogic : AdventureItemLogic{}
+}

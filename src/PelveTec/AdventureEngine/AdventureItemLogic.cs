@@ -1,0 +1,11 @@
+namespace PelveTec.AdventureEngine{
+	public class AdventureItemLogic : AdventureElementLogic{
+		#region LOGIC-ELEMENT-DEFINITION
+		public AdventureItemDef itemDef{
+			get{
+				return (AdventureItemDef)base.Def;
+			}
+		}
+		#endregion
+	}
+}
