@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using PelveTec.AdventureEngine;
 using System.Collections.Generic;
-using PelveTec.AdventureEngine.ActionControllers;
 using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using MiniGames.AMCARC02SFI01;

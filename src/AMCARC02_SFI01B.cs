@@ -1,7 +1,6 @@
 using PelveTec.Events;
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.ActionControllers;
 using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using MiniGames.AMCARC02SFI01;

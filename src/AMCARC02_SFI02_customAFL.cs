@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using PelveTec.States;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Utility;
-using PelveTec.Tweening;
 using MiniGames.AMCARC02SFI02;
 
 	public class AMCARC02_SFI02 : InteractiveBackGround {		

@@ -1,5 +1,4 @@
 using PelveTec.AdventureEngine;
-using PelveTec.StateMachine;
 using PelveTec.States;
 using PelveTec.AdventureEngine.ViewModes;
 using PelveTec.AdventureEngine.ViewModes.Default;

@@ -1,8 +1,5 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using Graphics.GUICommand;
-using TheGUICommand;
-using IdioticHouse;
 
 public class AMCARC04_SFI05 : InteractiveBackGround
 {

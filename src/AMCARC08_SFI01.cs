@@ -2,7 +2,6 @@ using UnityEngine;
 
 using PelveTec.AdventureEngine.ActionLogic;
 
-using PelveTec.AdventureEngine.GameLogic;
 
 
 using System.Collections.Generic;

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Minigames;
 using UnityEngine;
-using PelveTec.Localization;
-using PelveTec.AdventureEngine.History;
-using PelveTec.AdventureEngine.Translations;
 
 public class AMCARC12_SFI02 : InteractiveBackGround
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.Techniques.Easing;
 
 public class AMDREAM01EyeScript : MonoBehaviour
 {

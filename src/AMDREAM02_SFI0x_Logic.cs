@@ -1,8 +1,5 @@
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Minigames;
 using UnityEngine;
-using PelveTec.AdventureEngine.History;
-using PelveTec.AdventureEngine.Translations;
 using PelveTec.States;
 
 public class AMDREAM02_SFI0x_Logic : MonoBehaviour

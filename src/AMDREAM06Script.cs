@@ -3,7 +3,6 @@ using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using PelveTec.States;
 using PelveTec.Variables;
-using PelveTec.Techniques.Easing;
 
 public class AMDREAM06Script : MonoBehaviour
 {	

@@ -1,7 +1,6 @@
 using UnityEngine;
 using PelveTec.Accessibiliy;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.UICommon;
 
 public class AccessibleScript : MonoBehaviour, IAccessibilityFocusableElement {
 	public delegate void AccessibilityEvent();	

@@ -2,7 +2,6 @@ using UnityEngine;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.UIs.PC;
 
-using PelveTec.AdventureEngine.Packs;
 
 
 public class AudioGameEntryPoint : MonoBehaviour {

@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections.Generic;
 
 using UnityEngine;
-using PelveTec.AuroraEngine.Touchscreen;
 
 public class CommonUtils
 {

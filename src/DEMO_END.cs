@@ -1,7 +1,6 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.UIs.PC;
-using PelveTec.AdventureEngine.ActionControllers;
 using PelveTec.AdventureEngine.ViewModes.Default;
 
 

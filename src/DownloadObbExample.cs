@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using Prime31;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Packs;
 
 public class DownloadObbExample : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Abstracts;
 
 public class EndGameScript : MonoBehaviour {
 

@@ -7,8 +7,6 @@
  */
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.TextHelpers;
-using PelveTec.TextHelpers.XMLTags;
 using PelveTec.AdventureEngine.ViewModes.Default;
 
 public class EntryPoint : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PelveTec.AdventureEngine.Character;
 using PelveTec.Inputs;
 using PelveTec.AdventureEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.UI;
 
 public class ITEMAMCARC12DianaScript : AdventureElementViewBehaviour {
     protected GameObject _dianaPlane;

@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Serializer;
 using PelveTec.States;
 
 using PelveTec.AdventureEngine.Adventure_Framework.MainState_Menu.Title;

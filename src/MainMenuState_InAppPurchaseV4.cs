@@ -9,7 +9,6 @@ using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.Adventure_Framework;
 using PelveTec.AdventureEngine.Adventure_Framework.MainState_Menu;
 
-using PelveTec.AdventureEngine.Serializer;
 
 using PelveTec.States;
 

@@ -10,10 +10,7 @@ using UnityEngine;
 using PelveTec.Events;
 using PelveTec.XMLScript;
 using PelveTec.AdventureEngine.ViewModes.Default;
-using PelveTec.TextHelpers.XMLTags;
-using PelveTec.TextHelpers;
 using PelveTec.AdventureEngine;
-using PelveTec.ScriptCommands;
 
 public class TempConsoleScript : MonoBehaviour
 {

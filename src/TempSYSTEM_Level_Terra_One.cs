@@ -1,7 +1,5 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Abstracts;
-using PelveTec.AdventureEngine.Elements;
 using PelveTec.AdventureEngine.UIs.PC;
 
 //----------     PerRoom 

@@ -9,7 +9,6 @@ using System.Runtime;
 using System.Xml.Serialization;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using P31RestKit;
 
 public class Test_sentenceReader : MonoBehaviour
 {

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using PelveTec.Accessibiliy;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.UICommon;
 using PelveTec.AdventureEngine.UIs.PC;
-using PelveTec.AdventureEngine.UIs.PC.Inventory;
 using PelveTec.AdventureEngine.ViewModes.Default;
 
 public class TextCommandInput2 {

@@ -3,7 +3,6 @@ using PelveTec.States;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.Adventure;
 using PelveTec.AdventureEngine.ViewModes.Default;
-using PelveTec.Rendering;
 
 namespace MiniGames.AMCARC02SFI01
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using PelveTec.States;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Utility;
 using PelveTec.AdventureEngine.UIs.PC;
-using PelveTec.Tweening;
 
 namespace MiniGames.AMCARC02SFI02{
 	public class AMCARC02_SFI02_BaseState : MiniGameState{

@@ -1,8 +1,6 @@
 namespace MiniGames.AMCARC04SFI01
 {
     using UnityEngine;
-    using Game.SpecialPuzzles;
-    using PelveTec.States.Abstracts;
     using PelveTec.AdventureEngine;
     
     public class AMCARC04_SFI01_State6 : AMCARC04_SFI01_BaseState

@@ -1,12 +1,10 @@
 using UnityEngine;
-using PG.Graph;
 
 
 using PelveTec.States;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.AdventureEngine.ViewModes.Default;
-using PelveTec.AdventureEngine.GameLogic;
 
 namespace MiniGames.AMCARC07SFI01
 {

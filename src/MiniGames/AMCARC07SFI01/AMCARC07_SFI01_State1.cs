@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using PelveTec.States;
-using Sydaza.Utility;
 
 
 namespace MiniGames.AMCARC07SFI01

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using PelveTec.States;
-using Sydaza.Utility;
 
 
 namespace MiniGames.AMCARC07SFI01

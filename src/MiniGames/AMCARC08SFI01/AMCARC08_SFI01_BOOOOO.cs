@@ -2,8 +2,6 @@ using UnityEngine;
 using PelveTec.AdventureEngine;
 using MiniGames;
 using PelveTec.AdventureEngine.ActionLogic;
-using PG.Graph;
-using PelveTec.AdventureEngine.GameLogic;
 
 namespace MiniGames.AMCARC08SFI01
 {

@@ -18,8 +18,6 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 using System;
-using Telnoria;
-using Telnoria.DataFood;
 
 /// <summary>
 /// Qui giochi un minigame.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.StateMachine;
 using PelveTec.States;
 
 using PelveTec.AdventureEngine.ViewModes;

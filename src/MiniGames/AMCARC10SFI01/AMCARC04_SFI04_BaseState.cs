@@ -1,7 +1,5 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using TheGUICommand;
-using IdioticHouse;
 
 namespace MiniGames.AMCARC10SFI01
 {

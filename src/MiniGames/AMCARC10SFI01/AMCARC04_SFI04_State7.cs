@@ -1,15 +1,10 @@
 using PelveTec.AdventureEngine;
 using UnityEngine;
-using PelveTec.GameEngine.GameData;
-using PelveTec.GameEngine.Loader;
 using PelveTec.AdventureEngine.ActionLogic;
-using PelveTec.AdventureEngine.ViewLogic;
 using PelveTec.GameEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using PelveTec.AdventureEngine.Adventure;
-using PelveTec.AdventureEngine.ViewModes.Default.ActionView;
 using PelveTec.AdventureEngine.ViewComponents;
-using PelveTec.AdventureEngine.MiniGames;
 
 namespace MiniGames.AMCARC10SFI01
 {

@@ -1,12 +1,5 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Translations;
-using PelveTec.AdventureEngine.Dialogs;
-using PelveTec.Localization;
-using PelveTec.AdventureEngine.Itineraries;
-using PelveTec.AdventureEngine.Actions;
-using PelveTec.AdventureEngine.History;
-using PelveTec.AdventureEngine.Minigames;
 using PelveTec.States;
 namespace MiniGames.AMCARC10SFI01 {
 	public class AMCARC12_SFI02_BaseState : MiniGameState {

@@ -1,9 +1,5 @@
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Minigames;
 using UnityEngine;
-using PelveTec.Localization;
-using PelveTec.AdventureEngine.History;
-using PelveTec.AdventureEngine.Translations;
 
 namespace MiniGames.AMCARC10SFI01
 {

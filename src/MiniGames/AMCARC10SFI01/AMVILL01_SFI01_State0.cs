@@ -2,7 +2,6 @@ using UnityEngine;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.States;
-using PelveTec.Mathematics;
 
 namespace MiniGames.AMCARC10SFI01
 {

@@ -1,21 +1,17 @@
 using System;
 using System.Text;
 
-using PelveTec.ScriptingSupportLib.Expressions;
 
 using PelveTec.XMLScript;
 
 using PelveTec.Services;
-using PelveTec.ScriptingSupportLib.Processes;
 
 using PelveTec.Processes;
 using PelveTec.States;
 
-using PelveTec.Utils;
 
 using UnityEngine;
 
-using P31RestKit.XMLSerialization;
 
 namespace PelveTec.AdventureEngine
 {	

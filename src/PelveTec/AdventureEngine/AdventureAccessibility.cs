@@ -2,11 +2,9 @@ using UnityEngine;
 
 using System.Linq;
 
-using PelveTec.AdventureEngine.UIs.Mobile;
 
 using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.XMLScript;
-using PelveTec.ScriptingSupportLib.Expressions;
 using System.Text.RegularExpressions;
 using PelveTec.AdventureEngine.ViewModes.Default;
 

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using PelveTec.Variables;
 using PelveTec.States;
-using PelveTec.TIPHContext;
 
 namespace PelveTec.AdventureEngine
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using PelveTec.AdventureEngine.UIs;
 using PelveTec.AdventureEngine.UIs.PC;
-using PelveTec.UIs;
 
 namespace PelveTec.AdventureEngine
 {

@@ -1,6 +1,5 @@
 using System;
 
-using PelveTec.AdventureEngine.UIs.Mobile;
 using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.AdventureEngine.ViewModes.Default;
 

@@ -10,7 +10,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using PelveTec.AdventureEngine.UIs.PC;
-using PelveTec.Utils;
 
 namespace PelveTec.AdventureEngine {
 	public class	AdventureView_DebugLogic	:	IAdventureView, PelveTec.Processes.IProcess

@@ -2,7 +2,6 @@
  * Inventory panel bound to an AdventureInventoryLogic through SetInventoryLogic; it can be shown
  * or hidden and reports whether it is hidden.
  */
-using PelveTec.SystemEngine;
 
 namespace PelveTec.AdventureEngine
 {

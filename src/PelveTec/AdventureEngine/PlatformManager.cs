@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using PelveTec.AdventureEngine.UIs.PC;
-using PelveTec.AdventureEngine.UIs.Mobile;
-using PelveTec.UIs;
 
 namespace PelveTec.AdventureEngine
 {

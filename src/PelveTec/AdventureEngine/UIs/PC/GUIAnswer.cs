@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Adventure;
-using PelveTec.AdventureEngine.Models;
-using PelveTec.Debugging;
-using PelveTec.Customs;
 using PelveTec.Accessibiliy;
 
 namespace PelveTec.AdventureEngine.UIs.PC{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PelveTec.AdventureEngine.Commands;
 using PelveTec.AdventureEngine;
 using System;
 

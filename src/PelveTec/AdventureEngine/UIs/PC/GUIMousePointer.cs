@@ -1,11 +1,6 @@
 using UnityEngine;
 using Adventure;
-using PelveTec.AdventureEngine.Models;
 using PelveTec.Inputs;
-using PelveTec.Translations;
-using PelveTec.Debugging;
-using PelveTec.Customs;
-using PelveTec.AdventureEngine.Models.Renderers;
 
 namespace PelveTec.AdventureEngine.UIs.PC{
 	public class GUIMousePointer : GUIGadget {

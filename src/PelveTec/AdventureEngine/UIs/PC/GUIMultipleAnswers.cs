@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Adventure;
-using PelveTec.Debugging;
-using PelveTec.Translations;
-using PelveTec.AdventureEngine.Models;
-using PelveTec.Customs;
-using PelveTec.AdventureEngine.Models.Representation;
 
 namespace PelveTec.AdventureEngine.UIs.PC{
 	public class GUIMultipleAnswers : GUIGadget, IGUI, IGUIMultipleAnswers{

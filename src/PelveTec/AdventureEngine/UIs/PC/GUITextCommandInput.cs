@@ -1,9 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
-using PelveTec.MiniGames;
 using PelveTec.Accessibiliy;
-using PelveTec.MyConsole;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using UnityEngine;
 

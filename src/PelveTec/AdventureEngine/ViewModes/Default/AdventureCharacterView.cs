@@ -11,7 +11,6 @@ using System;
 using UnityEngine;
 
 using PelveTec.AdventureEngine;
-using PelveTec.UnityUtils.GameObjects;
 
 using PelveTec.Variables;
 

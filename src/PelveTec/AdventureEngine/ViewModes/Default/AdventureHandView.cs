@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 
-using PelveTec.UnityUtils.GameObjects;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default
 {

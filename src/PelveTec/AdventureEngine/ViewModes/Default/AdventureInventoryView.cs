@@ -5,7 +5,6 @@
 using UnityEngine;
 
 using PelveTec.AdventureEngine;
-using PelveTec.UnityUtils.GameObjects;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default
 {

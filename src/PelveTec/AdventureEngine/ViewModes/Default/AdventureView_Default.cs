@@ -13,11 +13,9 @@ using System;
 using PelveTec;
 using PelveTec.States;
 using PelveTec.Processes;
-using PelveTec.Debugger;
 using PelveTec.Accessibiliy;
 
 using PelveTec.AdventureEngine.UIs.PC;
-using PelveTec.AdventureEngine.UIs.Platform;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default
 {

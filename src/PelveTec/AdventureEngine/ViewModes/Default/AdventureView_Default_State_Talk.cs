@@ -1,4 +1,3 @@
-using PelveTec.AdventureEngin.DefaultEngineModes;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.UIs.PC;
 using System;

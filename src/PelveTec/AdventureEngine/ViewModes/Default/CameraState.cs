@@ -7,8 +7,6 @@
 using UnityEngine;
 
 using PelveTec.States;
-using PelveTec.Debugger;
-using PelveTec.Evaluators;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default
 {

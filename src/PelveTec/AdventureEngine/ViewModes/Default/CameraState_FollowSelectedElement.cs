@@ -1,5 +1,4 @@
 using PelveTec.AdventureEngine.ViewModes.Default.View;
-using PelveTec.Core;
 using PelveTec.States;
 using UnityEngine;
 

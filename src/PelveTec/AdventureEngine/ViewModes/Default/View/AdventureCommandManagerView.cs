@@ -1,4 +1,3 @@
-using PelveTec.AdventureEngine.ViewModes.Default.States;
 
 using UnityEngine;
 using System;

@@ -1,4 +1,3 @@
-using PelveTec.AdventureEngine.ViewModes.Default.States;
 using PelveTec.Events;
 using PelveTec.XMLScript;
 using UnityEngine;

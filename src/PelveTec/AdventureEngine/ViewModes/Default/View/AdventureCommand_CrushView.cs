@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Text;
-using PelveTec.AdventureEngine.ViewModes.Default.States;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default.View
 {
