@@ -1,6 +1,7 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
+using PelveTec.AdventureEngine.ViewModes.Default.View;
 using System;
 
 public class AIWalkRandomNodeScript : MonoBehaviour {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using PelveTec.AdventureEngine.ActionLogic;
+using static PelveTec.AdventureEngine.ActionLogic;
 
 
 
@@ -9,7 +9,6 @@ using PelveTec.AdventureEngine;
 
 
     using PelveTec.AdventureEngine.ViewModes.Default;
-using PelveTec.AdventureEngine.AdventureElementLogic;
         using MiniGames.AMCARC08SFI01;
 
 public class AMCARC08_SFI01 : InteractiveBackGround

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PelveTec.AdventureEngine.Adventure;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using MiniGames.AMCARC10SFI01;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.ActionLogic;
+using static PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using PelveTec.Events;
 using PelveTec.States;

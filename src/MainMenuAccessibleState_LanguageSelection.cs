@@ -27,7 +27,7 @@ public class MainMenuAccessibleState_LanguageSelection : MainMenuAccessibleState
 		}
 	}
 	
-	public override void OnElementOk (MainMenuAccessibleElement element)
+	public override void hOnElementOk (MainMenuAccessibleElement element)
 	{
 		MainMenuAccessibleElement_Language terget = element as MainMenuAccessibleElement_Language;
 		ChangeState<MainMenuAccessibleState_LanguageSelection_Modal>().selecteLanguageID = terget.langID;

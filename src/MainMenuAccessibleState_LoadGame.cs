@@ -41,7 +41,7 @@ public class MainMenuAccessibleState_LoadGame : MainMenuAccessibleState
 		}
 	}
 	
-	public override void OnElementOk (MainMenuAccessibleElement element)
+	public override void hOnElementOk (MainMenuAccessibleElement element)
 	{
 		MainMenuAccessibleElement_SaveSlot terget = element as MainMenuAccessibleElement_SaveSlot;
 		

@@ -74,9 +74,9 @@ public class MainMenuAccessibleState_Main : MainMenuAccessibleState
 		}
 	}
 	
-	public override void OnElementSelect (MainMenuAccessibleElement element)
+	public override void hOnElementSelect (MainMenuAccessibleElement element)
 	{
-		base.OnElementSelect (element);
+		base.hOnElementSelect (element);
 		AutomationCommandsManager.instance.DestroyAllRunningCommandsWithoutCallbacks();
 	}
 }

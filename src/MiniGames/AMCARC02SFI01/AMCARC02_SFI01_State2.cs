@@ -1,7 +1,6 @@
 using UnityEngine;
 using PelveTec.States;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.Adventure;
 using PelveTec.AdventureEngine.ViewModes.Default;
 
 namespace MiniGames.AMCARC02SFI01

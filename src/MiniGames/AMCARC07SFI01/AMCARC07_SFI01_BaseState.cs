@@ -3,7 +3,6 @@ using UnityEngine;
 
 using PelveTec.States;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.AdventureEngine.ViewModes.Default;
 
 namespace MiniGames.AMCARC07SFI01

@@ -1,7 +1,6 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
 using MiniGames;
-using PelveTec.AdventureEngine.ActionLogic;
 
 namespace MiniGames.AMCARC08SFI01
 {

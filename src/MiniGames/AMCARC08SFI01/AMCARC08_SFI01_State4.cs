@@ -2,7 +2,6 @@ namespace MiniGames.AMCARC08SFI01
 {
 	using UnityEngine;
 	using PelveTec.States;
-	using PelveTec.AdventureEngine.Adventure;
 
     public class AMCARC08_SFI01_State4 : AMCARC08_SFI01_BaseState
     {

@@ -12,7 +12,6 @@
  */
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.ActionLogic;
 using System.IO;
 using System.Collections.Generic;
 using System.Xml;

@@ -1,9 +1,7 @@
 using PelveTec.AdventureEngine;
 using UnityEngine;
-using PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.GameEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
-using PelveTec.AdventureEngine.Adventure;
 using PelveTec.AdventureEngine.ViewComponents;
 
 namespace MiniGames.AMCARC10SFI01

@@ -1,15 +1,10 @@
 using PelveTec.AdventureEngine;
 using UnityEngine;
-using PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.GameEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
-using PelveTec.AdventureEngine.Adventure;
 using PelveTec.AdventureEngine.ViewComponents;
 
 using MiniGames.AMCARC10SFI01;
-using PelveTec.AdventureEngine.ActionLogic.ActionLogic_Actions;
-using PelveTec.AdventureEngine.ActionLogic.ActionLogic_Actions.AdventureLogic_Conditions;
-using PelveTec.AdventureEngine.IGUI;
 using PelveTec.AdventureEngine.ViewComponents.ActionView;
 using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Grids;
 using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Grids.ActionView_Cells;

@@ -2,7 +2,6 @@ namespace MiniGames.AMCARC10SFI01 {
 	using UnityEngine;
 	using PelveTec.States;
 	using PelveTec.AdventureEngine;
-	using PelveTec.AdventureEngine.Adventure;
 	
 	public class AMCARC08_SFI02_State0 : AMCARC08_SFI02_BaseState {
 		

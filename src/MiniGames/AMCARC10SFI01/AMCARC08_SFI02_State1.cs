@@ -4,7 +4,6 @@ namespace MiniGames.AMCARC10SFI01 {
 	
 	using PelveTec.States;
 	using PelveTec.AdventureEngine;
-	using PelveTec.AdventureEngine.Adventure;
 	using PelveTec.AdventureEngine.ViewModes.Default;
 	
 	public class AMCARC08_SFI02_State1 : AMCARC08_SFI02_BaseState {

@@ -1,5 +1,4 @@
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using PelveTec.Events;
 using PelveTec.States;

@@ -1,5 +1,5 @@
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.ActionLogic;
+using static PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using PelveTec.Events;
 using PelveTec.States;

@@ -1,4 +1,3 @@
-using PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.States;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.AdventureEngine.ActionLogic;
+using static PelveTec.AdventureEngine.ActionLogic;
 using PelveTec.States;
 
 namespace MiniGames.AMCARC10SFI01

@@ -80,7 +80,7 @@ namespace PelveTec.AdventureEngine
 								
 				string stateID = matchStateOf.Groups["stateID"].Value.Trim().Replace("'", string.Empty);	
 				
-				return "[" + elementID + "].IsState(" + stateID + ")";
+				return "{" + elementID + "}.IsState(" + stateID + ")";
 				
 			}
 			

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Adventure;
+using static PelveTec.AdventureEngine.Adventure;
 using PelveTec.Inputs;
 
 namespace PelveTec.AdventureEngine.UIs.PC{

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Adventure;
+using static PelveTec.AdventureEngine.Adventure;
 
 namespace PelveTec.AdventureEngine.UIs.PC{
 	public class GUIMultipleAnswers : GUIGadget, IGUI, IGUIMultipleAnswers{

@@ -1,3 +1,4 @@
+using PelveTec.AdventureEngine.ViewModes.Default.View;
 namespace PelveTec.AdventureEngine.ViewModes.Default
 {
 	public class AdventureCommand_RunMiniGameView : AdventureCommandView

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PelveTec.AdventureEngine.ViewModes.Default.View;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default
 {

@@ -10,6 +10,7 @@
 using UnityEngine;
 
 using PelveTec.Variables;
+using PelveTec.AdventureEngine.ViewModes.Default.View;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default
 {

@@ -8,6 +8,7 @@
 using UnityEngine;
 
 using PelveTec.Variables;
+using PelveTec.AdventureEngine.ViewModes.Default.View;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PelveTec.AdventureEngine.ViewModes.Default.View;
 using System.Collections.Generic;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default

@@ -16,6 +16,7 @@ using PelveTec.Processes;
 using PelveTec.Accessibiliy;
 
 using PelveTec.AdventureEngine.UIs.PC;
+using PelveTec.AdventureEngine.ViewModes.Default.View;
 
 namespace PelveTec.AdventureEngine.ViewModes.Default
 {

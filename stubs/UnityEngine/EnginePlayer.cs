@@ -1,0 +1,44 @@
+/*
+ * The host's side of the engine stand-in (not a Unity type): the host program and the tests
+ * drive the engine only through this class. Input given here applies to the next Frame().
+ * Screen coordinates are Unity's: pixels, origin at the bottom left.
+ */
+using System;
+
+namespace UnityEngine
+{
+	public static class EnginePlayer
+	{
+		// Raised by Application.LoadLevel after the old objects are gone: the host adds the scene's start class.
+		public static event Action<string> LevelLoaded;
+		internal static void RaiseLevelLoaded(string name) { if (LevelLoaded != null) LevelLoaded(name); }
+
+		public static bool QuitRequested { get { return Application.quitRequested; } }
+
+		// Everything back to the start: objects (DontDestroyOnLoad ones too), coroutines, time, input,
+		// the quit flag, the level name, loaded resources, the random sequence; PlayerPrefs reload from their file.
+		public static void Reset(string levelName = "")
+		{
+			Engine.Reset();
+			Input.Reset();
+			Application.quitRequested = false;
+			Application.levelName = levelName;
+			Resources.Clear();
+			PlayerPrefs.Reload();
+			Random.rng = new System.Random(Random.Seed);
+			Screen.w = 1024; Screen.h = 768;
+		}
+
+		public static void Frame() { Engine.RunFrame(); }
+
+		// Down this frame and held; up the next frame.
+		public static void PressKeys(params KeyCode[] keys) { Input.queuedKeys.AddRange(keys); }
+		public static void Type(string text) { Input.queuedText += text; }
+		// The mouse moves there; button 0 goes down this frame and up the next.
+		public static void Click(float x, float y) { Input.queuedMouse = new Vector3(x, y, 0); Input.queuedClick = true; }
+		public static void MoveMouse(float x, float y) { Input.queuedMouse = new Vector3(x, y, 0); }
+		// Touches begin this frame, stay for the given seconds, and end on the frame after.
+		public static void Touch(int fingers, float seconds) { Input.queuedFingers = fingers; Input.queuedHold = seconds; }
+		public static void SetScreenSize(int width, int height) { Screen.w = width; Screen.h = height; }
+	}
+}
