@@ -19,7 +19,7 @@ public class AMDREAM06_InitMinigame : MonoBehaviour {
 
         if (AdventureConfig.Self.IsSteam() || AdventureConfig.Self.IsParentalLevel1()) {
             try {
-                IAdventureViewMode view = Adventure.current.view;
+                IAdventureView view = Adventure.current.view;
                 (view as PelveTec.AdventureEngine.ViewModes.Default.AdventureView_Default).ZoomOnInventoryItem(Adventure.current.logic.GetElementByID(thisMGid.Replace("MINIGAME_AMDREAM06_SFI0","ITEM_AMDREAM06_CHAR")), AdventureLogicUtils.Self.currentCharacterElement, string.Empty, string.Empty);
             } catch (System.Exception) { }
 

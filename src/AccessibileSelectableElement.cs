@@ -50,8 +50,8 @@ public class AccessibileSelectableElement : AccessibleScript {
 
 	public override void OnAccessibilityKeyOk() {
 		base.OnAccessibilityKeyOk ();
-		PelveTec.AdventureEngine.AdventureElementViewBehaviour ae = 
-			gameObject.GetComponent<PelveTec.AdventureEngine.AdventureElementViewBehaviour> ();
+		AdventureElementViewBehaviour ae = 
+			gameObject.GetComponent<AdventureElementViewBehaviour> ();
 		if (ae != null) {
 			ae.Click ();
 		}

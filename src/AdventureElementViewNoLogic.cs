@@ -32,7 +32,7 @@ public class AdventureElementViewNoLogic : MonoBehaviour
 	protected void CreateElement()
 	{
 		string id = AdventureViewNames.ONLYVIEW_PREFIX + gameObject.name;
-		viewElement = MiniGamesUtils.CreateNewActiveViewElementOnGameObject(id, gameObject.name, null);
+		viewElement = MiniGamesUtils.CreateNewActiveViewElementOnGameObject(id, gameObject.name);
 		(viewElement as AdventureElementViewBehaviour).accessibilityLayer = AdventureViewNames.ACCESSIBILITYLAYER_SCENE;
 				
 		foreach( AEVNL_CharacterActionGroupBinder actionGoup in characters )

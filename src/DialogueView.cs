@@ -716,7 +716,7 @@ public class DialogueView : MonoBehaviour
 
     public bool DisableLabialFilter(bool requestedBool)
     {
-        if (AdventureConfig.NoGfxToggle)
+        if (PelveTec.AdventureEngine.AdventureConfig.NoGfxToggle)
             return true;
 
         return requestedBool;

@@ -91,7 +91,7 @@ public class EymerichGUIMiniGameBar_BackIcon : EymerichGUIGameBar_Button
 		if (accScript != null)
 			MonoBehaviour.Destroy(accScript);
 
-		GameObjectUtils.SetColorOfGameObjectRecursive(Color.white/2, ((EvilGuiImageButton)icon).gameObject.transform, null);
+		GameObjectUtils.SetColorOfGameObjectRecursive(Color.white/2, ((EvilGuiImageButton)icon).gameObject.transform);
 		
 	}
 
@@ -111,7 +111,7 @@ public class EymerichGUIMiniGameBar_BackIcon : EymerichGUIGameBar_Button
 			accScript.OnOk += hIconClick;
 		}
 		
-		GameObjectUtils.SetColorOfGameObjectRecursive(Color.white, ((EvilGuiImageButton)icon).gameObject.transform, null);
+		GameObjectUtils.SetColorOfGameObjectRecursive(Color.white, ((EvilGuiImageButton)icon).gameObject.transform);
 		
 	}
 	

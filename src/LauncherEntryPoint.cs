@@ -87,7 +87,7 @@ public class LauncherEntryPoint : MonoBehaviour {
 		}
 	
 		
-		PelveTec.AdventureEngine.Packs.MainMenuAccessible.Self.Update();
+		MainMenuAccessible.Self.Update();
 		
 		if (AdventureConfig.AccessibilityToggle == true){
 			Camera.main.transform.position=Vector3.Lerp(Camera.main.transform.position,new Vector3(-3.31218f, -5.549064f, -10.41214f),10*Time.deltaTime);

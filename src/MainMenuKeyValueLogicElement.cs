@@ -8,7 +8,7 @@ public class MainMenuKeyValueLogicElement
 	protected MainMenuOptionsList _list;
 	protected IMenuKeyValue[] _values;
 	
-	public MainMenuKeyValueLogicElement(string key_, MainMenuOptionsList keyValueList, int defaultSelected_)
+	public MainMenuKeyValueLogicElement(string key_, MainMenuOptionsList keyValueList, int defaultSelected_ = 0)
 	{
 		_list = keyValueList;
         _key = key_;

@@ -4,9 +4,7 @@ using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.AdventureEngine;
 using PelveTec.States;
 
-using PelveTec.AdventureEngine.Adventure_Framework.MainState_Menu.Title;
 
-using PelveTec.AdventureEngine.Adventure_Framework.MainState_Game;
 
 //======================================================================================================
 

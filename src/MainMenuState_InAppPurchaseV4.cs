@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.AdventureEngine;
 
-using PelveTec.AdventureEngine.Adventure_Framework;
-using PelveTec.AdventureEngine.Adventure_Framework.MainState_Menu;
 
 
 using PelveTec.States;

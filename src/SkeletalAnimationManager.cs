@@ -403,7 +403,7 @@ public class SkeletalAnimationManager: MonoBehaviour
 	/// <param name="nameanim">Nameanim.</param>
 	/// <param name="blendtime">Blendtime.</param>
 	/// <param name="speed">Speed.</param>
-	public void PlayAnimation(string nameanim, float blendtime, float speed)
+	public void PlayAnimation(string nameanim, float blendtime, float speed = 1)
 	{
 		if(pauseAnimations != null)
 		{

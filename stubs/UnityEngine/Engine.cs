@@ -22,6 +22,28 @@ namespace UnityEngine
 		static Dictionary<string, Type> types = new Dictionary<string, Type>();
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
+		// What Unity's serializer gives a new script: its serialized arrays, lists and strings are
+		// empty, not null, and its serializable plain classes exist.
+		internal static void InitSerializedFields(object target, int depth)
+		{
+			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Any))
+				{
+					if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || f.GetValue(target) != null) continue;
+					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(target, string.Empty);
+					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (depth < 3 && ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(ft))
+					{
+						object value = Activator.CreateInstance(ft);
+						InitSerializedFields(value, depth + 1);
+						f.SetValue(target, value);
+					}
+				}
+		}
+
 		// A type by its name, in all loaded assemblies (components first).
 		internal static Type FindType(string name)
 		{

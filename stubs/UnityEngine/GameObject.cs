@@ -84,6 +84,7 @@ namespace UnityEngine
 				return null;
 			}
 			Component c = (Component)Activator.CreateInstance(t, true);
+			Engine.InitSerializedFields(c, 0);
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			MonoBehaviour mb = c as MonoBehaviour;

@@ -42,13 +42,13 @@ public class AMCARC05_SFI03 : InteractiveBackGround
             logic.OnDrop += hDropItem;
         }
 
-        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer1", "Gemma1_1", null));
-        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer2", "Gemma2_1", null));
-        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer3", "Gemma3_1", null));
-        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer4", "Gemma4_1", null));
-        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer5", "Gemma5_1", null));
-        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer6", "Gemma6_1", null));
-        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer7", "Gemma7_1", null));
+        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer1", "Gemma1_1"));
+        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer2", "Gemma2_1"));
+        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer3", "Gemma3_1"));
+        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer4", "Gemma4_1"));
+        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer5", "Gemma5_1"));
+        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer6", "Gemma6_1"));
+        Adventure.current.view.AddElement(MiniGamesUtils.CreateNewActiveViewElementOnGameObject("layer7", "Gemma7_1"));
         
         
         Talk("851", "851");

@@ -1,3 +1,4 @@
+using PelveTec.AdventureEngine;
 using PelveTec.States;
 using UnityEngine;
 

@@ -31,7 +31,7 @@ namespace MiniGames.AMCARC10SFI01 {
 		{
 			base.OnNextSolutionStep();
 
-			if (AdventureConfig.AccessibilityToggle)
+			if (PelveTec.AdventureEngine.AdventureConfig.AccessibilityToggle)
 			{
 				if (!OnNextSolutionFlag)
 				{

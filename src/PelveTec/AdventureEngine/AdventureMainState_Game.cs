@@ -105,7 +105,7 @@ namespace PelveTec.AdventureEngine
 			base.Initialize ();
 
 
-            PelveTec.AdventureEngine.AdventureAnalytics.Self.BeginGameSession();
+            AdventureAnalytics.Self.BeginGameSession();
             AdventureAd.Self.ResetInserstitial();
 		}
 		
@@ -145,7 +145,7 @@ namespace PelveTec.AdventureEngine
             GameObject.Destroy(GameObject.Find("DislessiaPanel"));
             GameObject.Destroy(GameObject.Find("DislessiaPanel1"));
 
-			PelveTec.AdventureEngine.AdventureAnalytics.Self.EndGameSession();
+			AdventureAnalytics.Self.EndGameSession();
 		}
 		
 		public static void MakeOneStepOfInteractiveNovel()
@@ -163,7 +163,7 @@ namespace PelveTec.AdventureEngine
                     Camera.main.transform.position,
                     ResourcesManager.Self.sfxVolume);
 
-				PelveTec.AdventureEngine.AdventureAnalytics.Self.ClickOnAiutoDivino();
+				AdventureAnalytics.Self.ClickOnAiutoDivino();
 
                 DecrementGodHelpCount();
                 SetCoolDownCounter(0);

@@ -10,14 +10,14 @@ namespace PelveTec.AdventureEngine
 		public static ViewImplementations viewImplementation = ViewImplementations.DEFAULT;
 		public static UIImplementation uiImplementation = UIImplementation.PC;
 		
-		public static LogicImplementations logicImplementation = LogicImplementations.Default;
+		public static LogicImplementations logicImplementation = LogicImplementations.DEFAULT;
 		
 		public static T GetLogic<T>(Adventure adventureInstance) where T : IAdventureLogic
 		{
 			Type type;
 			switch(logicImplementation)
 			{
-				case LogicImplementations.Default: type = typeof(AdventureLogic);break;
+				case LogicImplementations.DEFAULT: type = typeof(AdventureLogic);break;
 				default : type = typeof(AdventureLogic);break;
 			}
 			T t = (T)type.GetConstructor(Type.EmptyTypes).Invoke(new object[]{});

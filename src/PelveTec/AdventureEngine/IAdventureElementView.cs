@@ -9,6 +9,7 @@ namespace PelveTec.AdventureEngine
         /// Related logic object
         /// </summary>
         AdventureElementLogic logic { get; }
+        UnityEngine.GameObject gameObject { get; }
 
         /// <summary>
         /// Destroy the current view item

@@ -172,7 +172,7 @@ namespace PelveTec.AdventureEngine
 					CommonClickOnViewElementAndClickOnAction (viewElement as AdventureElementViewBehaviour, actionIndex, endCallback);
 		}
 
-		public static void AutomationClickOnViewElementAction (IAdventureElementView viewElement, int actionIndex)
+		public static void AutomationClickOnViewElementAction (IAdventureElementView viewElement, int actionIndex = 0)
 		{
 			AutomationClickOnViewElementAction (viewElement, actionIndex, null);
 		}

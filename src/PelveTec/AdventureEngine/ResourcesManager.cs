@@ -227,6 +227,7 @@ namespace PelveTec.AdventureEngine
 			{
 				result = _xmlLoader.Load(type, elementFileName) as AdventureElementDef;
 			}
+			result.FileName = elementFileName;
             return result;
 		}
 		

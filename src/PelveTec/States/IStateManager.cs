@@ -15,6 +15,7 @@ namespace PelveTec.States
         void Destroy();
 
         IState Current { get; }
+        event StateManager.StateManagerEvent OnStateChange;
 
         void DestroyCurrent();
     }

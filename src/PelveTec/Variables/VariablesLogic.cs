@@ -427,7 +427,7 @@ namespace PelveTec.Variables
         /// <summary>
         /// Unlike GetVariable, a missing name returns the default and does not create a variable.
         /// </summary>
-        public float GetFloat(string attributeName, float defaultValue)
+        public float GetFloat(string attributeName, float defaultValue = 0)
         {
             if (_all.ContainsKey(attributeName))
             {
@@ -474,7 +474,7 @@ namespace PelveTec.Variables
         /// Reads the definition's text, not stringValue; SetString and CreateDefFromLogics update
         /// that text, but float changes do not.
         /// </summary>
-        public string GetString(string attributeName, string defaultString)
+        public string GetString(string attributeName, string defaultString = "")
         {
             if (_all.ContainsKey(attributeName))
             {

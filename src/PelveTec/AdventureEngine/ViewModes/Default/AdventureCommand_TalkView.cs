@@ -27,6 +27,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 		/// hSentenceChange.
 		/// </summary>
 		protected AdventureView_Default_State_Dialogue currentDialogueState;
+		protected bool fp;
         
         public AdventureCommand_TalkView() : base()
         {

@@ -26,7 +26,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 
 		protected string prefabName;
 
-		public GameObject gameObject;
+		public GameObject gameObject { get; set; }
 		public GameObject mainInteractionPoint;
 		public GameObject interactionPointGO;
 

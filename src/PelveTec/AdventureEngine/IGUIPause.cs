@@ -1,0 +1,10 @@
+/*
+ * Pause menu (GUIPause).
+ */
+
+namespace PelveTec.AdventureEngine
+{
+    public interface IGUIPause : IGUI
+    {
+    }
+}
