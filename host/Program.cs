@@ -41,7 +41,7 @@ static class Program
 
 		Run(FramesPerSecond);
 		string line;
-		while (!EnginePlayer.QuitRequested && (line = Console.ReadLine()) != null)
+		while (!EnginePlayer.QuitRequested && (line = System.Console.ReadLine()) != null)
 		{
 			try
 			{
@@ -49,7 +49,7 @@ static class Program
 			}
 			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
 			{
-				Console.WriteLine("[host] bad input line: " + line);
+				System.Console.WriteLine("[host] bad input line: " + line);
 			}
 		}
 		Run(FramesPerSecond);
@@ -104,7 +104,7 @@ static class Program
 
 	static void OnLevelLoaded(string scene)
 	{
-		Console.WriteLine("[scene] " + scene);
+		System.Console.WriteLine("[scene] " + scene);
 		string startClass;
 		if (SceneStartClasses.TryGetValue(scene, out startClass) && UnityEngine.Object.FindObjectOfType(FindType(startClass)) == null)
 			AddStartClass(startClass, scene);
@@ -115,7 +115,7 @@ static class Program
 		Type type = FindType(className);
 		if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
 		{
-			Console.WriteLine("[host] no boot class " + className);
+			System.Console.WriteLine("[host] no boot class " + className);
 			return null;
 		}
 		return new GameObject(objectName).AddComponent(type) as MonoBehaviour;
@@ -134,7 +134,7 @@ static class Program
 		FieldInfo field = target.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance);
 		if (field == null)
 		{
-			Console.WriteLine("[host] no public field " + name + " on " + target.GetType().Name);
+			System.Console.WriteLine("[host] no public field " + name + " on " + target.GetType().Name);
 			return;
 		}
 		object value = field.FieldType.IsEnum ? Enum.Parse(field.FieldType, text, true)

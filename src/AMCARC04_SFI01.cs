@@ -59,7 +59,7 @@ public class AMCARC04_SFI01 : InteractiveBackGround
 	{
 		ResetButtons();
 		
-		DestroyImmediate(GameObject.Find("AMCARC04-SFI01"));
+		GameObject.DestroyImmediate(GameObject.Find("AMCARC04-SFI01"));
 		GameObject go = ResourcesManager.Self.GetGameObjectFromCommonPrefab("AMCARC04-SFI01");
 		go.name = "AMCARC04-SFI01";
 		

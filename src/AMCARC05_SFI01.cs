@@ -1,24 +1,8 @@
 using PelveTec.AdventureEngine;
 using UnityEngine;
-using PelveTec.GameEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
-using PelveTec.AdventureEngine.ViewComponents;
 
 using MiniGames.AMCARC10SFI01;
-using PelveTec.AdventureEngine.ViewComponents.ActionView;
-using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Grids;
-using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Grids.ActionView_Cells;
-using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Patterns;
-using PelveTec.AdventureEngine.ViewComponents.ActionView.ActionView_Patterns.Generation;
-using PelveTec.AdventureEngine.ViewElements;
-using PelveTec.AdventureEngine.ViewElements.CharacterViewElements;
-using PelveTec.AdventureEngine.ViewElements.CharacterViewElements.CharacterViewElementScripts;
-using PelveTec.AdventureEngine.ViewElements.CharacterViewElements.CharacterViewElementScripts.C3DCharacterAccessoriesScripts;
-using PelveTec.GameEngine.VisualEffects.VisualEffects2D;
-using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic;
-using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic.AdventureActionLogics;
-using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic.AdventureActionLogics.GeneralActions;
-using PelveTec.GenericLogicAdventureViewInterface.ModelInterfaceAdventureLogic.AdventureActionLogics.GeneralActions.AdventureLogic_Conditions;
 using UnityEngine;
 
 public class AMCARC05_SFI01 : InteractiveBackGround

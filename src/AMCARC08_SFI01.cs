@@ -227,7 +227,7 @@ public class AMCARC08_SFI01 : InteractiveBackGround
             Talk("776", "AMCARC08_SFI01_diag06");
 			}
 			velenoTalk = true;
-            Destroy(GameObject.Find(AdventureViewNames.VIEWOF_HOLDER_PREFIX + "ITEM_Veleno"));
+            GameObject.Destroy(GameObject.Find(AdventureViewNames.VIEWOF_HOLDER_PREFIX + "ITEM_Veleno"));
         }
         if (inventory.HasChild("ITEM_Antidoto"))
         {
@@ -237,7 +237,7 @@ public class AMCARC08_SFI01 : InteractiveBackGround
             Talk("777", "AMCARC08_SFI01_diag07");
 			}
 			antidotoTalk = true;
-          	Destroy(GameObject.Find(AdventureViewNames.VIEWOF_HOLDER_PREFIX + "ITEM_Antidoto"));
+          	GameObject.Destroy(GameObject.Find(AdventureViewNames.VIEWOF_HOLDER_PREFIX + "ITEM_Antidoto"));
         }
 	
 	}

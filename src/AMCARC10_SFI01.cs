@@ -106,7 +106,7 @@ public class AMCARC10_SFI01 : InteractiveBackGround
 	public override void Destroy()
 	{
 		if(_currentNoteGO!=null){
-			Destroy(_currentNoteGO);
+			GameObject.Destroy(_currentNoteGO);
 			_currentNoteGO = null;
 		}
 

@@ -61,7 +61,8 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		// Active scene objects (and their components) of that type, in creation order.
+		// Active scene objects (and their components) of that type, in creation order, in an array
+		// of that element type as Unity gives it (so `as T[]` works).
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -72,7 +73,9 @@ namespace UnityEngine
 				foreach (Component c in go.m_Components)
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed) found.Add(c);
 			}
-			return found.ToArray();
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)

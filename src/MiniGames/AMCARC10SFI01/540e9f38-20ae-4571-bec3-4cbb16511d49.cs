@@ -807,7 +807,7 @@ namespace MiniGames.AMCARC10SFI01
         /// </summary>
         public void OpenBook()
         {
-            bookBackground = Instantiate(Resources.Load("MiniGames/AMCARC07_SFI03/AMCARC07_SFI05")) as GameObject;
+            bookBackground = GameObject.Instantiate(Resources.Load("MiniGames/AMCARC07_SFI03/AMCARC07_SFI05")) as GameObject;
 
             book = BookFlip.Create(new Vector3(-1.306502f, -3.400681f, 0.136294f), Vector3.one * 0.0046f, "MiniGames/AMCARC02_SFI01/Textures/Bookpages1/");
             book.Parent = this;
@@ -833,7 +833,7 @@ namespace MiniGames.AMCARC10SFI01
             {
                 book.Destroy();
                 book = null;
-                Destroy(bookBackground);
+                GameObject.Destroy(bookBackground);
                 
             }
             DestroyPagesHandlers();

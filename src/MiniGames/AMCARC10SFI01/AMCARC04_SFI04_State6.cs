@@ -1,8 +1,6 @@
 using PelveTec.AdventureEngine;
 using UnityEngine;
-using PelveTec.GameEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
-using PelveTec.AdventureEngine.ViewComponents;
 
 namespace MiniGames.AMCARC10SFI01
 {

@@ -118,7 +118,7 @@ namespace MiniGames.AMCARC10SFI01 {
 			}
 		}
 		
-		public void OnColtellinoDrop(string inventoryID, string itemAID, string itemBID)
+		public override void OnColtellinoDrop(string inventoryID, string itemAID, string itemBID)
 		{
 				Debug.Log("Devo finire di grattare il muro prima!");
 				_parent.Talk("850","850");

@@ -70,7 +70,7 @@ namespace PelveTec.AdventureEngine.UIs.PC{
 		
 		public void Initialize(){
 			GUIID = "MousePointer";
-			Texture2D tmptext = ResourcesManager.Self.LoadGUITexture("Pointers/_tmpDefault");
+			Texture2D tmptext = ResourcesManager.Self.LoadGUITexture("Pointers/_tmpDefault") as Texture2D;
 			_image = EvilGuiImage.create(GUIID+".MousePointer",tmptext ,0,0,_size,_size);
 			UpdaterScript script = _image.gameObject.AddComponent<UpdaterScript>();
 			script.OnUpdate+=hUpdate;

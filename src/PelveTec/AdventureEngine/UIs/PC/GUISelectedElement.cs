@@ -3,8 +3,6 @@ using System.Text.RegularExpressions;
 
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.P31RestKit.Language;
-using PelveTec.P31RestKit.Utils;
 
 
 namespace PelveTec.AdventureEngine.UIs.PC {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using PelveTec.AdventureEngine;
-using PelveTec.P31RestKit.Language;
-using PelveTec.P31RestKit.Utils;
 
 namespace PelveTec.AdventureEngine.UIs.PC {
 	public class GUITalk : GUIGadget, IGUI, IGUITalk {

@@ -92,7 +92,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 		/// </summary>
 		private bool NeedFade() {
 			
-			DialogueView dialogueView = FindObjectOfType(typeof(DialogueView)) as DialogueView;
+			DialogueView dialogueView = GameObject.FindObjectOfType(typeof(DialogueView)) as DialogueView;
 			
 			if(dialogueView == null)
 				return true;	

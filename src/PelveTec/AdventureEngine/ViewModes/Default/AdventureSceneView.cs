@@ -163,7 +163,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
         protected void CameraSetUp()
         {
             //search for scroll controller bounds
-            CameraScrollBounds[] sBounds = (FindObjectsOfType(typeof(CameraScrollBounds)) as CameraScrollBounds[]);
+            CameraScrollBounds[] sBounds = (GameObject.FindObjectsOfType(typeof(CameraScrollBounds)) as CameraScrollBounds[]);
             if (sBounds != null && sBounds.Length > 0)
             {
                 CameraManager.Self.scrollBoundsMin = sBounds[0].min;
@@ -179,7 +179,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
             }
 
             //search for rotate controller bounds
-            CameraRotateBounds[] rBounds = (FindObjectsOfType(typeof(CameraRotateBounds)) as CameraRotateBounds[]);
+            CameraRotateBounds[] rBounds = (GameObject.FindObjectsOfType(typeof(CameraRotateBounds)) as CameraRotateBounds[]);
 
             if (rBounds != null && rBounds.Length > 0)
             {
@@ -189,7 +189,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
                 CameraManager.Self.Reset();
             }
 
-            if (FindObjectOfType(typeof(CameraAreaBinder)) != null)
+            if (GameObject.FindObjectOfType(typeof(CameraAreaBinder)) != null)
             {
                 CameraManager.Self.mode = CameraManager.MODES.AREA;
                 CameraManager.Self.Reset();

@@ -193,7 +193,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
             return element;
 		}
 		
-		protected void CommonPickOnScene()
+		public void CommonPickOnScene()
 		{
 			// Any open action menu is closed before the click is handled.
 			Adventure.current.ui.DestroyGUIActions();
