@@ -32,8 +32,10 @@ static class Program
 		string bootClass = args.Length > 0 && !args[0].Contains("=") ? args[0] : "EntryPoint";
 		var fields = args.Where(a => a.Contains("=")).ToArray();
 
+		string scene = SceneStartClasses.FirstOrDefault(s => s.Value == bootClass).Key ?? bootClass;
+		EnginePlayer.Reset(scene);
 		EnginePlayer.LevelLoaded += OnLevelLoaded;
-		MonoBehaviour boot = AddStartClass(bootClass, bootClass);
+		MonoBehaviour boot = AddStartClass(bootClass, scene);
 		if (boot == null)
 			return 1;
 		foreach (string field in fields)

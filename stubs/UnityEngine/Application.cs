@@ -1,7 +1,8 @@
 /*
  * Unity engine stand-in: Application (scenes, quit, paths, platform), Screen, SystemInfo, QualitySettings.
- * LoadLevel destroys every root object not kept by DontDestroyOnLoad and tells the host
- * (EnginePlayer.LevelLoaded), which adds the scene's start class.
+ * LoadLevel destroys every root object not kept by DontDestroyOnLoad, leaves what Unity's empty
+ * scene holds (a Main Camera) and tells the host (EnginePlayer.LevelLoaded), which adds the
+ * scene's start class.
  */
 using System;
 using System.IO;
@@ -54,6 +55,7 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.objects.ToArray())
 				if (!go.m_Destroyed && ReferenceEquals(go.transform.m_Parent, null) && !go.m_DontDestroy) Engine.DestroyNow(go);
 			levelName = name;
+			Engine.NewScene();
 			EnginePlayer.RaiseLevelLoaded(name);
 		}
 

@@ -44,6 +44,15 @@ namespace UnityEngine
 				}
 		}
 
+		// What Unity's empty scene holds: a camera tagged MainCamera (unless one persists).
+		internal static void NewScene()
+		{
+			if (Camera.main != null) return;
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+		}
+
 		// A type by its name, in all loaded assemblies (components first).
 		internal static Type FindType(string name)
 		{

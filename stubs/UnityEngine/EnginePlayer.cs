@@ -17,6 +17,7 @@ namespace UnityEngine
 
 		// Everything back to the start: objects (DontDestroyOnLoad ones too), coroutines, time, input,
 		// the quit flag, the level name, loaded resources, the random sequence; PlayerPrefs reload from their file.
+		// The scene is then Unity's empty scene: a Main Camera.
 		public static void Reset(string levelName = "")
 		{
 			Engine.Reset();
@@ -27,6 +28,7 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Random.rng = new System.Random(Random.Seed);
 			Screen.w = 1024; Screen.h = 768;
+			Engine.NewScene();
 		}
 
 		public static void Frame() { Engine.RunFrame(); }

@@ -1,9 +1,15 @@
 /*
- * Runs the game on the engine stand-in as the host does: a fresh engine and PlayerPrefs file for
- * each test, a boot object with its start class, frames, and the player's input.
+ * Runs the game on the engine stand-in as the host does: for each test a fresh engine, a fresh
+ * PlayerPrefs file and the game's static state as a new process has it; then a boot object with
+ * its start class, frames, and the player's input. Objects of the unwritten scenes that a job looks
+ * up are built by the tests with Objects().
  */
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,12 +18,16 @@ using Xunit;
 public class Play : IDisposable
 {
 	public const int FramesPerSecond = 30;
+	public static readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt");
+
+	static List<KeyValuePair<FieldInfo, object>> _statics;
 
 	public Play()
 	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt"));
-		File.Delete(Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS"));
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsFile);
+		File.Delete(PrefsFile);
 		EnginePlayer.Reset();
+		RestoreStatics();
 	}
 
 	public virtual void Dispose()
@@ -25,9 +35,56 @@ public class Play : IDisposable
 		EnginePlayer.Reset();
 	}
 
+	// The static fields of the game and the plug-ins as they are before the first test (read in an
+	// empty scene, whose Main Camera some type initializers read), put back before each test
+	// (collections as fresh copies), so singletons are built again.
+	static void RestoreStatics()
+	{
+		if (_statics == null)
+		{
+			_statics = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Assembly assembly in new[] { typeof(EntryPoint).Assembly, typeof(GoogleIAB).Assembly })
+				foreach (Type type in assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!field.IsLiteral && !field.IsInitOnly)
+							_statics.Add(new KeyValuePair<FieldInfo, object>(field, Copy(field.GetValue(null))));
+			EnginePlayer.Reset();
+		}
+		foreach (KeyValuePair<FieldInfo, object> entry in _statics)
+			entry.Key.SetValue(null, Copy(entry.Value));
+	}
+
+	static object Copy(object value)
+	{
+		if (value is ICollection && !(value is Array) && value.GetType().GetConstructor(new[] { value.GetType() }) == null)
+		{
+			ConstructorInfo fromEnumerable = value.GetType().GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsGenericType && c.GetParameters()[0].ParameterType.GetGenericTypeDefinition() == typeof(IEnumerable<>));
+			if (fromEnumerable != null)
+				return fromEnumerable.Invoke(new[] { value });
+		}
+		return value is Array array ? array.Clone() : value;
+	}
+
 	public static T Boot<T>(string objectName = null) where T : MonoBehaviour
 	{
 		return new GameObject(objectName ?? typeof(T).Name).AddComponent<T>();
+	}
+
+	// Builds scene objects by path ("Root/Child"), each with the given components.
+	public static GameObject Objects(string path, params Type[] components)
+	{
+		GameObject found = GameObject.Find(path);
+		if (found == null)
+		{
+			int slash = path.LastIndexOf('/');
+			found = new GameObject(path.Substring(slash + 1));
+			if (slash > 0)
+				found.transform.parent = Objects(path.Substring(0, slash)).transform;
+		}
+		foreach (Type component in components)
+			if (found.GetComponent(component) == null)
+				found.AddComponent(component);
+		return found;
 	}
 
 	public static void Frames(int count)
@@ -51,5 +108,17 @@ public class Play : IDisposable
 	{
 		EnginePlayer.Click(x, y);
 		Frames(2);
+	}
+
+	public static void Type(string text)
+	{
+		EnginePlayer.Type(text);
+		Frames(1);
+	}
+
+	public static void Touch(int fingers, float seconds = 0f)
+	{
+		EnginePlayer.Touch(fingers, seconds);
+		Frames(2 + (int)(seconds * FramesPerSecond));
 	}
 }

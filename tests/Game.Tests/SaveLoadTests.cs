@@ -1,0 +1,46 @@
+/*
+ * Save and load of a game (Adventure.Save / Load through PlayerPrefs): the loaded logic tree
+ * rebuilds every element from its definition file, in the state and with the variables it had.
+ */
+using PelveTec.AdventureEngine;
+using PelveTec.XMLScript;
+using Xunit;
+
+public class SaveLoadTests : Play
+{
+	public SaveLoadTests()
+	{
+		ApplicationManager.current.StopFromDestroy(Adventure.current);
+		Adventure.current = null;
+		ApplicationManager.current.Stop(ScriptManager.current);
+		ScriptManager.Locator.AddExternalLocator(new ScriptAdventureLocator());
+		ScriptManager.Locator.AddExternalLocator(new ScriptApplicationManagerLocator());
+		ApplicationManager.current.Run(new ScriptManager(ResourcesManager.Self.GetXMLScriptAliasFilePath()));
+		ApplicationManager.current.Services.Add("AdventureLogicUtils", AdventureLogicUtils.Self);
+		Adventure.CreateAndRun("Eymerich_AMCARC").New();
+	}
+
+	static AdventureElementLogic Element(string id)
+	{
+		return Adventure.current.logic.GetElementByID(id);
+	}
+
+	[Fact]
+	public void ASavedGameLoadsWithEveryElementsStateAndVariables()
+	{
+		Element("ITEM_AMCARC01_Chiave").ChangeState("IN_INVENTORY");
+		Element("ITEM_AMCARC01_Chiave").variables.SetString("Looked", "yes");
+		Element("USER").variables.SetFloat("Points", 3);
+		Adventure.current.Save(2);
+
+		Adventure.current.New();
+		Assert.Equal("IN_SCENE", Element("ITEM_AMCARC01_Chiave").CurrentStateID);
+
+		Adventure.current.Load(2);
+		AdventureElementLogic key = Element("ITEM_AMCARC01_Chiave");
+		Assert.Equal("IN_INVENTORY", key.CurrentStateID);
+		Assert.Equal("yes", key.variables.GetString("Looked", string.Empty));
+		Assert.Equal(3f, Element("USER").variables.GetFloat("Points"));
+		Assert.True(key.Def.ByID.ContainsKey("USED"));
+	}
+}
