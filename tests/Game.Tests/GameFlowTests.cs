@@ -18,4 +18,14 @@ public class GameFlowTests : Play
 		Assert.IsType<AdventureMainState_Menu>(EntryPoint.Self.currentAdventure.StateManager.Current);
 		Assert.NotNull(MainMenu.instance.currentState);
 	}
+
+	[Fact]
+	public void AutoStartStartsANewGameInTheFirstScene()
+	{
+		Adventure adventure = Scenes.NewGame();
+
+		Assert.IsType<AdventureMainState_Game>(adventure.StateManager.Current);
+		Assert.IsType<PelveTec.AdventureEngine.ViewModes.Default.AdventureView_Default_State_Navigation>((adventure.view as AdventureView).StateManager.Current);
+		Assert.Equal("SCENE_AMCARC01", AdventureLogicUtils.Self.currentCharacterElement.parent.Def.ID);
+	}
 }

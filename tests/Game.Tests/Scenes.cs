@@ -47,4 +47,20 @@ public static class Scenes
 		foreach (string name in MainMenuPlaceHolders)
 			Play.Objects(name);
 	}
+
+	// A new game as AutoStart starts it, with the GUI root and the root object of each scene of the
+	// shipped data, once the first scene is in Navigation.
+	public static PelveTec.AdventureEngine.Adventure NewGame(params string[] skinNames)
+	{
+		Gui(skinNames);
+		foreach (string root in new[] { "AMCARC01", "AMCARC05", "AMCARC12_SFI01", "DEMO_END", "AMCARC_INFO", "AMCARC_MAP" })
+		{
+			string name = root;
+			OnLoad(name, () => Play.Objects(name));
+		}
+		EntryPoint entry = Play.Boot<EntryPoint>("_Main");
+		entry.AutoStart = true;
+		Play.Seconds(2);
+		return PelveTec.AdventureEngine.Adventure.current;
+	}
 }
