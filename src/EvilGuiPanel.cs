@@ -2,7 +2,8 @@
  * EvilGui panel: a skinned rectangle. It draws the skin's panel texture over w x h pixels, the
  * panelBorderSize pixels of each edge kept unstretched, tinted with the skin's panelColor.
  * Components created with a panel as parent are placed inside it and clipped to the area given to
- * setClipArea. A panel gathers clicks, so the components under it don't get them.
+ * setClipArea. A panel takes no clicks of its own (the full-screen fade panel of a new game stays
+ * over the scene); one that registers a mouse delegate does.
  */
 using UnityEngine;
 
@@ -69,7 +70,7 @@ public class EvilGuiPanel : EvilGuiComponent {
 		cmp.InitGui(x, y, w, h, verticalAlign, horizontalAlign);
 		cmp.evilgui = gui;
 		cmp.setSkin("Panel");
-		cmp.gatherClicks = true;
+		cmp.gatherClicks = false;
 
 		cmp.transform.Rotate(0,0,0);
 		return cmp;

@@ -1,8 +1,8 @@
 /*
  * Unity engine stand-in: Application (scenes, quit, paths, platform), Screen, SystemInfo, QualitySettings.
- * LoadLevel destroys every root object not kept by DontDestroyOnLoad, leaves what Unity's empty
- * scene holds (a Main Camera) and tells the host (EnginePlayer.LevelLoaded), which adds the
- * scene's start class.
+ * LoadLevel, at the end of the frame, destroys every root object not kept by DontDestroyOnLoad,
+ * leaves what Unity's empty scene holds (a Main Camera) and tells the host
+ * (EnginePlayer.LevelLoaded), which adds the scene's start class.
  */
 using System;
 using System.IO;
@@ -50,8 +50,20 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static string loadedLevelName { get { return levelName; } }
 
+		internal static string pendingLevel;
+
+		// As in Unity, the load happens at the end of the current frame (the last level asked for);
+		// until then the old scene's objects stay and the code after the call runs on.
 		public static void LoadLevel(string name)
 		{
+			pendingLevel = name;
+		}
+
+		internal static void LoadPendingLevel()
+		{
+			if (pendingLevel == null) return;
+			string name = pendingLevel;
+			pendingLevel = null;
 			foreach (GameObject go in Engine.objects.ToArray())
 				if (!go.m_Destroyed && ReferenceEquals(go.transform.m_Parent, null) && !go.m_DontDestroy) Engine.DestroyNow(go);
 			levelName = name;

@@ -1,7 +1,8 @@
 /*
  * Unity engine stand-in: the frame loop and the scene's bookkeeping (not a Unity type).
  * One Frame(): the input, mouse messages, Start for new scripts, FixedUpdate, Update, navigation
- * agents, coroutines, LateUpdate, OnGUI, then the objects destroyed this frame go, and Time advances.
+ * agents, coroutines, LateUpdate, OnGUI, then the objects destroyed this frame go, the level asked
+ * for is loaded, and Time advances.
  * A script's exception is logged with Debug.LogError and the frame goes on, as in Unity.
  */
 using System;
@@ -225,9 +226,15 @@ namespace UnityEngine
 		{
 			Input.BeginFrame();
 			MouseMessages();
+			// Scripts added by a Start get their Start in the same pass, as in Unity.
 			MonoBehaviour[] list = behaviours.ToArray();
-			foreach (MonoBehaviour mb in list)
-				if (!mb.m_Started && Runnable(mb)) { mb.m_Started = true; CallMessage(mb, "Start"); }
+			for (bool more = true; more; )
+			{
+				more = false;
+				foreach (MonoBehaviour mb in list)
+					if (!mb.m_Started && Runnable(mb)) { mb.m_Started = true; more = true; CallMessage(mb, "Start"); }
+				list = behaviours.ToArray();
+			}
 			foreach (string message in new[] { "FixedUpdate", "Update" })
 				foreach (MonoBehaviour mb in list)
 					if (mb.m_Started && Runnable(mb)) CallMessage(mb, message);
@@ -246,6 +253,7 @@ namespace UnityEngine
 			float now = Time.time + 1e-4f;
 			foreach (KeyValuePair<Object, float> p in destroyQueue.ToArray())
 				if (p.Value <= now) { destroyQueue.Remove(p); DestroyNow(p.Key); }
+			Application.LoadPendingLevel();
 			Time.m_Frame++;
 			Input.EndFrame();
 		}

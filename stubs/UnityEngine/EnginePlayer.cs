@@ -24,6 +24,7 @@ namespace UnityEngine
 			Input.Reset();
 			Application.quitRequested = false;
 			Application.levelName = levelName;
+			Application.pendingLevel = null;
 			Resources.Clear();
 			PlayerPrefs.Reload();
 			Random.rng = new System.Random(Random.Seed);

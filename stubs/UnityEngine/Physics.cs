@@ -1,6 +1,7 @@
 /*
  * Unity engine stand-in: colliders and ray tests. Rays hit active, enabled SphereColliders and
- * BoxColliders (world bounds from the transform's position and scale); other colliders are holders.
+ * BoxColliders (world bounds from the transform's position and scale) and the triangles of
+ * MeshColliders (whose hits give the texture coordinate); other colliders are holders.
  */
 using System;
 
@@ -18,6 +19,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
+		[NonSerialized] internal Vector2 m_HitCoord;
 
 		public Bounds bounds { get { return WorldBounds(); } }
 		internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
@@ -28,7 +30,7 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			float d;
 			if (!Intersect(ray, out d) || d > distance) return false;
-			hitInfo = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d) };
+			hitInfo = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d), textureCoord = m_HitCoord };
 			return true;
 		}
 	}
@@ -63,7 +65,41 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class MeshCollider : Collider { }
+	public sealed class MeshCollider : Collider
+	{
+		Mesh m_Mesh;
+		// the mesh of the object's MeshFilter, as Unity gives a new MeshCollider
+		public Mesh sharedMesh
+		{
+			get { if (m_Mesh == null) { MeshFilter mf = GetComponent<MeshFilter>(); if (mf != null) m_Mesh = mf.m_Mesh; } return m_Mesh; }
+			set { m_Mesh = value; }
+		}
+
+		// the nearest triangle the ray crosses (either side), and the texture coordinate there
+		internal override bool Intersect(Ray ray, out float distance)
+		{
+			distance = float.MaxValue;
+			Mesh mesh = sharedMesh;
+			if (mesh == null) return false;
+			Vector3[] v = mesh.vertices;
+			for (int i = 0; i < v.Length; i++) v[i] = transform.TransformPoint(v[i]);
+			int[] tri = mesh.triangles;
+			Vector2[] uv = mesh.uv;
+			for (int i = 0; i + 2 < tri.Length; i += 3)
+			{
+				Vector3 a = v[tri[i]], e1 = v[tri[i + 1]] - a, e2 = v[tri[i + 2]] - a;
+				Vector3 p = Vector3.Cross(ray.direction, e2);
+				float det = Vector3.Dot(e1, p);
+				if (Math.Abs(det) < 1e-12f) continue;
+				Vector3 s = ray.origin - a, q = Vector3.Cross(s, e1);
+				float u = Vector3.Dot(s, p) / det, w = Vector3.Dot(ray.direction, q) / det, t = Vector3.Dot(e2, q) / det;
+				if (u < 0 || w < 0 || u + w > 1 || t < 0 || t >= distance) continue;
+				distance = t;
+				m_HitCoord = uv.Length == v.Length ? uv[tri[i]] * (1 - u - w) + uv[tri[i + 1]] * u + uv[tri[i + 2]] * w : Vector2.zero;
+			}
+			return distance < float.MaxValue;
+		}
+	}
 
 	public sealed class Rigidbody : Component
 	{

@@ -20,21 +20,24 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		Material m_Shared;
-		[NonSerialized] Material m_Instance;
+		Material[] m_Materials = new Material[0];
 
-		public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; m_Instance = null; } }
-		// the renderer's own copy of the shared material, made at first use
-		public Material material
+		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
+		// The renderer's own copies: at first use each material that another renderer or the code
+		// holds is replaced by a copy that this renderer owns (a default one where none is set).
+		public Material material { get { return materials[0]; } set { sharedMaterial = value; } }
+		public Material[] materials
 		{
 			get
 			{
-				if (m_Instance == null) m_Instance = m_Shared != null ? new Material(m_Shared) : new Material(Shader.Find("Diffuse"));
-				return m_Instance;
+				if (m_Materials.Length == 0) m_Materials = new Material[1];
+				for (int i = 0; i < m_Materials.Length; i++)
+					if (m_Materials[i] == null || m_Materials[i].m_Owner != this)
+						m_Materials[i] = new Material(m_Materials[i] ?? new Material(Shader.Find("Diffuse"))) { m_Owner = this };
+				return (Material[])m_Materials.Clone();
 			}
-			set { m_Shared = m_Instance = value; }
+			set { m_Materials = (Material[])value.Clone(); }
 		}
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 
 		// From the mesh's vertices when there is one, else a unit box scaled by the transform.
 		public Bounds bounds
@@ -77,6 +80,7 @@ namespace UnityEngine
 
 		public Shader shader;
 		public int renderQueue = 2000;
+		internal Renderer m_Owner;
 
 		public Material(Shader shader) { this.shader = shader; m_NameRaw = shader != null ? shader.name : ""; }
 		internal Material(Material source)
@@ -95,12 +99,14 @@ namespace UnityEngine
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetColor(string propertyName, Color color) { m_Props[propertyName] = color; }
 		public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
+		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTexture(string propertyName, Texture texture) { m_Props[propertyName] = texture; }
 		public Vector2 mainTextureOffset { get { return Get("_MainTex_Offset", Vector2.zero); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return Get("_MainTex_Scale", Vector2.one); } set { m_Props["_MainTex_Scale"] = value; } }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Props[propertyName + "_Offset"] = offset; }
+		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_Offset", Vector2.zero); }
 	}
 
 	public class Texture : Object
@@ -150,6 +156,40 @@ namespace UnityEngine
 			SetPixels(destX, destY, w, h, black);
 		}
 		public void Apply() { }
+
+		// Packs the textures into this one, resized to the smallest power-of-two size up to
+		// maximumAtlasSize a side that holds them in rows (all scaled down by halves while none
+		// does), and gives where each went, in texture coordinates.
+		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize)
+		{
+			int[] order = Enumerable.Range(0, textures.Length).OrderByDescending(i => textures[i].height).ToArray();
+			for (float scale = 1f; ; scale *= 0.5f)
+				for (int n = 0; 1 << ((n + 1) / 2) <= maximumAtlasSize; n++)
+				{
+					int w = 1 << ((n + 1) / 2), h = 1 << (n / 2);
+					int[] xs = new int[textures.Length], ys = new int[textures.Length], ws = new int[textures.Length], hs = new int[textures.Length];
+					int x = 0, y = 0, row = 0;
+					bool fits = true;
+					foreach (int i in order)
+					{
+						ws[i] = Mathf.CeilToInt(textures[i].width * scale); hs[i] = Mathf.CeilToInt(textures[i].height * scale);
+						if (x > 0 && x + ws[i] > w) { x = 0; y += row + padding; row = 0; }
+						xs[i] = x; ys[i] = y;
+						x += ws[i] + padding; row = Math.Max(row, hs[i]);
+						if (ws[i] > w || y + hs[i] > h) { fits = false; break; }
+					}
+					if (!fits) continue;
+					m_Width = w; m_Height = h; m_Pixels = null;
+					Rect[] rects = new Rect[textures.Length];
+					for (int i = 0; i < textures.Length; i++)
+					{
+						for (int j = 0; j < hs[i]; j++)
+							for (int k = 0; k < ws[i]; k++) Pixels[(ys[i] + j) * w + xs[i] + k] = textures[i].GetPixel((int)(k / scale), (int)(j / scale));
+						rects[i] = new Rect((float)xs[i] / w, (float)ys[i] / h, (float)ws[i] / w, (float)hs[i] / h);
+					}
+					return rects;
+				}
+		}
 
 		// RGBA, 8 bits a channel, rows from the top
 		public byte[] EncodeToPNG()

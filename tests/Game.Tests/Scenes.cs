@@ -21,7 +21,7 @@ public static class Scenes
 		foreach (string name in skinNames)
 			skins.skins.Add(new EvilGuiSkin(name));
 		gui.guiSkins = new[] { skins };
-		gui.fonts = new List<EvilGuiFont>();
+		gui.fonts = new List<EvilGuiFont> { new PlainFont() };
 		UnityEngine.Object.DontDestroyOnLoad(root);
 		UnityEngine.Object.DontDestroyOnLoad(guiCamera);
 		root.active = true;
@@ -63,4 +63,27 @@ public static class Scenes
 		Play.Seconds(2);
 		return PelveTec.AdventureEngine.Adventure.current;
 	}
+
+	// The font of the GUI root: the skins name none, so labels find this one (no name either);
+	// every glyph is a square of the font's size (the art is blank).
+	public class PlainFont : EvilGuiFont
+	{
+		public PlainFont()
+		{
+			baseSize = 16;
+			loaded = true;
+			EvilGuiChar glyph = new EvilGuiChar { width = 16, height = 16, xadvance = 16, letter = "?" };
+			charTable = new Dictionary<string, EvilGuiChar> { { "?", glyph }, { " ", glyph } };
+		}
+	}
+
+	// Every skin the in-game interface sets (the game bar, labels, talk, inventory, pause, consoles).
+	public static readonly string[] GameSkins = {
+		"AnswerButton", "AnswerButton_small", "AnswerButtonDislessia", "BarFrame", "BarFrameSimple", "Button",
+		"DislessiaPanel", "DislessiaPanel1", "EmptyContainer", "EmptyImageButton", "Evil-Console", "Evil-Console-Textbox",
+		"HintLabel", "Image", "ImageButton", "InputText", "InputTextSaveButton", "InputTextSuggestion", "IntroFadeOut",
+		"InventoryContainer", "InventoryContainerNEW", "InventoryItem", "Label", "Panel", "PanelComplexDialogue",
+		"PanelComplexDialogue_Text", "PanelComplexDialogue_Title", "SelectedElementLabel", "SelectedElementLabelDislessia",
+		"SplashText01", "SplashText02", "TalkContainer", "TalkLabel", "TalkLabelLeft", "Text",
+	};
 }

@@ -1,0 +1,187 @@
+/*
+ * The minigames of the library (AMCARC07), the prison (AMCARC08, AMCARC10, AMCARC11), the wood
+ * (AMCARC12) and the village (AMVILL01), each run from a new game through the run-minigame
+ * command on its element, played with the actions, drops and state changes its states expect, up
+ * to its success and the way back to the last scene (or, without success, its exit).
+ */
+using System;
+using PelveTec.AdventureEngine;
+using PelveTec.AdventureEngine.ViewModes.Default;
+using UnityEngine;
+using Xunit;
+
+public class MiniGameTestsB : Play
+{
+	// A new game in SCENE_AMCARC01 whose character runs the element's minigame as a script does;
+	// build makes the objects of the minigame's scene (named as its class) when the game loads it.
+	static AdventureElementLogic Run(string className, Action build)
+	{
+		Scenes.OnLoad(className, build);
+		Scenes.NewGame(Scenes.GameSkins);
+		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", "MINIGAME_" + className);
+		Seconds(2);
+		Assert.Equal(className, MiniGame.current.GetType().Name);
+		return Element("MINIGAME_" + className);
+	}
+
+	static AdventureElementLogic Element(string id)
+	{
+		return Adventure.current.logic.GetElementByID(id);
+	}
+
+	// The character does the action on the element, as the action ring fires it.
+	static void Fire(string elementID, string actionID)
+	{
+		Element(elementID).actions.FireAction(actionID, "EYMERICH");
+		Frames(1);
+	}
+
+	// Drags the item from the inventory and drops it on the element.
+	static void Drop(string itemID, string elementID)
+	{
+		AdventureView_Default view = (AdventureView_Default)Adventure.current.view;
+		AdventureView_Default_State_DraggingItems dragging = view.ChangeState<AdventureView_Default_State_DraggingItems>();
+		dragging.currentDraggingItem = Element(itemID);
+		dragging.DropDo(Element(elementID));
+		Frames(1);
+	}
+
+	static void Take(params string[] itemIDs)
+	{
+		foreach (string id in itemIDs)
+		{
+			AdventureLogicUtils.Self.currentCharacterElement.inventory.AddItem(id);
+			Element(id).ChangeState("IN_INVENTORY");
+		}
+	}
+
+	static GameObject[] Build(string names, params Type[] components)
+	{
+		return Array.ConvertAll(names.Split(' '), name => Objects(name, components));
+	}
+
+	// The minigame ended: its element in SUCCESS (or not), the character back in the first scene.
+	static void Ended(AdventureElementLogic minigame, bool success)
+	{
+		Assert.Equal(success ? "SUCCESS" : "ACTIVE", minigame.CurrentStateID);
+		Seconds(3);
+		Assert.Null(MiniGame.current);
+		Assert.Equal("SCENE_AMCARC01", AdventureLogicUtils.Self.currentSceneElement.Def.ID);
+	}
+
+	[Fact]
+	public void AMCARC12_SFI01_TakingTheAcornSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMCARC12_SFI01", () => Build("PartiScoia Ghianda1 OcchioChiuso Occhio1_1", typeof(MeshRenderer)));
+		Fire("Ghianda", "TAKE");
+		Assert.True(AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild("ITEM_CMP01_GhiandaDoppia"));
+		Seconds(3.5f);
+		Ended(minigame, true);
+	}
+
+	[Fact]
+	public void AMCARC12_SFI02_ObservingTheAcornThenClickingSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMCARC12_SFI02", () => Build("Luce ambiente_back GhiandaDoppia OcchioDx OcchioSx", typeof(MeshRenderer)));
+		Fire("GhiandaDoppia", "OBSERVE");
+		Seconds(1);
+		Click(100, 100);
+		Ended(minigame, true);
+	}
+
+	[Fact]
+	public void AMCARC10_SFI01_TheRightNoteOnThePaperSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMCARC10_SFI01", () =>
+		{
+			Build("AMCARC10-SFI01_Notes/Note01 AMCARC10-SFI01_Notes/Note02 AMCARC10-SFI01_Notes/Note03 paper MainCameraIntroTarget");
+		});
+		Fire("Note01", "OBSERVE");
+		Fire("paper", "OBSERVE");
+		Fire("Note03", "OBSERVE");
+		Seconds(2);
+		Fire("paper", "OBSERVE");
+		Seconds(9);
+		Assert.Equal("ACTIVE", minigame.CurrentStateID);
+		Seconds(1.5f);
+		Ended(minigame, true);
+	}
+
+	[Fact]
+	public void AMCARC11_SFI01_ExitsOnceItsLineIsSaid()
+	{
+		AdventureElementLogic minigame = Run("AMCARC11_SFI01", () => { });
+		Assert.IsType<AdventureView_Default_State_Talk>(((AdventureView)Adventure.current.view).StateManager.Current);
+		Seconds(1);
+		Click(100, 100);
+		Ended(minigame, false);
+	}
+
+	[Fact]
+	public void AMVILL01_SFI01_TheBodyThenEachWoundThenTheEarSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMVILL01_SFI01", () =>
+		{
+			Build("OsservaCadavere1 OsservaCadavere2 OsservaCadavere3 OsservaCadavere4", typeof(BoxCollider));
+			Build("OsservaCadavereDettaglio1 OsservaCadavereDettaglio2 OsservaCadavereDettaglio3 OsservaCadavereDettaglio3b OsservaCadavereDettaglio4 OsservaCadavereDettaglio5 OsservaCadavereDettaglio6 OsservaCadavereDettaglio6b OsservaCadavereDettaglio7", typeof(BoxCollider));
+			Build("ScenaCadavereDettaglio");
+			Build("PlaneCadavere", typeof(MeshRenderer), typeof(FadeObject));
+			Build("OrecchioGrande", typeof(MeshRenderer), typeof(Animation));
+		});
+		foreach (string part in new[] { "1", "2", "3", "4", "1" })
+			Fire("OsservaCadavere" + part, "OBSERVE");
+		Assert.IsType<MiniGames.AMCARC10SFI01.AMVILL01_SFI01_State1>(MiniGame.current.StateManager.Current);
+		foreach (string part in new[] { "1", "3b", "4", "5", "6", "7", "7" })
+			Fire("OsservaCadavereDettaglio" + part, "OBSERVE");
+		Assert.True(GameObject.Find("OrecchioGrande").renderer.enabled);
+		Seconds(2.5f);
+		Click(100, 100);
+		Ended(minigame, true);
+	}
+
+	[Fact]
+	public void AMCARC08_SFI01_TheDrawerTrickThenThePiecesGiveBothVials()
+	{
+		AdventureElementLogic minigame = Run("AMCARC08_SFI01", () =>
+		{
+			Build("cassettoGameObject Serratura Cassetto");
+			Build("pieceA1 pieceA2 pieceB1 pieceB2", typeof(MeshRenderer));
+		});
+		foreach (string action in new[] { "HIT", "PULL", "PRESS", "MOVE" })
+			Fire("Cassetto", action);
+		Fire("pieceA1", "TAKE");
+		Fire("pieceB1", "TAKE");
+		Assert.IsType<MiniGames.AMCARC08SFI01.AMCARC08_SFI01_State5>(MiniGame.current.StateManager.Current);
+		Seconds(6);
+		Fire("ITEM_Veleno", "TAKE");
+		Fire("ITEM_Antidoto", "TAKE");
+		Assert.True(AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild("ITEM_Antidoto"));
+		Seconds(2);
+		Ended(minigame, true);
+	}
+
+	[Fact]
+	public void AMCARC08_SFI02_TheKnifeTheThreePiecesThenTheBarsOpenTheTrapdoor()
+	{
+		AdventureElementLogic minigame = Run("AMCARC08_SFI02", () =>
+		{
+			foreach (GameObject crust in Build("Incrostazione1 Incrostazione2 Incrostazione3 Incrostazione4 Incrostazione5 Incrostazione6 IncrostazioneProva", typeof(MeshRenderer), typeof(BoxCollider), typeof(AudioSource)))
+				crust.renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = new Texture2D(1024, 1024) };
+			Build("Particle1 Particle2 Particle3", typeof(ParticleSystem));
+			Build("incrostazione Coltello Triangolo1 Esagono1 Sbarra1_1 Barra1 SbarraContainer", typeof(MeshRenderer), typeof(BoxCollider));
+			Build("ColtelloPos Botola TestaSbarra BarraGoal TestaSbarraGoal SbarraContainerGoal BotolaGoal");
+		});
+		Take("ITEM_Coltellino", "ITEM_MetalPiece1", "ITEM_MetalPiece2", "ITEM_MetalPiece3");
+		Drop("ITEM_Coltellino", "incrostazione");
+		Assert.IsType<MiniGames.AMCARC10SFI01.AMCARC08_SFI02_State1>(MiniGame.current.StateManager.Current);
+		Keys(KeyCode.LeftShift);
+		Assert.Equal("GRATTATO", minigame.CurrentStateID);
+		foreach (string piece in new[] { "1", "2", "3" })
+			Drop("ITEM_MetalPiece" + piece, "incrostazione");
+		Assert.IsType<MiniGames.AMCARC10SFI01.AMCARC08_SFI02_State3>(MiniGame.current.StateManager.Current);
+		foreach (string bar in new[] { "Sbarra1_1", "SbarraContainer", "Barra1" })
+			Fire(bar, "USE");
+		Seconds(3.5f);
+		Ended(minigame, true);
+	}
+}
