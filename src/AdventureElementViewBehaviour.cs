@@ -63,7 +63,7 @@ public class AdventureElementViewBehaviour : MonoBehaviour, IAdventureElementVie
 			{
 				selectableScript = this.gameObject.AddComponent<AccessibileSelectableElement>();
 			}
-			if(accessibilityLayer != null)
+			if(!string.IsNullOrEmpty(accessibilityLayer))
 			{
 				selectableScript.accessibilityLayer = accessibilityLayer;
 			}

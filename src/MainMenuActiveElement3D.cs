@@ -88,7 +88,7 @@ public class MainMenuActiveElement3D : MonoBehaviour, IMainMenuActiveElement {
     
     public void OnDisable() {
         try {
-            MainMenu.instance.currentState.elementMananger.RemoveActiveElement(this);
+            _manager.RemoveActiveElement(this);
         }
         catch (System.Exception e) {
             Debug.Log("ERROR MENU");

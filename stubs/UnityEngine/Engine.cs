@@ -23,8 +23,8 @@ namespace UnityEngine
 		static Dictionary<string, Type> types = new Dictionary<string, Type>();
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		// What Unity's serializer gives a new script: its serialized arrays, lists and strings are
-		// empty, not null, and its serializable plain classes exist.
+		// What Unity's serializer gives a new script: its serialized arrays, lists (of serializable
+		// types) and strings are empty, not null, and its serializable plain classes exist.
 		internal static void InitSerializedFields(object target, int depth)
 		{
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
@@ -34,8 +34,8 @@ namespace UnityEngine
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					Type ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(target, string.Empty);
-					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (ft.IsArray && ft.GetArrayRank() == 1) { if (Serialized(ft.GetElementType())) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0)); }
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { if (Serialized(ft.GetGenericArguments()[0])) f.SetValue(target, Activator.CreateInstance(ft)); }
 					else if (depth < 3 && ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(ft))
 					{
 						object value = Activator.CreateInstance(ft);
@@ -43,6 +43,12 @@ namespace UnityEngine
 						f.SetValue(target, value);
 					}
 				}
+		}
+
+		// The element types whose arrays and lists Unity serializes (others stay null).
+		static bool Serialized(Type t)
+		{
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsSerializable || (t.IsValueType && t.Namespace == "UnityEngine");
 		}
 
 		// What Unity's empty scene holds: a camera tagged MainCamera (unless one persists).

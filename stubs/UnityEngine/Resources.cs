@@ -4,11 +4,15 @@
  * images give a Texture2D (size from the header), .wav an AudioClip (length from the header),
  * .prefab an inactive template GameObject, anything else a TextAsset. Loaded assets are cached.
  * A .prefab is a plain text file with one line per object: "<path>: <ComponentType>, <ComponentType>";
- * the first line names the root, "#" starts a comment line.
+ * the first line names the root, "#" starts a comment line. A component may carry the values of its
+ * serialized fields, as a Unity prefab does: "<ComponentType>(field=value; field=a|b|c)"; a value of
+ * a GameObject, Transform or component field is the path of an object of the prefab ("" the root),
+ * one of an asset field is loaded from Resources, a blank placeholder where the art is missing.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -133,6 +137,7 @@ namespace UnityEngine
 		{
 			GameObject root = null;
 			Dictionary<string, GameObject> byPath = new Dictionary<string, GameObject>();
+			List<KeyValuePair<Component, string>> values = new List<KeyValuePair<Component, string>>();
 			foreach (string raw in text.Split('\n'))
 			{
 				string line = raw.Trim();
@@ -164,15 +169,73 @@ namespace UnityEngine
 					}
 				}
 				if (colon < 0) continue;
-				foreach (string typeName in line.Substring(colon + 1).Split(','))
+				foreach (string token in SplitTop(line.Substring(colon + 1)))
 				{
-					if (typeName.Trim().Length == 0) continue;
-					Type t = Engine.FindType(typeName.Trim());
-					if (t == null) Debug.LogWarning("Prefab " + root.m_NameRaw + ": no component type " + typeName.Trim());
-					else go.AddComponentInternal(t, false);
+					int open = token.IndexOf('(');
+					string typeName = (open < 0 ? token : token.Substring(0, open)).Trim();
+					if (typeName.Length == 0) continue;
+					Type t = Engine.FindType(typeName);
+					if (t == null) { Debug.LogWarning("Prefab " + root.m_NameRaw + ": no component type " + typeName); continue; }
+					Component c = go.AddComponentInternal(t, false);
+					if (open >= 0) values.Add(new KeyValuePair<Component, string>(c, token.Substring(open + 1).TrimEnd().TrimEnd(')')));
 				}
 			}
+			// field values are set once every object of the prefab exists, so they may point to any
+			foreach (KeyValuePair<Component, string> v in values)
+				foreach (string assignment in v.Value.Split(';'))
+				{
+					int eq = assignment.IndexOf('=');
+					if (eq < 0) continue;
+					string fieldName = assignment.Substring(0, eq).Trim();
+					FieldInfo f = v.Key.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (f == null) { Debug.LogWarning("Prefab " + root.m_NameRaw + ": no field " + fieldName + " in " + v.Key.GetType().Name); continue; }
+					string value = assignment.Substring(eq + 1).Trim();
+					if (f.FieldType.IsArray)
+					{
+						string[] parts = value.Split('|');
+						Array a = Array.CreateInstance(f.FieldType.GetElementType(), parts.Length);
+						for (int i = 0; i < parts.Length; i++) a.SetValue(FieldValue(f.FieldType.GetElementType(), parts[i].Trim(), root, byPath), i);
+						f.SetValue(v.Key, a);
+					}
+					else f.SetValue(v.Key, FieldValue(f.FieldType, value, root, byPath));
+				}
 			return root;
+		}
+
+		// the component list of a prefab line, split at the commas outside parentheses
+		static List<string> SplitTop(string list)
+		{
+			List<string> tokens = new List<string>();
+			int depth = 0, start = 0;
+			for (int i = 0; i <= list.Length; i++)
+			{
+				if (i == list.Length || (list[i] == ',' && depth == 0)) { tokens.Add(list.Substring(start, i - start)); start = i + 1; }
+				else if (list[i] == '(') depth++;
+				else if (list[i] == ')') depth--;
+			}
+			return tokens;
+		}
+
+		static object FieldValue(Type type, string value, GameObject root, Dictionary<string, GameObject> byPath)
+		{
+			if (type == typeof(string)) return value;
+			if (type.IsEnum) return Enum.Parse(type, value);
+			if (type.IsPrimitive) return Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go;
+				if (value.StartsWith(root.m_NameRaw + "/")) value = value.Substring(root.m_NameRaw.Length + 1);
+				if (value.Length == 0 || value == root.m_NameRaw) go = root;
+				else if (!byPath.TryGetValue("/" + value.Trim('/'), out go)) return null;
+				return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
+			}
+			Object asset = Load(value, type);
+			if (asset == null && type.GetConstructor(Type.EmptyTypes) != null)
+			{
+				asset = (Object)Activator.CreateInstance(type);
+				asset.m_NameRaw = value;
+			}
+			return asset;
 		}
 	}
 }

@@ -1,6 +1,11 @@
 /*
- * The minigame framework and minigames of AMCARC02, AMCARC04 and AMCARC05, from a new game.
+ * The minigame framework (run-minigame command, the minigame view creating the element's class,
+ * its states and handlers, clicks and drops forwarded to the current state, success, exit and the
+ * god's help step) and the minigames of the chapel (AMCARC02), the statues (AMCARC04) and the
+ * guard's room (AMCARC05), each run from a new game through the run-minigame command on its
+ * element and played with real clicks on its handlers, drops from the inventory or the god's help.
  */
+using System;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using UnityEngine;
@@ -8,42 +13,299 @@ using Xunit;
 
 public class MiniGameTestsA : Play
 {
-	static void State(string where)
+	// A new game in SCENE_AMCARC01 whose character runs the minigame element as a script does;
+	// build makes the objects of the minigame's Unity scene when the game loads it.
+	static AdventureElementLogic Run(string elementID, string className, string sceneName, Action build)
 	{
-		System.Console.WriteLine("## " + where + ": MG " + MiniGame.current + " state " + (MiniGame.current == null ? null : MiniGame.current.StateManager.Current) + " scene " + AdventureLogicUtils.Self.currentSceneElement.Def.ID + " view " + (Adventure.current.view as AdventureView).StateManager.Current + " level " + Application.loadedLevelName);
+		Scenes.OnLoad(sceneName, build);
+		Scenes.NewGame(Scenes.GameSkins);
+		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", elementID);
+		Seconds(2);
+		Assert.Equal(className, MiniGame.current.GetType().Name);
+		Assert.Equal(sceneName, Application.loadedLevelName);
+		return Element(elementID);
 	}
 
-	// A click on the named object, brought just in front of the main camera.
+	static AdventureElementLogic Run(string className, Action build)
+	{
+		return Run("MINIGAME_" + className, className, className, build);
+	}
+
+	static AdventureElementLogic Element(string id)
+	{
+		return Adventure.current.logic.GetElementByID(id);
+	}
+
+	// Scene objects, out of the camera's way until a click brings one in front of it.
+	static GameObject[] Build(string names, params Type[] components)
+	{
+		return Array.ConvertAll(names.Split(' '), name =>
+		{
+			GameObject go = Objects(name, components);
+			go.transform.position = new Vector3(0, -1000, 0);
+			return go;
+		});
+	}
+
+	static T Current<T>() where T : class
+	{
+		return MiniGame.current.StateManager.Current as T;
+	}
+
+	// The player clicks the object (brought just in front of the main camera, then put back).
 	static void ClickOn(string name)
 	{
 		GameObject go = GameObject.Find(name);
+		Vector3 position = go.transform.position;
 		Transform cam = Camera.main.transform;
-		go.transform.position = cam.position + cam.forward * 1f;
-		Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
-		EnginePlayer.MoveMouse(p.x, p.y);
+		go.transform.position = cam.position + cam.forward;
+		Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
+		EnginePlayer.MoveMouse(screen.x + 1, screen.y + 1);
 		Frames(1);
-		Click(p.x, p.y);
+		EnginePlayer.MoveMouse(screen.x, screen.y);
+		Frames(1);
+		Click(screen.x, screen.y);
+		go.transform.position = position;
 	}
 
-	[Fact]
-	public void Experiment()
+	// The line being spoken ends (the player skips it once it can be skipped).
+	static void EndTalk()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		Scenes.OnLoad("AMCARC05_SFI01", () => { Objects("AMCARC05_SFI01"); Objects("ITEM_Guardia_BaphometZoom"); Objects("ITEM_Guardia_EyeZoom"); Objects("ITEM_Guardia_BodyZoom"); });
-		State("start");
-		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", "MINIGAME_AMCARC05_SFI01");
+		Seconds(1.5f);
+		Keys(KeyCode.Space);
+		Frames(5);
+	}
+
+	static void Take(params string[] itemIDs)
+	{
+		foreach (string id in itemIDs)
+		{
+			AdventureLogicUtils.Self.currentCharacterElement.inventory.AddItem(id);
+			Element(id).ChangeState("IN_INVENTORY");
+		}
+	}
+
+	// The player asks for the god's help (Shift), once it may be asked again.
+	static void GodsHelp()
+	{
+		AdventureMainState_Game.SetCoolDownCounter(AdventureMainState_Game.COOLDOWNMAX);
+		Keys(KeyCode.LeftShift);
+		Frames(2);
+	}
+
+	// Clicks the middle of a GUI piece.
+	static void ClickGui(string name)
+	{
+		EvilGuiComponent piece = EvilGui.instance().getComponent(name);
+		Click(piece.rx + piece.w / 2, piece.ry + piece.h / 2);
+	}
+
+	// The player drags the item from the inventory and drops it on the element.
+	static void Drop(string itemID, string elementID)
+	{
+		AdventureView_Default view = (AdventureView_Default)Adventure.current.view;
+		AdventureView_Default_State_DraggingItems dragging = view.ChangeState<AdventureView_Default_State_DraggingItems>();
+		dragging.currentDraggingItem = Element(itemID);
+		dragging.DropDo(Element(elementID));
+		Frames(1);
+	}
+
+	// The minigame ended: its element in SUCCESS (or still ACTIVE), the character back in the
+	// scene it came from, with no minigame or handler left.
+	static void Ended(AdventureElementLogic minigame, bool success)
+	{
+		Assert.Equal(success ? "SUCCESS" : "ACTIVE", minigame.CurrentStateID);
 		Seconds(3);
-		State("in");
-		Seconds(1.5f); Keys(KeyCode.Space); Seconds(0.5f);
-		State("talk ended");
+		Assert.Null(MiniGame.current);
+		Assert.Null(AdventureMiniGameView.currentMinigame);
+		Assert.Equal("SCENE_AMCARC01", AdventureLogicUtils.Self.currentSceneElement.Def.ID);
+		Assert.Equal("AMCARC01", Application.loadedLevelName);
+		Assert.IsType<AdventureView_Default_State_Navigation>(((AdventureView_Default)Adventure.current.view).StateManager.Current);
+	}
+
+	// ---- AMCARC05: the guard's room
+
+	[Fact]
+	public void AMCARC05_SFI01_ObservingTheBaphometSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMCARC05_SFI01", () => Build("AMCARC05_SFI01 ITEM_Guardia_BaphometZoom ITEM_Guardia_EyeZoom ITEM_Guardia_BodyZoom"));
+		EndTalk();
+		ClickOn("ITEM_Guardia_EyeZoom");
+		EndTalk();
+		Assert.Equal("ACTIVE", minigame.CurrentStateID);
 		ClickOn("ITEM_Guardia_BaphometZoom");
-		Seconds(1);
-		State("clicked");
-		Seconds(1.5f); Keys(KeyCode.Space); Seconds(0.5f);
-		State("talk ended");
-		System.Console.WriteLine(Adventure.current.logic.GetElementByID("MINIGAME_AMCARC05_SFI01").CurrentStateID);
-		Seconds(3);
-		State("end");
-		System.Console.WriteLine(Adventure.current.logic.GetElementByID("MINIGAME_AMCARC05_SFI01").CurrentStateID);
+		EndTalk();
+		Ended(minigame, true);
+	}
+
+	// No success: the poison shows its drops, then the player leaves by the back icon.
+	[Fact]
+	public void AMCARC05_SFI02_PoisonOnTheBaphometThenBack()
+	{
+		AdventureElementLogic minigame = Run("AMCARC05_SFI02", () =>
+		{
+			Build("AMCARC05_SFI02 ITEM_BaphometOnPanni DropSplash", typeof(MeshRenderer));
+			Build("Drops", typeof(ParticleSystem))[0].GetComponent<ParticleSystem>().enableEmission = false;
+		});
+		Take("ITEM_Veleno");
+		Drop("ITEM_Veleno", "ITEM_BaphometOnPanni");
+		Seconds(2);
+		Assert.Equal("AVVELENANDO", Element("ITEM_BaphometOnPanni").CurrentStateID);
+		Assert.False(AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild("ITEM_Veleno"));
+		Assert.True(GameObject.Find("Drops").GetComponent<ParticleSystem>().enableEmission);
+		ClickGui("backIcon");
+		Ended(minigame, false);
+	}
+
+	// Each gem dropped on its own layer lights up there; with all seven the minigame succeeds.
+	[Fact]
+	public void AMCARC05_SFI03_SevenGemsOnTheirLayersSucceed()
+	{
+		AdventureElementLogic minigame = Run("AMCARC05_SFI03", () =>
+		{
+			foreach (GameObject gem in Build("AMCARC05_SFI03 Gemma1_1 Gemma2_1 Gemma3_1 Gemma4_1 Gemma5_1 Gemma6_1 Gemma7_1", typeof(MeshRenderer)))
+				gem.renderer.enabled = false;
+		});
+		EndTalk();
+		Take("ITEM_Gemma1", "ITEM_Gemma2", "ITEM_Gemma3", "ITEM_Gemma4", "ITEM_Gemma5", "ITEM_Gemma6", "ITEM_Gemma7");
+		Drop("ITEM_Gemma2", "layer1");
+		EndTalk();
+		Assert.False(GameObject.Find("Gemma1_1").renderer.enabled);
+		for (int i = 1; i <= 7; i++)
+		{
+			Assert.Equal("ACTIVE", minigame.CurrentStateID);
+			Drop("ITEM_Gemma" + i, "layer" + i);
+			Assert.True(GameObject.Find("Gemma" + i + "_1").renderer.enabled);
+			Assert.True(minigame.HasChild("ITEM_Gemma" + i));
+		}
+		EndTalk();
+		Ended(minigame, true);
+	}
+
+	// ---- AMCARC04: the statues
+
+	// Every mechanism of the statues in turn, up to the raised central statue whose lock opens.
+	[Fact]
+	public void AMCARC04_SFI01_TheStatuesMechanismsRaiseTheLock()
+	{
+		AdventureElementLogic minigame = Run("MINIGAME_AMCARC04_SFI01", "AMCARC04_SFI01", "AMCARC04_SFI01", () =>
+		{
+			GameObject statues = ResourcesManager.Self.GetGameObjectFromCommonPrefab("AMCARC04-SFI01");
+			statues.name = "AMCARC04-SFI01";
+			statues.transform.position = new Vector3(0, 0, -1000);
+			GameObject.Find("statua0_arm").transform.localRotation = Quaternion.Euler(0, 0, 40);
+			GameObject.Find("wingsSx").transform.localRotation = Quaternion.Euler(10, 0, 0);
+		});
+		EndTalk();
+		ClickOn("statuaC_buttonC");
+		EndTalk();
+		foreach (string part in "statua0_arm statua0_head mdx_horizo mdx_dxbt dxBottom_slider".Split(' '))
+		{
+			ClickOn(part);
+			Frames(10);
+		}
+		Assert.IsType<MiniGames.AMCARC04SFI01.AMCARC04_SFI01_State7>(MiniGame.current.StateManager.Current);
+		foreach (string part in "statua1_sword mdx_sxbt sxBottom sxBottom_bar statua3_bookA statua3_brickC statua3_brick2 footDxCollider footSxCollider statua3_bigBrickDx wingsSx wingsDx statua3_brick1 statua3_brick3".Split(' '))
+		{
+			ClickOn(part);
+			Frames(2);
+		}
+		Assert.False(GameObject.Find("brickwall0").renderer.enabled);
+		ClickOn("statua3_bookA");
+		Seconds(1.5f);
+		Assert.IsType<MiniGames.AMCARC04SFI01.AMCARC04_SFI01_State19>(MiniGame.current.StateManager.Current);
+		ClickOn("statua0_head");
+		ClickOn("statuaC_buttonC");
+		Seconds(1.5f);
+		Assert.Equal("ACTIVE", minigame.CurrentStateID);
+		ClickOn("statuaC_serratura");
+		EndTalk();
+		Ended(minigame, true);
+		Assert.Equal("SERVE_CHIAVE", Element("ITEM_AMCARC04_Serratura").CurrentStateID);
+	}
+
+	// Seventeen stones pressed turn the cross round; pulling the cross then succeeds.
+	[Fact]
+	public void AMCARC04_SFI02_SeventeenStonesThenTheCross()
+	{
+		AdventureElementLogic minigame = Run("AMCARC04_SFI02", () =>
+		{
+			Build("AMCARC04_SFI02 croce");
+			for (int i = 1; i <= 20; i++)
+				Build("pt" + i, typeof(MeshRenderer), typeof(FadeObject));
+		});
+		EndTalk();
+		ClickOn("pt2");
+		EndTalk();
+		foreach (int i in new[] { 3, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19 })
+		{
+			Assert.IsType<MiniGames.AMCARC10SFI01.AMCARC04_SFI02_State0>(MiniGame.current.StateManager.Current);
+			ClickOn("pt" + i);
+		}
+		EndTalk();
+		ClickOn("croce");
+		Seconds(1.5f);
+		EndTalk();
+		Ended(minigame, true);
+	}
+
+	// The ten stones pressed in their order open the shutters on the eyes.
+	[Fact]
+	public void AMCARC04_SFI03_TenStonesInOrderOpenTheShutters()
+	{
+		AdventureElementLogic minigame = Run("AMCARC04_SFI03", () =>
+		{
+			Build("AMCARC04_SFI03 SportelloD SportelloS");
+			Build("Eyes1", typeof(MeshRenderer))[0].renderer.enabled = false;
+			for (int i = 1; i <= 10; i++)
+				Build("Button" + i + "_1", typeof(MeshRenderer), typeof(FadeObject));
+		});
+		EndTalk();
+		ClickOn("Button1_1");
+		EndTalk();
+		for (int i = 2; i <= 10; i++)
+			ClickOn("Button" + i + "_1");
+		Assert.True(GameObject.Find("Eyes1").renderer.enabled);
+		EndTalk();
+		Ended(minigame, true);
+	}
+
+	// The pinnacle, the column, the rose, the stones, the decoration, the sphere, the golden
+	// button, the frame and the band; then the wooden frame dragged onto its place.
+	[Fact]
+	public void AMCARC04_SFI04_TheAltarpieceTakesApartAndTheFrameGoesInPlace()
+	{
+		AdventureElementLogic minigame = Run("AMCARC04_SFI04", () =>
+		{
+			Build("AMCARC04_SFI04 Polvere DecoroAlSx01Goal DecoroAlSx02Goal LevaDecoroGoal DoppiaFascGoal StrutturaLPos");
+			Build("BottoneO01 BottoneO02 BottoneO03 BottoneO04 BottoneO05 BottoneO06 BottoneO07 BottoneO08 BottoneO09 BottoneOro Floreale1_ Floreale2_ Floreale3_ Floreale4_ Floreale5_ Floreale6_ ColonninaO Colonnin01 DecoroAl01 DecoroAlSx01 DecoroAlSx02 LevaDecoro DoppiaFasc FasciaSant CorniceOro Pinnacolo1 PinnacoloA SferaInser SferaPinna BucoSfera1 StrutturaL", typeof(MeshRenderer), typeof(FadeObject));
+			Objects("StrutturaL", typeof(BoxCollider));
+			// where the frame's drag ray, from behind the camera, meets it
+			Objects("StrutturaLGoal", typeof(BoxCollider)).transform.position = new Vector3(0, 0, -5);
+		});
+		EndTalk();
+		ClickOn("Pinnacolo1");
+		EndTalk();
+		foreach (string part in "Colonnin01 Floreale5_ BottoneO08 DecoroAl01 DecoroAl01 SferaPinna BottoneOro CorniceOro DoppiaFasc".Split(' '))
+			ClickOn(part);
+		Assert.IsType<MiniGames.AMCARC10SFI01.AMCARC04_SFI04_State10>(MiniGame.current.StateManager.Current);
+		ClickOn("StrutturaL");
+		Click(Screen.width / 2, Screen.height / 2);
+		Assert.Equal(GameObject.Find("StrutturaLGoal").transform.position, GameObject.Find("StrutturaLPos").transform.position);
+		EndTalk();
+		Ended(minigame, true);
+	}
+
+	// No success: the god's help step leaves the dark room.
+	[Fact]
+	public void AMCARC04_SFI05_TheGodsHelpLeavesTheDarkRoom()
+	{
+		AdventureElementLogic minigame = Run("AMCARC04_SFI05", () => Build("AMCARC04_SFI05 Light", typeof(Light)));
+		EndTalk();
+		EnginePlayer.MoveMouse(100, 200);
+		Frames(2);
+		Assert.Equal(Camera.main.ScreenToWorldPoint(new Vector3(100, 200, 2)), GameObject.Find("Light").transform.position);
+		GodsHelp();
+		Ended(minigame, false);
 	}
 }

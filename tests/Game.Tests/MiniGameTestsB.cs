@@ -69,73 +69,51 @@ public class MiniGameTestsB : Play
 		Assert.Equal("SCENE_AMCARC01", AdventureLogicUtils.Self.currentSceneElement.Def.ID);
 	}
 
-	[Fact]
-	public void AMCARC12_SFI01_TakingTheAcornSucceeds()
+	// A library shelf: its light, a white book (a title at random), a red one and the one AMCARC07_SFI03
+	// looks for.
+	static AdventureElementLogic Library(string className)
 	{
-		AdventureElementLogic minigame = Run("AMCARC12_SFI01", () => Build("PartiScoia Ghianda1 OcchioChiuso Occhio1_1", typeof(MeshRenderer)));
-		Fire("Ghianda", "TAKE");
-		Assert.True(AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild("ITEM_CMP01_GhiandaDoppia"));
-		Seconds(3.5f);
-		Ended(minigame, true);
+		return Run(className, () => Build(className.Replace('_', '-') + "_Light books/wBook_1 books/rBook_2 books/rBook_9"));
 	}
 
-	[Fact]
-	public void AMCARC12_SFI02_ObservingTheAcornThenClickingSucceeds()
+	[Theory]
+	[InlineData("AMCARC07_SFI01")]
+	[InlineData("AMCARC07_SFI02")]
+	[InlineData("AMCARC07_SFI04")]
+	public void AMCARC07_TheLibraryBooksSayTheirTitlesUntilTheBackIconExits(string className)
 	{
-		AdventureElementLogic minigame = Run("AMCARC12_SFI02", () => Build("Luce ambiente_back GhiandaDoppia OcchioDx OcchioSx", typeof(MeshRenderer)));
-		Fire("GhiandaDoppia", "OBSERVE");
-		Seconds(1);
-		Click(100, 100);
-		Ended(minigame, true);
-	}
-
-	[Fact]
-	public void AMCARC10_SFI01_TheRightNoteOnThePaperSucceeds()
-	{
-		AdventureElementLogic minigame = Run("AMCARC10_SFI01", () =>
-		{
-			Build("AMCARC10-SFI01_Notes/Note01 AMCARC10-SFI01_Notes/Note02 AMCARC10-SFI01_Notes/Note03 paper MainCameraIntroTarget");
-		});
-		Fire("Note01", "OBSERVE");
-		Fire("paper", "OBSERVE");
-		Fire("Note03", "OBSERVE");
+		AdventureElementLogic minigame = Library(className);
+		Fire("wBook_1", "TAKE");
 		Seconds(2);
-		Fire("paper", "OBSERVE");
-		Seconds(9);
-		Assert.Equal("ACTIVE", minigame.CurrentStateID);
-		Seconds(1.5f);
-		Ended(minigame, true);
-	}
-
-	[Fact]
-	public void AMCARC11_SFI01_ExitsOnceItsLineIsSaid()
-	{
-		AdventureElementLogic minigame = Run("AMCARC11_SFI01", () => { });
-		Assert.IsType<AdventureView_Default_State_Talk>(((AdventureView)Adventure.current.view).StateManager.Current);
-		Seconds(1);
-		Click(100, 100);
+		Assert.Equal(((AMCARC07_SFI01)MiniGame.current).RandomTitleList[1].Title, AdventureView_Default_State_Talk.textID);
+		Seconds(3);
+		Assert.IsAssignableFrom<MiniGames.AMCARC07SFI01.AMCARC07_SFI01_BaseState0>(MiniGame.current.StateManager.Current);
+		EvilGuiComponent back = EvilGui.instance().getComponent("backIcon");
+		Click(back.rx + back.w / 2, back.ry + back.h / 2);
 		Ended(minigame, false);
 	}
 
 	[Fact]
-	public void AMVILL01_SFI01_TheBodyThenEachWoundThenTheEarSucceeds()
+	public void AMCARC07_SFI03_TheRightBookReadToItsFifthPageSucceeds()
 	{
-		AdventureElementLogic minigame = Run("AMVILL01_SFI01", () =>
-		{
-			Build("OsservaCadavere1 OsservaCadavere2 OsservaCadavere3 OsservaCadavere4", typeof(BoxCollider));
-			Build("OsservaCadavereDettaglio1 OsservaCadavereDettaglio2 OsservaCadavereDettaglio3 OsservaCadavereDettaglio3b OsservaCadavereDettaglio4 OsservaCadavereDettaglio5 OsservaCadavereDettaglio6 OsservaCadavereDettaglio6b OsservaCadavereDettaglio7", typeof(BoxCollider));
-			Build("ScenaCadavereDettaglio");
-			Build("PlaneCadavere", typeof(MeshRenderer), typeof(FadeObject));
-			Build("OrecchioGrande", typeof(MeshRenderer), typeof(Animation));
-		});
-		foreach (string part in new[] { "1", "2", "3", "4", "1" })
-			Fire("OsservaCadavere" + part, "OBSERVE");
-		Assert.IsType<MiniGames.AMCARC10SFI01.AMVILL01_SFI01_State1>(MiniGame.current.StateManager.Current);
-		foreach (string part in new[] { "1", "3b", "4", "5", "6", "7", "7" })
-			Fire("OsservaCadavereDettaglio" + part, "OBSERVE");
-		Assert.True(GameObject.Find("OrecchioGrande").renderer.enabled);
-		Seconds(2.5f);
+		AdventureElementLogic minigame = Library("AMCARC07_SFI03");
+		Fire("rBook_9", "TAKE");
+		Seconds(1.5f);
 		Click(100, 100);
+		// The pages turned by the god's help, once its cool-down is over each time.
+		for (int page = 1; page < 5; page++)
+		{
+			AdventureMainState_Game.SetCoolDownCounter(AdventureMainState_Game.COOLDOWNMAX);
+			Keys(KeyCode.LeftShift);
+			Seconds(2);
+		}
+		Assert.Equal("SUCCESS", minigame.CurrentStateID);
+		for (int narration = 0; narration < 4; narration++)
+		{
+			Seconds(2.5f);
+			Click(100, 100);
+		}
+		Seconds(6);
 		Ended(minigame, true);
 	}
 
@@ -174,7 +152,10 @@ public class MiniGameTestsB : Play
 		Take("ITEM_Coltellino", "ITEM_MetalPiece1", "ITEM_MetalPiece2", "ITEM_MetalPiece3");
 		Drop("ITEM_Coltellino", "incrostazione");
 		Assert.IsType<MiniGames.AMCARC10SFI01.AMCARC08_SFI02_State1>(MiniGame.current.StateManager.Current);
+		// The scraping by the god's help, once its cool-down is over.
+		AdventureMainState_Game.SetCoolDownCounter(AdventureMainState_Game.COOLDOWNMAX);
 		Keys(KeyCode.LeftShift);
+		Frames(2);
 		Assert.Equal("GRATTATO", minigame.CurrentStateID);
 		foreach (string piece in new[] { "1", "2", "3" })
 			Drop("ITEM_MetalPiece" + piece, "incrostazione");
@@ -182,6 +163,76 @@ public class MiniGameTestsB : Play
 		foreach (string bar in new[] { "Sbarra1_1", "SbarraContainer", "Barra1" })
 			Fire(bar, "USE");
 		Seconds(3.5f);
+		Ended(minigame, true);
+	}
+
+	[Fact]
+	public void AMCARC10_SFI01_TheRightNoteOnThePaperSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMCARC10_SFI01", () =>
+		{
+			Build("AMCARC10-SFI01_Notes/Note01 AMCARC10-SFI01_Notes/Note02 AMCARC10-SFI01_Notes/Note03 paper MainCameraIntroTarget");
+		});
+		Fire("Note01", "OBSERVE");
+		Fire("paper", "OBSERVE");
+		Fire("Note03", "OBSERVE");
+		Seconds(2);
+		Fire("paper", "OBSERVE");
+		Seconds(9);
+		Assert.Equal("ACTIVE", minigame.CurrentStateID);
+		Seconds(1.5f);
+		Ended(minigame, true);
+	}
+
+	[Fact]
+	public void AMCARC11_SFI01_ExitsOnceItsLineIsSaid()
+	{
+		AdventureElementLogic minigame = Run("AMCARC11_SFI01", () => { });
+		Assert.IsType<AdventureView_Default_State_Talk>(((AdventureView)Adventure.current.view).StateManager.Current);
+		Seconds(1);
+		Click(100, 100);
+		Ended(minigame, false);
+	}
+
+	[Fact]
+	public void AMCARC12_SFI01_TakingTheAcornSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMCARC12_SFI01", () => Build("PartiScoia Ghianda1 OcchioChiuso Occhio1_1", typeof(MeshRenderer)));
+		Fire("Ghianda", "TAKE");
+		Assert.True(AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild("ITEM_CMP01_GhiandaDoppia"));
+		Seconds(3.5f);
+		Ended(minigame, true);
+	}
+
+	[Fact]
+	public void AMCARC12_SFI02_ObservingTheAcornThenClickingSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMCARC12_SFI02", () => Build("Luce ambiente_back GhiandaDoppia OcchioDx OcchioSx", typeof(MeshRenderer)));
+		Fire("GhiandaDoppia", "OBSERVE");
+		Seconds(1);
+		Click(100, 100);
+		Ended(minigame, true);
+	}
+
+	[Fact]
+	public void AMVILL01_SFI01_TheBodyThenEachWoundThenTheEarSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMVILL01_SFI01", () =>
+		{
+			Build("OsservaCadavere1 OsservaCadavere2 OsservaCadavere3 OsservaCadavere4", typeof(BoxCollider));
+			Build("OsservaCadavereDettaglio1 OsservaCadavereDettaglio2 OsservaCadavereDettaglio3 OsservaCadavereDettaglio3b OsservaCadavereDettaglio4 OsservaCadavereDettaglio5 OsservaCadavereDettaglio6 OsservaCadavereDettaglio6b OsservaCadavereDettaglio7", typeof(BoxCollider));
+			Build("ScenaCadavereDettaglio");
+			Build("PlaneCadavere", typeof(MeshRenderer), typeof(FadeObject));
+			Build("OrecchioGrande", typeof(MeshRenderer), typeof(Animation));
+		});
+		foreach (string part in new[] { "1", "2", "3", "4", "1" })
+			Fire("OsservaCadavere" + part, "OBSERVE");
+		Assert.IsType<MiniGames.AMCARC10SFI01.AMVILL01_SFI01_State1>(MiniGame.current.StateManager.Current);
+		foreach (string part in new[] { "1", "3b", "4", "5", "6", "7", "7" })
+			Fire("OsservaCadavereDettaglio" + part, "OBSERVE");
+		Assert.True(GameObject.Find("OrecchioGrande").renderer.enabled);
+		Seconds(2.5f);
+		Click(100, 100);
 		Ended(minigame, true);
 	}
 }

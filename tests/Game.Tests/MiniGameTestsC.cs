@@ -21,6 +21,89 @@ public class MiniGameTestsC : Play
 		System.Console.WriteLine("T " + tag + " parent=" + AdventureLogicUtils.Self.currentCharacterElement.parent.Def.ID + " view=" + (Adventure.current.view as AdventureView).StateManager.Current + " mg=" + MiniGame.current + " lvl=" + Application.loadedLevelName);
 	}
 
+	static void ClickGui(string name)
+	{
+		EvilGuiComponent piece = EvilGui.instance().getComponent(name);
+		Click(piece.rx + piece.w / 2, piece.ry + piece.h / 2);
+	}
+
+	[Fact]
+	public void ExploreInfo()
+	{
+		Scenes.NewGame(Scenes.GameSkins);
+		Scenes.OnLoad("AMCARC_INFO", () => {
+			Camera.main.transform.position = new Vector3(0, 0, -10);
+			foreach (string n in new[] { "_PlaneSegnalibro2", "lHnd", "rHnd", "PageTextTitle0" })
+				Objects("AMCARC_INFO/" + n, typeof(MeshRenderer));
+			Objects("AMCARC_INFO/PageTextTitle0", typeof(TextMesh));
+			Objects("AMCARC_INFO/PageTextContainer0");
+			Objects("AMCARC_INFO/PageTextContainer1");
+			Objects("AMCARC_INFO/_SEGNALIBRO_1").transform.position = new Vector3(3, 0, 0);
+			Objects("AMCARC_INFO/_INFO_PageRight").transform.position = new Vector3(1, -2, 0);
+		});
+		for (int pass = 0; pass < 2; pass++) {
+		Run("AMCARC_INFO");
+		Seconds(3);
+		Dump("info");
+		System.Console.WriteLine("PAGE " + ((AMCARC_INFO)MiniGame.current).book.CurrentPage + " " + ((AMCARC_INFO)MiniGame.current).book.StateManager.Current);
+		ClickOn("_SEGNALIBRO_1");
+		Seconds(2);
+		System.Console.WriteLine("PAGE " + ((AMCARC_INFO)MiniGame.current).book.CurrentPage + " " + ((AMCARC_INFO)MiniGame.current).book.StateManager.Current);
+		ClickOn("_INFO_PageRight");
+		Seconds(2);
+		Dump("read");
+		System.Console.WriteLine("KEYS " + string.Join(",", EvilGui.instance().components.Keys));
+		ClickGui("backIcon");
+		Seconds(3);
+		Dump("back");
+		System.Console.WriteLine("SEGN " + Adventure.current.logic.GetElementByID("_SEGNALIBRO_1")?.actions.GetAllActions().Count);
+		}
+	}
+
+	[Fact]
+	public void ExploreMap()
+	{
+		Scenes.NewGame(Scenes.GameSkins);
+		Scenes.OnLoad("AMCARC_MAP", () => {
+			Camera.main.transform.position = new Vector3(0, 0, -10);
+			Objects("AMCARC_MAP/ProgressionText", typeof(TextMesh));
+			Objects("AMCARC_MAP/ARROWSCONTAINER/arrow_SCENE_AMCARC01", typeof(MeshRenderer));
+			Objects("AMCARC_MAP/ARROWSCONTAINER/arrow_SCENE_AMCARC05", typeof(MeshRenderer));
+			Objects("AMCARC_MAP/_ViewOf_btAMCARC01", typeof(MeshRenderer)).transform.position = new Vector3(-2, 0, 0);
+			Objects("AMCARC_MAP/_ViewOf_btAMCARC05", typeof(MeshRenderer)).transform.position = new Vector3(2, 0, 0);
+			Objects("AMCARC_MAP/CHARACTER_Vinet_0", typeof(MeshRenderer));
+			Objects("AMCARC_MAP/CHARACTER_Guardia_0", typeof(MeshRenderer));
+			Objects("AMCARC_MAP/pt1");
+		});
+		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_ChangeSceneLogic", "SCENE_AMCARC05");
+		Seconds(3);
+		Dump("in05");
+		Run("AMCARC_MAP");
+		Seconds(2);
+		Dump("map");
+		System.Console.WriteLine("ARROW " + GameObject.Find("arrow_SCENE_AMCARC05") + " " + GameObject.Find("arrow_SCENE_AMCARC01"));
+		ClickOn("_ViewOf_btAMCARC01");
+		Seconds(3);
+		Dump("after");
+	}
+
+	[Fact]
+	public void ExploreDemo()
+	{
+		Scenes.NewGame(Scenes.GameSkins);
+		PlayerPrefs.SetString("FULL_VERSION_PURCHASED", "true");
+		((AdventureLogic)Adventure.current.logic).GoToDemoEndScreen();
+		Seconds(2);
+		Dump("a");
+		foreach (var k in EvilGui.instance().components.Keys) if (k.StartsWith("DEMO_END")) System.Console.WriteLine("COMP " + k + " = " + (EvilGui.instance().components[k] as EvilGuiLabel)?.text);
+		System.Console.WriteLine("MASK " + Camera.main.cullingMask);
+		Click(500, 300);
+		Seconds(3);
+		Dump("b");
+		foreach (var k in EvilGui.instance().components.Keys) if (k.StartsWith("DEMO_END")) System.Console.WriteLine("COMP " + k);
+		System.Console.WriteLine("MASK " + Camera.main.cullingMask);
+	}
+
 	[Fact]
 	public void Explore6()
 	{

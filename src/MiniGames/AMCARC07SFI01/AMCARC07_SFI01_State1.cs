@@ -58,7 +58,7 @@ namespace MiniGames.AMCARC07SFI01
 					_cameraUnclampedRotation = Quaternion.Slerp(_cameraUnclampedRotation, q2, 5 * Time.deltaTime);
 					// Yaw is kept between 108 and 140 degrees, so an eased yaw of 160 shows as
 					// 140.
-					Camera.main.transform.rotation = Quaternion.Euler(Camera.main.transform.rotation.z, Mathf.Clamp(_cameraUnclampedRotation.eulerAngles.y, 108f, 140f), Camera.main.transform.rotation.z);
+					Camera.main.transform.rotation = Quaternion.Euler(Camera.main.transform.rotation.eulerAngles.x, Mathf.Clamp(_cameraUnclampedRotation.eulerAngles.y, 108f, 140f), Camera.main.transform.rotation.eulerAngles.z);
 				break;
 			case 1:
 					Camera.main.transform.rotation = Quaternion.Slerp(Camera.main.transform.rotation, _cameraOriginalRotation, 5 * Time.deltaTime);

@@ -155,7 +155,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
 			if ((!AdventureConfig.AccessibilityToggle) || (!AdventureAccessibility.SimpleMode))
 			{
 				accessibleScript = headerHandler.gameObject.AddComponent<AccessibleSelectableGUIComponent>();
-				accessibleScript.layer = AdventureViewNames.ACCESSIBILITYLAYER_IGNORE;
+				accessibleScript.layerPreset = AdventureViewNames.ACCESSIBILITYLAYER_IGNORE;
 				accessibleScript.OnOk += ClickOnHandler;
 				accessibleScript.OnSelect += SelectHandler;
 			}

@@ -25,7 +25,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
             backIcon.registerDelegate("onMouseUp", hClickUp);
 
             AccessibleSelectableGUIComponent accessibleSelectableGUIComponent = backIcon.gameObject.AddComponent<AccessibleSelectableGUIComponent>();
-            accessibleSelectableGUIComponent.layer = AdventureViewNames.ACCESSIBILITYLAYER_MINIGAME;
+            accessibleSelectableGUIComponent.layerPreset = AdventureViewNames.ACCESSIBILITYLAYER_MINIGAME;
             accessibleSelectableGUIComponent.OnOk += hIconClick;
 
             GameObjectUtils.SetColorOfGameObjectRecursive(Color.white, backIcon.gameObject.transform);
