@@ -148,7 +148,7 @@ public class AMCARC02_SFI01 : InteractiveBackGround {
         if (book != null) book.Destroy();
 		book = null;
         GameObject.Destroy(GameObject.Find("Book"));
-
+		base.Destroy();
 	}
 	
 

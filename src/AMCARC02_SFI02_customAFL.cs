@@ -113,6 +113,7 @@ using MiniGames.AMCARC02SFI02;
 			if(inventory != null) {
 			    inventory.OnDrop -= hDropItem;
 			}			
+			base.Destroy();
 		}
 		
 		

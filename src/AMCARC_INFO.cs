@@ -119,6 +119,7 @@ public class AMCARC_INFO : InteractiveBackGround
         book = null;
         GameObject.Destroy(GameObject.Find("Book"));
         _segnalibro0 = _segnalibro1 = _segnalibro2 = null;
+        base.Destroy();
     }
     #endregion
 

@@ -156,7 +156,7 @@ public class BookFlip : Stateable
 			DynamicPageScript.SetShowedIndex (DynamicPageScript.FrontIndex, "a", EmptyIndexList.Contains(DynamicPageScript.FrontIndex + "a"));
 		else
 			DynamicPageScript.SetShowedIndex (DynamicPageScript.BackIndex, "b", EmptyIndexList.Contains(DynamicPageScript.BackIndex + "b"));
-		DynamicPageScript.CopyFrom((id < 0) ? FixedLeftPageScript : FixedLeftPageScript);
+		DynamicPageScript.CopyFrom((id < 0) ? FixedLeftPageScript : FixedRightPageScript);
 	}
 
 	public void CreateStuckedGhost()

@@ -1,10 +1,10 @@
 /*
  * Makes the current player character speak a randomly chosen active sub-goal as a hint after a
- * stretch of idle navigation, and reads out the open sub-goals and the completion percentage on an
- * accessibility key. The constructor finds the sub-goal container, subscribes to its children's
- * state changes and creates a GameObject whose UpdaterScript calls Update every frame. Destroy
- * undoes all three. Update keeps the sub-goal list, a hint timer and a one-shot force flag across
- * frames.
+ * stretch of idle navigation, and a sub-goal that turns on as soon as navigation resumes; it reads
+ * out the open sub-goals and the completion percentage on an accessibility key. The constructor
+ * finds the sub-goal container, subscribes to its children's state changes and creates a
+ * GameObject whose UpdaterScript calls Update every frame. Destroy undoes all three. Update keeps
+ * the sub-goal list, a hint timer and a one-shot force flag across frames.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -199,7 +199,11 @@ public class EymerichGUISubGoalNotifier : IGUI {
 	
 	public void hSubGloalStateChange ( AdventureElementLogic elementLogic , object args ) {
 		if ( elementLogic .CurrentStateID == "ON" ) {
-			
+			// A sub-goal just turned on is spoken as a forced hint: the timer is put inside the
+			// speaking window (past 4, below 50) so the next navigation frame plays it.
+			this._forceShow = true;
+			this._forceElementToShow = elementLogic;
+			this._notifyTimer = 5;
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static bool QuitRequested { get { return Application.quitRequested; } }
 
 		// Everything back to the start: objects (DontDestroyOnLoad ones too), coroutines, time, input,
-		// the quit flag, the level name, loaded resources, the random sequence; PlayerPrefs reload from their file.
+		// the quit flag, the level name, loaded resources, the random sequence, the render settings; PlayerPrefs reload from their file.
 		// The scene is then Unity's empty scene: a Main Camera.
 		public static void Reset(string levelName = "")
 		{
@@ -28,6 +28,7 @@ namespace UnityEngine
 			Resources.Clear();
 			PlayerPrefs.Reload();
 			Random.rng = new System.Random(Random.Seed);
+			RenderSettings.Reset();
 			Screen.w = 1024; Screen.h = 768;
 			Engine.NewScene();
 		}
@@ -40,6 +41,9 @@ namespace UnityEngine
 		// The mouse moves there; button 0 goes down this frame and up the next.
 		public static void Click(float x, float y) { Input.queuedMouse = new Vector3(x, y, 0); Input.queuedClick = true; }
 		public static void MoveMouse(float x, float y) { Input.queuedMouse = new Vector3(x, y, 0); }
+		// For a drag: button 0 goes down there and stays held (MoveMouse drags) until MouseUp lets it go there.
+		public static void MouseDown(float x, float y) { Input.queuedMouse = new Vector3(x, y, 0); Input.queuedPress = true; }
+		public static void MouseUp(float x, float y) { Input.queuedMouse = new Vector3(x, y, 0); Input.releaseMouse = true; }
 		// Touches begin this frame, stay for the given seconds, and end on the frame after.
 		public static void Touch(int fingers, float seconds) { Input.queuedFingers = fingers; Input.queuedHold = seconds; }
 		public static void SetScreenSize(int width, int height) { Screen.w = width; Screen.h = height; }

@@ -43,7 +43,7 @@ namespace UnityEngine
 		// queued for the next frame by EnginePlayer
 		internal static List<KeyCode> queuedKeys = new List<KeyCode>(), releaseKeys = new List<KeyCode>();
 		internal static string queuedText = "";
-		internal static bool queuedClick, releaseMouse;
+		internal static bool queuedClick, queuedPress, releaseMouse;
 		internal static Vector3? queuedMouse;
 		internal static int queuedFingers;
 		internal static float queuedHold, touchHold;
@@ -81,6 +81,7 @@ namespace UnityEngine
 			typed = queuedText; queuedText = "";
 			if (queuedMouse.HasValue) { mouse = queuedMouse.Value; queuedMouse = null; }
 			if (queuedClick) { mouseHeld[0] = mouseDown[0] = true; releaseMouse = true; queuedClick = false; }
+			if (queuedPress) { mouseHeld[0] = mouseDown[0] = true; queuedPress = false; }
 
 			if (queuedFingers > 0)
 			{
@@ -108,7 +109,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			held.Clear(); queuedKeys.Clear(); releaseKeys.Clear(); queuedText = "";
-			queuedClick = releaseMouse = false; queuedMouse = null; queuedFingers = 0; touchHold = 0;
+			queuedClick = queuedPress = releaseMouse = false; queuedMouse = null; queuedFingers = 0; touchHold = 0;
 			for (int i = 0; i < 3; i++) mouseHeld[i] = false;
 			touchList = new Touch[0]; mouse = Vector3.zero;
 			EndFrame();

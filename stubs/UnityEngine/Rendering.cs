@@ -299,6 +299,9 @@ namespace UnityEngine
 		public static bool fog { get; set; }
 		public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
 		public static float fogDensity { get; set; } = 0.01f;
+
+		// a new scene's settings
+		internal static void Reset() { ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f); fog = false; fogColor = new Color(0.5f, 0.5f, 0.5f, 1f); fogDensity = 0.01f; }
 	}
 
 	public static class Gizmos

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PelveTec.AdventureEngine;
+using PelveTec.AdventureEngine.ViewModes.Default;
 using UnityEngine;
 using Xunit;
 
@@ -339,7 +340,12 @@ public class ComponentTests : Play
 		{
 			Frames(1);
 			if (i == 0)
+			{
 				Assert.Equal(new Vector2(0.25f, 1), sparks.renderer.material.mainTextureScale);
+				Objects("Cadavere").AddComponent<CadavereRain>();
+			}
+			if (i == 1)
+				Assert.NotNull(GameObject.Find("RainSplashSoft2(Clone)"));
 			GameObject splash = GameObject.Find("RainSplash(Clone)");
 			if (splash != null && !splashes.Contains(splash.transform))
 				splashes.Add(splash.transform);
@@ -363,6 +369,8 @@ public class ComponentTests : Play
 		Assert.Equal(Vector2.zero, mist.renderer.material.mainTextureOffset);
 		Assert.True(sparks == null);
 		Assert.Equal(Color.red, RenderSettings.ambientLight);
+		Assert.Null(GameObject.Find("Cadavere").GetComponent<CadavereRain>());
+		Assert.InRange(Camera.main.transform.position.y, 0.001f, 0.1f);
 		Assert.Equal(90f, GameObject.Find("Wheel").transform.rotation.eulerAngles.y, 2);
 		Assert.Equal(1f, moon.transform.position.magnitude, 3);
 		Assert.Equal(0f, moon.transform.position.x, 3);
@@ -375,5 +383,55 @@ public class ComponentTests : Play
 			Assert.InRange(splash.position.z, 2f, 3f);
 			Assert.Equal(90f, splash.rotation.eulerAngles.x, 2);
 		}
+	}
+
+	[Fact]
+	public void ReflectionUtilsLooksADotlessNameUpInTheSampleObjectsNamespace()
+	{
+		Assert.Same(typeof(ResourcesManager), ReflectionUtils.GetTypeUsingAssembly("ResourcesManager", PlatformManager.Self));
+		Assert.Null(ReflectionUtils.GetTypeUsingAssembly("GfxModes", PlatformManager.Self));
+		Assert.Same(typeof(PlatformManager), ReflectionUtils.GetTypeUsingAssembly("PelveTec.AdventureEngine.PlatformManager", new GfxMode_Low()));
+	}
+
+	// The guard in the courtyard walks from the node nearest to him on to a node linked to it, and
+	// stops while the player stands in his way.
+	[Fact]
+	public void RandomWalkTakesTheGuardOnToALinkedNodeAndStopsNearThePlayer()
+	{
+		Scenes.OnLoad("AMCARC05", () =>
+		{
+			Objects("AMCARC05/_PlaceHolder_CHARACTER_Guardia").transform.position = new Vector3(-2, 1, 6);
+			Objects("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01/_DestinationPoint").transform.position = new Vector3(-3, -2, 6);
+		});
+		Scenes.NewGame(Scenes.GameSkins);
+		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_ChangeSceneLogic", "SCENE_AMCARC05");
+		Seconds(6);
+		Transform guard = AdventureViewUtils.Self.GetGameObjectOfLogicElementByID("CHARACTER_Guardia").transform;
+		Transform player = AdventureViewUtils.Self.GetGameObjectOfLogicElementByID("EYMERICH").transform;
+		AIWalkRandomNodeScript walk = Objects("AMCARC05/GuardWalk").AddComponent<AIWalkRandomNodeScript>();
+		walk.characterElementID = "CHARACTER_Guardia";
+		walk.nodes = new[] {
+			new AIWalkNode { ID = "gate", transform = Objects("AMCARC05/gate").transform, links = new[] { "well" }, waitTime = 1 },
+			new AIWalkNode { ID = "well", transform = Objects("AMCARC05/well").transform, links = new[] { "gate" }, waitTime = 1 } };
+		walk.nodes[0].transform.position = new Vector3(0, 1, 6);
+		walk.nodes[1].transform.position = new Vector3(2, 1, 6);
+		Seconds(1.5f);
+		Assert.InRange(guard.position.x, -1.9f, 0f);
+
+		Vector3 away = player.position;
+		player.position = guard.position + new Vector3(0.3f, 0, 0);
+		Frames(2);
+		Vector3 stopped = guard.position;
+		Seconds(0.5f);
+		Assert.Equal(stopped, guard.position);
+
+		player.position = away;
+		float farthest = guard.position.x;
+		for (int i = 0; i < 10; i++)
+		{
+			Seconds(0.5f);
+			farthest = Mathf.Max(farthest, guard.position.x);
+		}
+		Assert.InRange(farthest, 1.5f, 2f);
 	}
 }

@@ -1,6 +1,7 @@
 /*
  * The main state flow from the boot object: EntryPoint builds the Adventure and opens the menu.
  */
+using System.Globalization;
 using System.IO;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.UIs.PC;
@@ -24,8 +25,15 @@ public class GameFlowTests : Play
 		base.Dispose();
 	}
 
-	// What the game printed (its log, texts, sounds, scenes).
+	// What the game printed (its log, texts, sounds, scenes), in all or while an action ran.
 	string Printed { get { return _printed.ToString(); } }
+
+	string Output(System.Action action)
+	{
+		int from = _printed.GetStringBuilder().Length;
+		action();
+		return Printed.Substring(from);
+	}
 
 	[Fact]
 	public void EntryPointBuildsTheAdventureAndEntersTheMenu()
@@ -43,14 +51,13 @@ public class GameFlowTests : Play
 	[Fact]
 	public void AutoStartStartsANewGameInTheFirstSceneInTheInspectorsLanguages()
 	{
-		Scenes.Gui();
+		Scenes.Gui(Scenes.GameSkins);
 		SceneRoots();
 		EntryPoint entry = Boot<EntryPoint>("_Main");
 		entry.AutoStart = true;
 		entry.startLanguageText = "ita";
 		entry.startLanguageDubbing = "ita";
 		Seconds(2);
-		_console.WriteLine(Printed);
 		Adventure adventure = Adventure.current;
 
 		Assert.IsType<AdventureMainState_Game>(adventure.StateManager.Current);
@@ -70,6 +77,27 @@ public class GameFlowTests : Play
 		}
 	}
 
+	// The menu scene, its camera before the buttons: the game mode's Play to the right, Continue above.
+	static void MenuScene()
+	{
+		Scenes.MainMenu();
+		Objects("DescriptionPanel", typeof(MeshRenderer));
+		Camera.main.transform.position = new Vector3(0, 0, -10);
+		GameObject.Find("GameModePlayPlaceHolder").transform.position = new Vector3(3, 0, 0);
+		GameObject.Find("ContinuePlaceHolder").transform.position = new Vector3(0, 3, 0);
+	}
+
+	// A new game as AutoStart starts it, in Navigation in the first scene; the menu can follow.
+	static Adventure NewGame()
+	{
+		Scenes.Gui(Scenes.GameSkins);
+		SceneRoots();
+		Scenes.OnLoad("MainMenu", MenuScene);
+		Boot<EntryPoint>("_Main").AutoStart = true;
+		Seconds(2);
+		return Adventure.current;
+	}
+
 	// Clicks the middle of a GUI piece.
 	static void ClickGui(string name)
 	{
@@ -77,11 +105,25 @@ public class GameFlowTests : Play
 		Click(piece.rx + piece.w / 2, piece.ry + piece.h / 2);
 	}
 
+	// Clicks where an object of the scene shows.
+	static void ClickAt(GameObject target)
+	{
+		Vector3 point = Camera.main.WorldToScreenPoint(target.transform.position);
+		Click(point.x, point.y);
+	}
+
+	static string CharacterPlace { get { return AdventureLogicUtils.Self.currentCharacterElement.parent.Def.ID; } }
+
+	static void AddSteps(float share)
+	{
+		AdventureLogicUtils.Self.AddPoints((share * AdventureDefStaticAnalyzer.current.GetTotalPoints()).ToString(CultureInfo.InvariantCulture));
+	}
+
 	[Fact]
 	public void MenuPlayRunsTheIntroIntoANewGameAndThePauseMenuExitsToTheMenu()
 	{
 		Scenes.Gui(Scenes.GameSkins);
-		Scenes.OnLoad("MainMenu", () => { Scenes.MainMenu(); Objects("DescriptionPanel", typeof(MeshRenderer)); GameObject.Find("GameModePlayPlaceHolder").transform.position = new Vector3(3, 0, 0); Camera.main.transform.position = new Vector3(0, 0, -10); });
+		Scenes.OnLoad("MainMenu", MenuScene);
 		Scenes.OnLoad("MenuVideo", () => Camera.main.gameObject.AddComponent<FMVScript>());
 		SceneRoots();
 		Boot<EntryPoint>("_Main");
@@ -90,8 +132,7 @@ public class GameFlowTests : Play
 
 		Keys(KeyCode.Return);
 		Assert.IsType<MainMenuState_GameModeV4>(MainMenu.instance.currentState);
-		Vector3 play = Camera.main.WorldToScreenPoint(GameObject.Find("GameModePlayPlaceHolder").transform.position);
-		Click(play.x, play.y);
+		ClickAt(GameObject.Find("GameModePlayPlaceHolder"));
 		Seconds(2);
 		Assert.IsType<AdventureMainState_GameIntro>(adventure.StateManager.Current);
 		Assert.NotNull(EvilGui.instance().getComponent("Title03"));
@@ -137,5 +178,119 @@ public class GameFlowTests : Play
 		Assert.IsType<AdventureMainState_Game>(Adventure.current.StateManager.Current);
 		Assert.True(GameObject.Find("GuiCamera").camera.enabled);
 		Assert.Equal("AMCARC01", Application.loadedLevelName);
+	}
+
+	// An unlockable demo: at 15 % of the steps the character goes to DEMO_END, whose screen stays;
+	// bought through the unlock button, the saved game leaves it and the limit is gone.
+	[Fact]
+	public void ADemoEndsAtFifteenPercentOfTheStepsUntilTheFullVersionIsBought()
+	{
+		SubVersioningDef.Self.Select("GOOGLEPLAY_DEMO");
+		NewGame();
+		AddSteps(0.145f);
+		Seconds(2);
+		Assert.Equal("SCENE_AMCARC01", CharacterPlace);
+		AddSteps(0.01f);
+		Seconds(3);
+		Assert.Equal("DEMO_END", CharacterPlace);
+		Assert.Equal("DEMO_END", Application.loadedLevelName);
+		Assert.StartsWith("The demo ends here.", ((EvilGuiLabel)EvilGui.instance().getComponent("DEMO_ENDTalkMainLabel0")).text);
+		Click(500, 300);
+		Seconds(5);
+		Assert.Equal("DEMO_END", CharacterPlace);
+		Assert.Null(EvilGui.instance().getComponent("DEMO_ENDTalkMainLabel0"));
+
+		Keys(KeyCode.Escape);
+		ClickGui("GUIPauseContainerButton" + ResourcesManager.Self.GetText("eng", "MENU_Exit"));
+		Seconds(2);
+		Assert.IsType<MainMenuState_MainMenuV4>(MainMenu.instance.currentState);
+		try
+		{
+			Billing.paid = true;
+			GameObject unlock = Objects("UnlockButton", typeof(BoxCollider), typeof(IAPUnlockButton));
+			unlock.transform.position = new Vector3(-3, 0, 0);
+			ClickAt(unlock);
+			Seconds(1);
+		}
+		finally
+		{
+			Billing.paid = false;
+		}
+		Assert.True(AdventureInAppPurchase.FullVersionPuchased);
+		Assert.False(AdventureConfig.Self.IsDemoVersion());
+
+		ClickAt(GameObject.Find("ContinuePlaceHolder"));
+		Seconds(6);
+		Assert.IsType<AdventureMainState_Game>(Adventure.current.StateManager.Current);
+		Assert.Equal("SCENE_AMCARC01", CharacterPlace);
+		Assert.Equal(15, AdventureLogicUtils.Self.GetStepsPercentage());
+	}
+
+	// A demo's god's help: five, each after the cooldown; once spent, only the "wrong" sound.
+	[Fact]
+	public void ADemosGodsHelpIsFiveWithTheCooldownAndOnceSpentOnlySaysWrong()
+	{
+		SubVersioningDef.Self.Select("PC_DEMO");
+		Adventure adventure = NewGame();
+		Assert.Equal(5, AdventureMainState_Game.GetNumberOfGodHelp());
+		Assert.Contains("[audio] wrong", Output(() => Keys(KeyCode.LeftShift)));
+		Seconds(AdventureMainState_Game.COOLDOWNMAX);
+		Assert.Contains("[audio] MI", Output(() => Keys(KeyCode.LeftShift)));
+		Assert.Equal(4, AdventureMainState_Game.GetNumberOfGodHelp());
+
+		PlayerPrefs.SetInt("GOD_HELP_MAX", 0);
+		Seconds(AdventureMainState_Game.COOLDOWNMAX);
+		Assert.Contains("[audio] wrong", Output(() => Keys(KeyCode.LeftShift)));
+		Seconds(1);
+		Assert.IsType<AdventureMainState_Game>(adventure.StateManager.Current);
+		Assert.False(MainMenuState.LANDING_STATE_INAPPPURCHASE);
+	}
+
+	// The last scene's end animation, then the end screen with the completion figures; a click
+	// returns to the menu.
+	[Fact]
+	public void TheLastSceneEndsInTheEndScreenWithTheCompletionFiguresThenTheMenu()
+	{
+		Scenes.OnLoad("AMVILL10", () =>
+		{
+			GameObject root = Objects("AMVILL10");
+			root.active = false;
+			Amvill10EndGameScript end = root.AddComponent<Amvill10EndGameScript>();
+			end.text = Objects("AMVILL10/Text", typeof(MeshRenderer));
+			end.title = Objects("AMVILL10/Title", typeof(MeshRenderer));
+			end.black = Objects("AMVILL10/Black", typeof(MeshRenderer));
+			root.active = true;
+		});
+		Scenes.OnLoad("BetaEnd", () =>
+		{
+			foreach (string text in new[] { "TextAdventureCompletedAt", "Score", "Text01", "Text02", "TextP01", "TextP02", "EndGameText" })
+				Objects(text, typeof(TextMesh));
+			Objects("100");
+			Objects("LeafParticles");
+			for (int i = 0; i < 100; i++)
+				Objects("foglia" + i, typeof(MeshRenderer)).renderer.enabled = false;
+			Objects("EndGame", typeof(Animation), typeof(EndGameScript));
+		});
+		Adventure adventure = NewGame();
+		AdventureLogicUtils.Self.AddPoints("3");
+		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_ChangeSceneLogic", "SCENE_AMVILL10");
+		Seconds(3);
+		Assert.Equal("AMVILL10", Application.loadedLevelName);
+
+		Seconds(11);
+		Assert.Equal("BetaEnd", Application.loadedLevelName);
+		Seconds(3);
+		Assert.Equal("Adventure completed at", GameObject.Find("TextAdventureCompletedAt").GetComponent<TextMesh>().text);
+		Assert.Equal("30%", GameObject.Find("Text01").GetComponent<TextMesh>().text);
+		Assert.Equal("30", GameObject.Find("TextP01").GetComponent<TextMesh>().text);
+		Assert.Equal("The end. Thank you for playing.", GameObject.Find("EndGameText").GetComponent<TextMesh>().text);
+		Assert.Null(GameObject.Find("100"));
+		Assert.True(GameObject.Find("foglia28").renderer.enabled);
+		Assert.False(GameObject.Find("foglia29").renderer.enabled);
+
+		Click(500, 300);
+		Seconds(1);
+		Assert.IsType<AdventureMainState_Menu>(adventure.StateManager.Current);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 }

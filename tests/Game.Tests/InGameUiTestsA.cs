@@ -126,4 +126,159 @@ public class InGameUiTestsA : Play
 		Assert.Equal("AMCARC05", Application.loadedLevelName);
 		Assert.StartsWith("Autosave", PlayerPrefs.GetString(ResourcesManager.SAVESYSTEMKEYS_AUTOSAVESLOTNAME));
 	}
+
+	static string Label { get { return ((EvilGuiLabel)Gui("SELECTEDLABEL")).text; } }
+	static float Alpha(string name) { return Gui(name).renderer.material.color.a; }
+
+	static void WaitFor<T>(float seconds)
+	{
+		for (int i = 0; i < seconds * FramesPerSecond && !(ViewState is T); i++)
+			Frames(1);
+		Assert.IsType<T>(ViewState);
+	}
+
+	[Fact]
+	public void AnElementsLabelPointerIconsAndActionRingLeadToTheFiredAction()
+	{
+		StartGame();
+		Hover(ScreenOf("ITEM_AMCARC01_Quadro"));
+		Assert.Equal("Painting", Label);
+		// the only action fires at the click, with no ring; the talk that follows hides the
+		// pointer and shows it again at its end
+		ClickOn("ITEM_AMCARC01_Quadro");
+		Assert.Null(GUIActions.current);
+		WaitFor<AdventureView_Default_State_Talk>(8);
+		Assert.False(Gui("MousePointer").renderer.enabled);
+		WaitFor<AdventureView_Default_State_Navigation>(4);
+		Assert.True(Gui("MousePointer").renderer.enabled);
+
+		Hover(ScreenOf("ITEM_AMCARC01_Baule"));
+		Seconds(0.5f);
+		Assert.NotNull(Gui("mousePointerActionIcon_OBSERVE"));
+		Assert.Equal(1f, Alpha("MousePointerOver"));
+		Hover(ScreenOf("ITEM_Door_AMCARC05"));
+		Seconds(0.5f);
+		Assert.Equal("Door", Label);
+		Assert.Equal(1f, Alpha("MousePointerMulti"));
+
+		ClickOn("ITEM_Door_AMCARC05");
+		Seconds(0.5f);
+		Assert.IsType<AdventureView_Default_State_ActionsNavigation>(ViewState);
+		Assert.NotNull(Gui("ActionButton_GO"));
+		EvilGuiComponent observe = Gui("ActionButton_OBSERVE");
+		Hover(new Vector3(observe.rx + observe.w / 2, observe.ry + observe.h / 2));
+		Assert.Equal("Observe door", Label);
+		ClickGui("ActionButton_OBSERVE");
+		Seconds(0.5f);
+		Assert.Null(GUIActions.current);
+		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+		WaitFor<AdventureView_Default_State_Talk>(10);
+		Assert.Equal("The door to the courtyard.", GUITalk.current._textLabels[0].text);
+
+		WaitFor<AdventureView_Default_State_Navigation>(4);
+		Hover(Camera.main.WorldToScreenPoint(new Vector3(1, -1, 6)));
+		Seconds(0.5f);
+		Assert.Equal(0f, Alpha("MousePointerOver"));
+	}
+
+	[Fact]
+	public void ALineIsSpokenWithItsTextSubtitlesAndDubbingUntilTheClipEnds()
+	{
+		PlayerPrefs.SetInt("MainMenuOptions.Localization_SubTitles", 2);
+		StartGame();
+		ClickOn("ITEM_AMCARC01_Quadro");
+		WaitFor<AdventureView_Default_State_Talk>(8);
+
+		Assert.Equal("A portrait of the bishop. Someone has scratched his eyes out.", GUITalk.current._textLabels[0].text);
+		Assert.Equal("Un ritratto del vescovo. Qualcuno gli ha graffiato gli occhi.", GUITalk.current._textSubtitles[0].text);
+		AudioSource voice = ViewOf("EYMERICH").GetComponent<AudioSource>();
+		Assert.Equal("1001", voice.clip.name);
+		Assert.True(voice.isPlaying);
+		Seconds(voice.clip.length + 0.3f);
+		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+		Assert.Null(GUITalk.current);
+	}
+
+	static AdventureElementLogic Logic(string id)
+	{
+		return Adventure.current.logic.GetElementByID(id);
+	}
+
+	static Vector3 Center(EvilGuiComponent c)
+	{
+		return new Vector3(c.rx + c.w / 2, c.ry + c.h / 2);
+	}
+
+	static void TakeTheKeyAndOpenTheInventory()
+	{
+		Act("ITEM_AMCARC01_Chiave", "TAKE", 6);
+		ClickGui("headerHandler");
+		Seconds(1);
+	}
+
+	[Fact]
+	public void TheInventoryOpensAndAnItemDraggedOntoAnElementIsUsedOnIt()
+	{
+		StartGame();
+		TakeTheKeyAndOpenTheInventory();
+		Assert.Equal("IN_INVENTORY", Logic("ITEM_AMCARC01_Chiave").CurrentStateID);
+		Assert.False(GUIInventory.hidden);
+		Assert.IsType<AdventureView_Default_State_InventoryNavigation>(ViewState);
+
+		// held on the item it starts dragging, the item follows the pointer and the label tells
+		// what it would be used on
+		Vector3 from = Center(Gui("ITEM_AMCARC01_Chiave_0"));
+		EnginePlayer.MouseDown(from.x, from.y);
+		Seconds(1);
+		Assert.IsType<AdventureView_Default_State_DraggingItems>(ViewState);
+		Vector3 chest = ScreenOf("ITEM_AMCARC01_Baule");
+		for (int i = 1; i <= 10; i++)
+		{
+			EnginePlayer.MoveMouse(from.x + (chest.x - from.x) * i / 10, from.y + (chest.y - from.y) * i / 10);
+			Frames(2);
+		}
+		Assert.Equal(chest.x - 32, Gui("ITEM_AMCARC01_Chiave_0").x, 1f);
+		Assert.Equal("Use key on chest", Label);
+		EnginePlayer.MouseUp(chest.x, chest.y);
+		Frames(2);
+		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+
+		WaitFor<AdventureView_Default_State_Talk>(10);
+		Assert.Equal("OPEN", Logic("ITEM_AMCARC01_Baule").CurrentStateID);
+		Assert.Equal("USED", Logic("ITEM_AMCARC01_Chiave").CurrentStateID);
+		Assert.Equal("The key turns: the chest is open.", GUITalk.current._textLabels[0].text);
+		Assert.Equal(0, GUIInventory.current.nItems);
+	}
+
+	[Fact]
+	public void ObservingAnItemOfTheInventoryZoomsOnIt()
+	{
+		StartGame();
+		TakeTheKeyAndOpenTheInventory();
+		ClickGui("ITEM_AMCARC01_Chiave_0");
+		Seconds(0.5f);
+		Assert.IsType<AdventureView_Default_State_ActionsNavigation>(ViewState);
+		ClickGui("ActionButton_OBSERVE");
+		WaitFor<AdventureView_Default_State_Talk>(3);
+
+		Assert.Same(typeof(AdventureView_Default_State_ItemZoom), View.StateManager.Current is AdventureViewState s ? s.previousStateType : null);
+		Assert.Equal("ITEM_AMCARC01_Chiave", GUIItemZoom.current.itemID);
+		Assert.NotNull(Gui("ITEM_AMCARC01_Chiave"));
+		Assert.Equal("It might open something in this cell.", GUITalk.current._textLabels[0].text);
+		// the zoom fades at a click
+		Click(10, 10);
+		Seconds(0.5f);
+		Assert.Null(GUIItemZoom.current);
+		Assert.Null(Gui("ITEM_AMCARC01_Chiave"));
+	}
+
+	[Fact]
+	public void Explore21()
+	{
+		StartGame();
+		Act("ITEM_Door_AMCARC05", "GO", 6);
+		Act("CHARACTER_Guardia", "TALK", 1);
+		for (int i = 0; i < 40; i++) { Frames(3); System.Console.WriteLine("=== state " + ViewState + " answers " + GUIMultipleAnswers.current + " talk " + (GUITalk.current == null ? "-" : string.Join("/", GUITalk.current._textLabels.ConvertAll(l => l.text)))); }
+		foreach (string k in EvilGui.instance().components.Keys) System.Console.WriteLine("=== gui " + k);
+	}
 }

@@ -1,7 +1,7 @@
 /*
  * The main menu (V4) and the accessible audio menu, driven as a player does: the 3D menu's buttons
- * and options by clicks on the place holders of the "MainMenu" scene (built here, spread in front
- * of the camera), the audio menu by touches. A restart keeps the PlayerPrefs file and starts the
+ * and options by clicks on the place holders of the "MainMenu" scene (built here), the audio menu
+ * by touches. A restart keeps the PlayerPrefs file and starts the
  * game's statics and the engine anew, as a new process.
  */
 using System;
@@ -12,23 +12,26 @@ using PelveTec.XMLScript;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : Play
+// What the menu tests share: the scenes they build, clicks on menu elements, a restart, saved games.
+public class MenuPlay : Play
 {
-	readonly List<Action<string>> _onLoad = new List<Action<string>>();
+	readonly Dictionary<string, Action<string>> _onLoad = new Dictionary<string, Action<string>>();
 
 	public override void Dispose()
 	{
-		foreach (Action<string> build in _onLoad)
+		foreach (Action<string> build in _onLoad.Values)
 			EnginePlayer.LevelLoaded -= build;
 		base.Dispose();
 	}
 
-	// Builds the named scene's objects each time the game loads it, for this test only.
-	void OnLoad(string scene, Action build)
+	// Builds the named scene's objects each time the game loads it, for this test only (once a
+	// scene, after a restart too).
+	protected void OnLoad(string scene, Action build)
 	{
-		Action<string> handler = name => { if (name == scene) build(); };
-		_onLoad.Add(handler);
-		EnginePlayer.LevelLoaded += handler;
+		if (_onLoad.ContainsKey(scene))
+			EnginePlayer.LevelLoaded -= _onLoad[scene];
+		_onLoad[scene] = name => { if (name == scene) build(); };
+		EnginePlayer.LevelLoaded += _onLoad[scene];
 	}
 
 	// The "MainMenu" scene, seen from a camera that looks down at it: the place holders in a grid
@@ -36,7 +39,7 @@ public class MenuTests : Play
 	// whose rows the menu lays out along the depth of the scene (so they go down the screen); the
 	// previews, the credits and the demo label. The music bar comes under the camera, where the
 	// perspective of the stand-in's camera doesn't skew the bar's ends (the menu's is orthographic).
-	internal static void MenuScene()
+	protected static void MenuScene()
 	{
 		Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0);
 		GameObject root = Objects("MenuRoot");
@@ -60,11 +63,12 @@ public class MenuTests : Play
 	{
 		GameObject holder = GameObject.Find(name) ?? new GameObject(name);
 		holder.transform.parent = root.transform;
+		holder.transform.rotation = root.transform.rotation;
 		holder.transform.localPosition = position;
 		return holder;
 	}
 
-	void StartMenu()
+	protected void StartMenu()
 	{
 		Scenes.Gui(Scenes.GameSkins);
 		OnLoad("MainMenu", MenuScene);
@@ -78,7 +82,7 @@ public class MenuTests : Play
 	}
 
 	// The element of the current menu state with that ID.
-	static MainMenuActiveElement3D Element(string id)
+	protected static MainMenuActiveElement3D Element(string id)
 	{
 		foreach (IMainMenuActiveElement element in MainMenu.instance.currentState.elementMananger.elements)
 			if (element.ID == id)
@@ -87,7 +91,7 @@ public class MenuTests : Play
 	}
 
 	// Clicks the point of the element at the given fraction of its width (the middle by default).
-	internal static void ClickOn(string id, float along = 0.5f)
+	protected static void ClickOn(string id, float along = 0.5f)
 	{
 		Bounds box = Element(id).collider.bounds;
 		Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(box.min.x + box.size.x * along, box.center.y, box.center.z));
@@ -96,18 +100,18 @@ public class MenuTests : Play
 	}
 
 	// The player quits and starts the game again: the PlayerPrefs file stays, the rest is new.
-	internal static void Restart()
+	protected static void Restart()
 	{
 		Application.Quit();
 		string prefs = File.ReadAllText(PrefsFile);
-		new MenuTests();
+		new MenuPlay();
 		File.WriteAllText(PrefsFile, prefs);
 		EnginePlayer.Reset();
 	}
 
 	// Games saved in an earlier run: USER's Points tell them apart. Slots 2 and 5 of the menu's list
 	// (5 saved last), and the accessible slots 1 and 2 of the audio menu.
-	static void SavedGames()
+	protected static void SavedGames()
 	{
 		ApplicationManager.current.Stop(ScriptManager.current);
 		ScriptManager.Locator.AddExternalLocator(new ScriptAdventureLocator());
@@ -127,12 +131,56 @@ public class MenuTests : Play
 		Restart();
 	}
 
-	static float Points
+	protected static float Points
 	{
 		get { return Adventure.current.logic.GetElementByID("USER").variables.GetFloat("Points"); }
 		set { Adventure.current.logic.GetElementByID("USER").variables.SetFloat("Points", value); }
 	}
 
+	// The audio game's start, with what the game it starts looks up: the GUI root, the intro video's
+	// audio replacement, the scenes' root objects.
+	protected void StartAudioMenu()
+	{
+		Scenes.Gui(Scenes.GameSkins);
+		OnLoad("_Main", () => Boot<EntryPoint>("_Main"));
+		OnLoad("MenuVideo", () => Camera.main.gameObject.AddComponent<FMVScript>().accessibileAudioIDAsVideoReplace = "_menuvideo_audio");
+		foreach (string root in new[] { "AMCARC01", "AMCARC05" })
+		{
+			string name = root;
+			OnLoad(name, () => Objects(name));
+		}
+		Boot<AudioGameEntryPoint>();
+		Seconds(1);
+	}
+
+	// A touch with that many fingers, lifted before the next one: 1 goes to the next item, 2 chooses
+	// it, 3 goes back.
+	protected static void Gesture(int fingers)
+	{
+		Touch(fingers);
+		Seconds(0.5f);
+	}
+
+	protected static string Printed(Action play)
+	{
+		TextWriter console = System.Console.Out;
+		StringWriter output = new StringWriter();
+		System.Console.SetOut(output);
+		try
+		{
+			play();
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+			console.Write(output.ToString());
+		}
+		return output.ToString();
+	}
+}
+
+public class MenuTests : MenuPlay
+{
 	//--The 3D menu-----------------------------------------------------------------
 
 	[Fact]
@@ -195,7 +243,6 @@ public class MenuTests : Play
 		ClickOn("Load");
 		Seconds(1);
 		Assert.Null(Element("loadButton0"));
-		foreach (string b in new[]{"loadButton-1","loadButton2","loadButton5", "Back"}) { var e = Element(b); System.Console.WriteLine("DBG " + b + " " + (e == null ? "null" : e.transform.position + " " + e.collider.bounds + " " + Camera.main.WorldToScreenPoint(e.transform.position))); }
 		ClickOn("loadButton2");
 		Seconds(2);
 		Assert.IsType<AdventureMainState_Game>(Adventure.current.StateManager.Current);
@@ -213,10 +260,10 @@ public class MenuTests : Play
 		ClickOn("Back");
 		ClickOn("Tutorial");
 		Assert.IsType<MainMenuState_TutorialV4>(MainMenu.instance.currentState);
-		Assert.NotNull(EvilGui.instance().getComponent("TUTORIAL.tutorial"));
+		Assert.NotNull(EvilGui.instance().getComponent("tutorial"));
 		Click(10, 10);
 		Assert.IsType<MainMenuState_OptionsV4>(MainMenu.instance.currentState);
-		Assert.Null(EvilGui.instance().getComponent("TUTORIAL.tutorial"));
+		Assert.Null(EvilGui.instance().getComponent("tutorial"));
 		ClickOn("Back");
 		Assert.IsType<MainMenuState_MainMenuV4>(MainMenu.instance.currentState);
 		Keys(KeyCode.Escape);
@@ -236,5 +283,79 @@ public class MenuTests : Play
 		ClickOn("DialoguesText_dia");
 		Assert.Equal("eng", LanguageModes.GetTextLangID());
 		Assert.IsType<MainMenuState_InAppPurchaseV4>(MainMenu.instance.currentState);
+	}
+
+	//--The audio menu--------------------------------------------------------------
+
+	[Fact]
+	public void TheAudioMenusLanguageIsTheNewGamesLanguage()
+	{
+		StartAudioMenu();
+		Gesture(2);   // Language
+		Gesture(1);   // the second language
+		Gesture(2);
+		Gesture(2);   // confirmed
+		Assert.IsType<MainMenuAccessibleState_Main>(MainMenuAccessible.Self.StateManager.Current);
+		Assert.Equal("ita", LanguageModes.currentDubbing.GetLangID());
+		Gesture(1);   // New game
+		Gesture(2);
+		Gesture(2);   // confirmed
+		string spoken = Printed(() => Seconds(10));
+
+		Assert.IsType<AdventureMainState_Game>(Adventure.current.StateManager.Current);
+		Assert.True(AdventureConfig.AccessibilityToggle);
+		Assert.Equal("ita", LanguageModes.GetTextLangID());
+		Assert.Equal("ita", LanguageModes.currentDubbing.GetLangID());
+		Assert.Matches(@"\[audio\] \d+", spoken);
+	}
+
+	[Fact]
+	public void TheAudioMenuContinuesTheLastGameAndLoadsTheChosenSlot()
+	{
+		SavedGames();
+		StartAudioMenu();
+		Gesture(1);
+		Gesture(1);   // Continue
+		Gesture(2);
+		Gesture(2);   // confirmed
+		Seconds(3);
+		Assert.IsType<AdventureMainState_Game>(Adventure.current.StateManager.Current);
+		Assert.Equal(102f, Points);
+
+		Restart();
+		StartAudioMenu();
+		Gesture(1);
+		Gesture(1);
+		Gesture(1);   // Load
+		Gesture(2);
+		Gesture(1);
+		Gesture(1);   // newest first: the game saved on continuing, then slots 2 and 1
+		Gesture(2);
+		Gesture(2);   // confirmed
+		Seconds(3);
+		Assert.IsType<AdventureMainState_Game>(Adventure.current.StateManager.Current);
+		Assert.Equal(101f, Points);
+	}
+
+	[Fact]
+	public void TheAudioMenusModalsAndIntroGoBackAndExitQuits()
+	{
+		StartAudioMenu();
+		Gesture(1);
+		Gesture(1);   // Exit (no saved games: no Continue, no Load)
+		Gesture(2);
+		Assert.IsType<MainMenuAccessibleState_ExitGame_Modal>(MainMenuAccessible.Self.StateManager.Current);
+		Gesture(3);
+		Assert.IsType<MainMenuAccessibleState_Main>(MainMenuAccessible.Self.StateManager.Current);
+		Gesture(3);
+		Assert.IsType<MainMenuAccessibleState_Intro>(MainMenuAccessible.Self.StateManager.Current);
+		Touch(2, 1.2f);   // two fingers held for a second
+		Frames(1);
+		Assert.IsType<MainMenuAccessibleState_Main>(MainMenuAccessible.Self.StateManager.Current);
+		Gesture(1);
+		Gesture(1);
+		Gesture(2);
+		Gesture(2);
+		Assert.True(EnginePlayer.QuitRequested);
 	}
 }

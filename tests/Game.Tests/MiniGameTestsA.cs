@@ -52,10 +52,11 @@ public class MiniGameTestsA : Play
 		return MiniGame.current.StateManager.Current as T;
 	}
 
-	// The player clicks the object (brought just in front of the main camera, then put back).
+	// The player clicks the object (brought just in front of the main camera, then put back); a
+	// handler on no scene object is on the place holder the framework made for it.
 	static void ClickOn(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = GameObject.Find(name) ?? GameObject.Find(AdventureViewNames.PLACE_HOLDER_PREFIX + name);
 		Vector3 position = go.transform.position;
 		Transform cam = Camera.main.transform;
 		go.transform.position = cam.position + cam.forward;
@@ -100,13 +101,13 @@ public class MiniGameTestsA : Play
 		Click(piece.rx + piece.w / 2, piece.ry + piece.h / 2);
 	}
 
-	// The player drags the item from the inventory and drops it on the element.
+	// The player drags the item from the inventory and drops it on the element (or on no element).
 	static void Drop(string itemID, string elementID)
 	{
 		AdventureView_Default view = (AdventureView_Default)Adventure.current.view;
 		AdventureView_Default_State_DraggingItems dragging = view.ChangeState<AdventureView_Default_State_DraggingItems>();
 		dragging.currentDraggingItem = Element(itemID);
-		dragging.DropDo(Element(elementID));
+		dragging.DropDo(elementID == null ? null : Element(elementID));
 		Frames(1);
 	}
 
@@ -307,5 +308,119 @@ public class MiniGameTestsA : Play
 		Assert.Equal(Camera.main.ScreenToWorldPoint(new Vector3(100, 200, 2)), GameObject.Find("Light").transform.position);
 		GodsHelp();
 		Ended(minigame, false);
+	}
+
+	// ---- AMCARC02: the chapel
+
+	// The pages turned up to the two stuck together, which are pulled apart on the solution page:
+	// success, its line and the page shown zoomed, then the way back.
+	[Fact]
+	public void AMCARC02_SFI01_TheBookOpenedAtTheStuckPageSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMCARC02_SFI01", () => Build("AMCARC02_SFI01"));
+		EndTalk();
+		BookFlip book = ((AMCARC02_SFI01)MiniGame.current).book;
+		foreach (int page in new[] { 1, 2, 4, 5, 6, 7 })
+		{
+			Assert.Equal(page, book.CurrentPage);
+			ClickOn("Pages_Right");
+			// the character pulls the page for a second while it turns
+			Seconds(1.5f);
+		}
+		Assert.Equal(8, book.CurrentPage);
+		ClickOn("Stucked_Pages");
+		Seconds(1.5f);
+		Assert.Equal(9, book.CurrentPage);
+		Assert.IsType<MiniGames.AMCARC02SFI01.AMCARC02_SFI01_State2>(MiniGame.current.StateManager.Current);
+		Assert.Equal("SUCCESS", minigame.CurrentStateID);
+		EndTalk();
+		Assert.NotNull(EvilGui.instance().getComponent("ItemZoom"));
+		EndTalk();
+		Ended(minigame, true);
+	}
+
+	// The other book: its last page found is the success; the player leaves by the back icon.
+	[Fact]
+	public void AMCARC02_SFI01B_TheLastPageOfTheBookSucceeds()
+	{
+		AdventureElementLogic minigame = Run("MINIGAME_AMCARC02_SFI01B", "AMCARC02_SFI01B", "AMCARC02_SFI01", () => Build("AMCARC02_SFI01"));
+		EndTalk();
+		BookFlip book = ((AMCARC02_SFI01B)MiniGame.current).book;
+		for (int page = 1; page < book.MaxPage; page++)
+		{
+			Assert.Equal("ACTIVE", minigame.CurrentStateID);
+			ClickOn("Pages_Right");
+			Seconds(1.5f);
+		}
+		Assert.Equal(book.MaxPage, book.CurrentPage);
+		Assert.Equal("SUCCESS", minigame.CurrentStateID);
+		Assert.True(book.Locked);
+		EndTalk();
+		ClickGui("backIcon");
+		Ended(minigame, true);
+	}
+
+	// The seven pieces of the window, each dropped from the inventory where its slot is, make the
+	// sentence appear; a click after it leaves.
+	[Fact]
+	public void AMCARC02_SFI02_TheWindowPiecesInTheirSlotsSucceed()
+	{
+		AdventureElementLogic minigame = Run("AMCARC02_SFI02", () =>
+		{
+			Build("AMCARC02_SFI02 EyemerichOnWindowPlane WindowBG");
+			Build("finalPhrase", typeof(MeshRenderer));
+		});
+		Seconds(4);
+		EndTalk();
+		Vector3[] slots = { new Vector3(-2.442552f, 0.8230758f, 7), new Vector3(-1.132342f, 1.086872f, 7), new Vector3(-2.810151f, 0.8915584f, 7), new Vector3(-1.444743f, 1.49997f, 7), new Vector3(-1.764719f, 0.6258267f, 7), new Vector3(-0.6298418f, 1.102877f, 7), new Vector3(-2.268442f, 1.499367f, 7) };
+		for (int i = 1; i <= 7; i++)
+		{
+			Take("ITEM_Pezzuola" + i);
+			// the piece hangs below right of the pointer, 4.3 in front of the camera
+			Transform cam = Camera.main.transform;
+			Vector3 slot = slots[i - 1];
+			slot.z = cam.position.z + (4.3f - Vector3.Dot(new Vector3(slot.x, slot.y, cam.position.z) - cam.position, cam.forward)) / cam.forward.z;
+			Vector3 screen = Camera.main.WorldToScreenPoint(slot);
+			EnginePlayer.MoveMouse(screen.x - 100, screen.y + 100);
+			Frames(1);
+			Drop("ITEM_Pezzuola" + i, null);
+			Assert.True(minigame.HasChild("ITEM_Pezzuola" + i));
+			if (i == 1)
+				EndTalk();
+		}
+		Seconds(2.5f);
+		Assert.IsType<MiniGames.AMCARC02SFI02.AMCARC02_SFI02_Solved>(MiniGame.current.StateManager.Current);
+		Assert.Equal("SUCCESS", minigame.CurrentStateID);
+		Keys(KeyCode.Space);
+		Ended(minigame, true);
+	}
+
+	// The fifteen roots cut one by one; the inscription appears and a click leaves.
+	[Fact]
+	public void AMCARC02_SFI03_CuttingTheFifteenRootsSucceeds()
+	{
+		AdventureElementLogic minigame = Run("AMCARC02_SFI03", () =>
+		{
+			Build("AMCARC02_SFI03 MandragoraScritta", typeof(MeshRenderer));
+			for (int i = 1; i <= 15; i++)
+			{
+				Build("int" + i, typeof(MeshRenderer));
+				Build("tagl" + i, typeof(MeshRenderer), typeof(Rigidbody))[0].renderer.enabled = false;
+			}
+		});
+		EndTalk();
+		for (int i = 1; i <= 15; i++)
+		{
+			ClickOn("tagl" + i);
+			// the character pulls for a second, then the next root may be cut
+			Seconds(1.2f);
+			Assert.True(GameObject.Find("tagl" + i).renderer.enabled);
+			Assert.False(GameObject.Find("int" + i).renderer.enabled);
+		}
+		EndTalk();
+		Seconds(1);
+		Assert.Equal("ACTIVE", minigame.CurrentStateID);
+		Click(10, 300);
+		Ended(minigame, true);
 	}
 }

@@ -171,6 +171,7 @@ namespace PelveTec.AdventureEngine.UIs.PC{
 		}
 		
 		public void ShowOnlyPC(){
+			if(!PlatformManager.FxFactory.IsMobile) Show();
 		}
 		
 		public void Over(){
