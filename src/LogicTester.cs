@@ -32,6 +32,9 @@ public class LogicTester : MonoBehaviour
         ApplicationManager.current.Run(new ScriptManager(ResourcesManager.Self.GetXMLScriptAliasFilePath()));
 
         current = Adventure.CreateAndRun("Eymerich_AMCARC");
+        current.New();
+        current.ui = AdventureServicesLocator.GetUI<IAdventureUI>(current);
+        current.ui.Initialize();
         DontDestroyOnLoad(this.gameObject);
     }
 

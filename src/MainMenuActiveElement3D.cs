@@ -88,7 +88,7 @@ public class MainMenuActiveElement3D : MonoBehaviour, IMainMenuActiveElement {
     
     public void OnDisable() {
         try {
-            _manager.RemoveActiveElement(this);
+            MainMenu.instance.currentState.elementMananger.RemoveActiveElement(this);
         }
         catch (System.Exception e) {
             Debug.Log("ERROR MENU");

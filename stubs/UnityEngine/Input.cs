@@ -26,10 +26,26 @@ namespace UnityEngine
 		public TouchPhase phase { get; internal set; }
 	}
 
+	// The on-screen keyboard last opened takes the text typed while it is open (backspace deletes);
+	// the host has no key for its Done button, so done stays false.
 	public class TouchScreenKeyboard
 	{
+		internal static TouchScreenKeyboard current;
 		public string text { get; set; }
 		public bool done { get; internal set; }
+
+		public static TouchScreenKeyboard Open(string text)
+		{
+			current = new TouchScreenKeyboard { text = text ?? "" };
+			return current;
+		}
+
+		internal void Take(string typed)
+		{
+			foreach (char c in typed)
+				if (c == '\b') { if (text.Length > 0) text = text.Substring(0, text.Length - 1); }
+				else if (!char.IsControl(c)) text += c;
+		}
 	}
 
 	public static class Input
@@ -79,6 +95,7 @@ namespace UnityEngine
 			foreach (KeyCode k in queuedKeys) { down.Add(k); held.Add(k); releaseKeys.Add(k); }
 			queuedKeys.Clear();
 			typed = queuedText; queuedText = "";
+			if (TouchScreenKeyboard.current != null) TouchScreenKeyboard.current.Take(typed);
 			if (queuedMouse.HasValue) { mouse = queuedMouse.Value; queuedMouse = null; }
 			if (queuedClick) { mouseHeld[0] = mouseDown[0] = true; releaseMouse = true; queuedClick = false; }
 			if (queuedPress) { mouseHeld[0] = mouseDown[0] = true; queuedPress = false; }
@@ -112,6 +129,7 @@ namespace UnityEngine
 			queuedClick = queuedPress = releaseMouse = false; queuedMouse = null; queuedFingers = 0; touchHold = 0;
 			for (int i = 0; i < 3; i++) mouseHeld[i] = false;
 			touchList = new Touch[0]; mouse = Vector3.zero;
+			TouchScreenKeyboard.current = null;
 			EndFrame();
 		}
 	}

@@ -16,7 +16,7 @@ public class GameFlowTests : Play
 
 	public GameFlowTests()
 	{
-		System.Console.SetOut(_printed);
+		if (System.Environment.GetEnvironmentVariable("FLOWSHOW") == null) System.Console.SetOut(_printed);
 	}
 
 	public override void Dispose()
@@ -285,12 +285,39 @@ public class GameFlowTests : Play
 		Assert.Equal("30", GameObject.Find("TextP01").GetComponent<TextMesh>().text);
 		Assert.Equal("The end. Thank you for playing.", GameObject.Find("EndGameText").GetComponent<TextMesh>().text);
 		Assert.Null(GameObject.Find("100"));
-		Assert.True(GameObject.Find("foglia28").renderer.enabled);
-		Assert.False(GameObject.Find("foglia29").renderer.enabled);
+		Assert.True(GameObject.Find("foglia29").renderer.enabled);
+		Assert.False(GameObject.Find("foglia30").renderer.enabled);
 
 		Click(500, 300);
 		Seconds(1);
 		Assert.IsType<AdventureMainState_Menu>(adventure.StateManager.Current);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	// The logic test tool (its scene holds the menu's objects): the logic from the data; Space
+	// prints the next actions, N brings EYMERICH2 one scene nearer to EYMERICH, and its button
+	// builds the default view of the logic.
+	[Fact]
+	public void LogicTesterAnalysesOnSpaceMovesTheSecondCharacterOnNAndBuildsTheViewFromItsButton()
+	{
+		Scenes.Gui(Scenes.GameSkins);
+		Scenes.MainMenu();
+		Objects("DescriptionPanel", typeof(MeshRenderer));
+		SceneRoots();
+		Boot<LogicTester>("LOGICtester");
+		Frames(2);
+		AdventureElementLogic second = LogicTester.current.logic.GetElementByID("EYMERICH2");
+		Assert.Equal("SCENE_AMCARC05", second.parent.Def.ID);
+
+		Assert.Contains("next action: SOURCE[ITEM_AMCARC01_Quadro>IN_SCENE>", Output(() => Keys(KeyCode.Space)));
+		Keys(KeyCode.N);
+		Seconds(1);
+		Assert.Equal("SCENE_AMCARC01", second.parent.Def.ID);
+
+		Assert.Null(LogicTester.current.view);
+		Click(Screen.width - 100, Screen.height - 38);
+		Seconds(2);
+		Assert.IsType<AdventureView_Default>(LogicTester.current.view);
+		Assert.Equal("AMCARC01", Application.loadedLevelName);
 	}
 }

@@ -273,6 +273,94 @@ public class InGameUiTestsA : Play
 	}
 
 	[Fact]
+	public void ADialogueOffersItsAnswersAndTheChosenOneLeadsOnToItsEnd()
+	{
+		StartGame();
+		Act("ITEM_Door_AMCARC05", "GO", 6);
+		Act("CHARACTER_Guardia", "TALK", 1);
+		WaitFor<AdventureView_Default_State_Dialogue>(6);
+		Seconds(0.5f);
+
+		Assert.Equal("2001", ViewOf("CHARACTER_Guardia").GetComponent<AudioSource>().clip.name);
+		Assert.Equal("Who are you?", ((EvilGuiLabel)Gui("label0_0")).text);
+		Assert.Equal("Goodbye.", ((EvilGuiLabel)Gui("label1_0")).text);
+		Assert.True(Gui("MousePointer").renderer.enabled);
+		// the inventory's handle is out of the screen while the dialogue lasts
+		Assert.True(Gui("headerHandler").ry >= Screen.height);
+
+		ClickGui("GUIMultipleAnswersContainerAnswer0");
+		Seconds(0.5f);
+		Assert.Null(GUIMultipleAnswers.current);
+		Assert.Equal("I guard this courtyard for the bishop.", GUITalk.current._textLabels[0].text);
+		Assert.Equal("2004", ViewOf("CHARACTER_Guardia").GetComponent<AudioSource>().clip.name);
+		Assert.Equal("TALKED", Logic("CHARACTER_Guardia").CurrentStateID);
+
+		WaitFor<AdventureView_Default_State_Navigation>(4);
+		Assert.Null(GUITalk.current);
+		Assert.True(Gui("headerHandler").ry < Screen.height);
+		Assert.True(Gui("MousePointer").renderer.enabled);
+	}
+
+	[Fact]
+	public void Explore22()
+	{
+		StartGame();
+		Seconds(1);
+		Type("o");
+		Frames(2);
+		System.Console.WriteLine("=== state " + ViewState + " input " + GUITextCommandInput.current);
+		Type("exam");
+		Frames(2);
+		System.Console.WriteLine("=== text " + GUITextCommandInput.current._inputText.text + " sugg " + GUITextCommandInput.current._suggestText.text);
+		Type("ine pict");
+		Frames(2);
+		System.Console.WriteLine("=== text " + GUITextCommandInput.current._inputText.text + " sugg " + GUITextCommandInput.current._suggestText.text);
+		Type("ure");
+		Frames(3);
+		System.Console.WriteLine("=== text " + GUITextCommandInput.current._inputText.text + " sugg " + GUITextCommandInput.current._suggestText.text);
+		Keys(KeyCode.Return);
+		for (int i = 0; i < 40; i++) { Frames(3); System.Console.WriteLine("=== state " + ViewState + " cmds " + AdventureLogicUtils.Self.currentCharacterElement.commandManager.childs.Count + " text " + GUITextCommandInput.current._inputText.text); }
+	}
+
+	[Fact]
+	public void Explore22b()
+	{
+		StartGame();
+		AdventureMainState_Game.SetCoolDownCounter(AdventureMainState_Game.COOLDOWNMAX);
+		Seconds(1);
+		Type("h");
+		Frames(2);
+		Type("help");
+		Frames(2);
+		Keys(KeyCode.Return);
+		Keys(KeyCode.Escape);
+		for (int i = 0; i < 30; i++) { Frames(5); System.Console.WriteLine("=== state " + ViewState + " cmds " + AdventureLogicUtils.Self.currentCharacterElement.commandManager.childs.Count + " key " + Logic("ITEM_AMCARC01_Chiave").CurrentStateID + " busy " + AutomationCommandsManager.instance.isBusy); }
+		Scenes.OnLoad("AMCARC12_SFI01", () => { foreach (string n in "PartiScoia Ghianda1 OcchioChiuso Occhio1_1".Split(' ')) Objects(n, typeof(MeshRenderer)); });
+		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", "MINIGAME_AMCARC12_SFI01");
+		Seconds(3);
+		System.Console.WriteLine("=== state " + ViewState + " mg " + MiniGame.current + " level " + Application.loadedLevelName);
+		Type("b");
+		Frames(2);
+		System.Console.WriteLine("=== state " + ViewState);
+		Type("back");
+		Frames(2);
+		Keys(KeyCode.Return);
+		for (int i = 0; i < 20; i++) { Frames(5); System.Console.WriteLine("=== state " + ViewState + " mg " + MiniGame.current + " level " + Application.loadedLevelName); }
+	}
+
+	[Fact]
+	public void Explore22c()
+	{
+		StartGame();
+		Scenes.OnLoad("AMCARC12_SFI01", () => { foreach (string n in "PartiScoia Ghianda1 OcchioChiuso Occhio1_1".Split(' ')) Objects(n, typeof(MeshRenderer)); });
+		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", "MINIGAME_AMCARC12_SFI01");
+		Seconds(3);
+		System.Console.WriteLine("=== state " + ViewState + " mg " + MiniGame.current + " level " + Application.loadedLevelName);
+		((InteractiveBackGround)MiniGame.current).Exit();
+		for (int i = 0; i < 20; i++) { Frames(5); System.Console.WriteLine("=== state " + ViewState + " mg " + MiniGame.current + " level " + Application.loadedLevelName); }
+	}
+
+	[Fact]
 	public void Explore21()
 	{
 		StartGame();

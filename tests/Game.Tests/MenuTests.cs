@@ -142,8 +142,8 @@ public class MenuPlay : Play
 	protected void StartAudioMenu()
 	{
 		Scenes.Gui(Scenes.GameSkins);
-		OnLoad("_Main", () => Boot<EntryPoint>("_Main"));
-		OnLoad("MenuVideo", () => Camera.main.gameObject.AddComponent<FMVScript>().accessibileAudioIDAsVideoReplace = "_menuvideo_audio");
+		OnLoad("_Main", () => { if (UnityEngine.Object.FindObjectOfType(typeof(EntryPoint)) == null) Boot<EntryPoint>("_Main"); });
+		OnLoad("MenuVideo", () => (Camera.main.GetComponent<FMVScript>() ?? Camera.main.gameObject.AddComponent<FMVScript>()).accessibileAudioIDAsVideoReplace = "_menuvideo_audio");
 		foreach (string root in new[] { "AMCARC01", "AMCARC05" })
 		{
 			string name = root;

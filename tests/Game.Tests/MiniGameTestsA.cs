@@ -124,6 +124,43 @@ public class MiniGameTestsA : Play
 		Assert.IsType<AdventureView_Default_State_Navigation>(((AdventureView_Default)Adventure.current.view).StateManager.Current);
 	}
 
+	// ---- the framework's own rules
+
+	// The god's help step in a minigame is the step of its current state (here a click on the
+	// next stone); leaving a minigame in which it was used costs a leaf, and its handlers go.
+	[Fact]
+	public void GodsHelpInAMinigamePlaysItsNextStepAndLeavingCostsALeaf()
+	{
+		Run("AMCARC04_SFI03", () =>
+		{
+			Build("AMCARC04_SFI03 SportelloD SportelloS Eyes1", typeof(MeshRenderer));
+			for (int i = 1; i <= 10; i++)
+				Build("Button" + i + "_1", typeof(MeshRenderer), typeof(FadeObject));
+		});
+		EndTalk();
+		AdventureLogicUtils.Self.currentUserElement.variables.SetFloat("Points", 50);
+		GodsHelp();
+		Seconds(2);
+		Assert.Equal(1.515826f - 0.0075f, GameObject.Find("SportelloS").transform.position.x, 4);
+		EndTalk();
+		Assert.NotNull(Element("Button1_1"));
+		ClickGui("backIcon");
+		Ended(Element("MINIGAME_AMCARC04_SFI03"), false);
+		Assert.Null(Element("Button1_1"));
+		Assert.Equal(50 - (100 / AdventureDefStaticAnalyzer.current.GetTotalPoints() + 1), AdventureLogicUtils.Self.GetPoints());
+	}
+
+	// A script that puts a minigame in FORCE_SUCCESS has its view solve it, even one with no
+	// success of its own.
+	[Fact]
+	public void AScriptForcesTheSuccessOfAMinigame()
+	{
+		AdventureElementLogic minigame = Run("AMCARC04_SFI05", () => Build("AMCARC04_SFI05 Light", typeof(Light)));
+		((AdventureLogic)Adventure.current.logic).SetStateOf("MINIGAME_AMCARC04_SFI05", "FORCE_SUCCESS");
+		Frames(2);
+		Ended(minigame, true);
+	}
+
 	// ---- AMCARC05: the guard's room
 
 	[Fact]
@@ -148,6 +185,7 @@ public class MiniGameTestsA : Play
 			Build("AMCARC05_SFI02 ITEM_BaphometOnPanni DropSplash", typeof(MeshRenderer));
 			Build("Drops", typeof(ParticleSystem))[0].GetComponent<ParticleSystem>().enableEmission = false;
 		});
+		AdventureLogicUtils.Self.currentUserElement.variables.SetFloat("Points", 5);
 		Take("ITEM_Veleno");
 		Drop("ITEM_Veleno", "ITEM_BaphometOnPanni");
 		Seconds(2);
@@ -156,6 +194,7 @@ public class MiniGameTestsA : Play
 		Assert.True(GameObject.Find("Drops").GetComponent<ParticleSystem>().enableEmission);
 		ClickGui("backIcon");
 		Ended(minigame, false);
+		Assert.Equal(5f, AdventureLogicUtils.Self.GetPoints());
 	}
 
 	// Each gem dropped on its own layer lights up there; with all seven the minigame succeeds.
@@ -334,7 +373,7 @@ public class MiniGameTestsA : Play
 		Assert.IsType<MiniGames.AMCARC02SFI01.AMCARC02_SFI01_State2>(MiniGame.current.StateManager.Current);
 		Assert.Equal("SUCCESS", minigame.CurrentStateID);
 		EndTalk();
-		Assert.NotNull(EvilGui.instance().getComponent("ItemZoom"));
+		Assert.NotNull(EvilGui.instance().getComponent("ITEM_DemetraPage"));
 		EndTalk();
 		Ended(minigame, true);
 	}
@@ -353,9 +392,14 @@ public class MiniGameTestsA : Play
 			Seconds(1.5f);
 		}
 		Assert.Equal(book.MaxPage, book.CurrentPage);
+		// the pointer off the page handles: the book takes input again
+		EnginePlayer.MoveMouse(5, Screen.height - 5);
+		Frames(2);
 		Assert.Equal("SUCCESS", minigame.CurrentStateID);
 		Assert.True(book.Locked);
 		EndTalk();
+		// the game bar slides back in after the line
+		Seconds(1);
 		ClickGui("backIcon");
 		Ended(minigame, true);
 	}

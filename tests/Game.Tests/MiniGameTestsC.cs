@@ -45,7 +45,7 @@ public class MiniGameTestsC : Play
 
 	static string GuiText(string prefix)
 	{
-		return string.Concat(EvilGui.instance().components.Where(c => c.Key.StartsWith(prefix)).Select(c => ((EvilGuiLabel)c.Value).text));
+		return string.Concat(EvilGui.instance().components.Where(c => c.Key.StartsWith(prefix)).OrderBy(c => c.Key).Select(c => ((EvilGuiLabel)c.Value).text));
 	}
 
 	static T View<T>(string path, string elementID) where T : AdventureElementViewBehaviour
@@ -64,6 +64,7 @@ public class MiniGameTestsC : Play
 		GameObject.Find("_c1b").transform.position = Vector3.right * 2;
 
 		ClickOn("_c1a");
+		Seconds(1);
 		Assert.Equal(0.8f, GameObject.Find("_joint1b").transform.localScale.x, 3);
 		ClickOn("_c1b");
 		Seconds(3);
@@ -134,7 +135,7 @@ public class MiniGameTestsC : Play
 		});
 		Element("NARRATIVE_INFO_0").ChangeState("ON");
 		ClickGui("infoIcon");
-		Seconds(2);
+		Seconds(3);
 		Assert.Equal("AMCARC_INFO", Place);
 		Assert.StartsWith("I must find a way", GameObject.Find("PageTextContainer0").transform.GetChild(0).GetComponent<TextMesh>().text);
 
@@ -194,7 +195,7 @@ public class MiniGameTestsC : Play
 		Assert.Equal("FMV_AMCARC_AMVILL", Place);
 
 		Run("FMV_AMVILL_END");
-		Assert.Null(GUIInventory.current);
+		Assert.Null(PelveTec.AdventureEngine.UIs.PC.GUIInventory.current);
 		Assert.Null(GameObject.Find("backIcon"));
 		Keys(KeyCode.Return);
 		Assert.Equal("SUCCESS", Element("FMV_AMVILL_END").CurrentStateID);

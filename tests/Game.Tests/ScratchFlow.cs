@@ -9,13 +9,19 @@ public class ScratchFlow : Play
 	[Fact]
 	public void Scratch()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		Scenes.Gui(Scenes.GameSkins);
+		Scenes.MainMenu();
+		Boot<LogicTester>("LOGICtester");
 		Seconds(1);
-		Type("bidibibodibibu");
-		Frames(3);
-		Log("view " + (Adventure.current.view as AdventureView).StateManager.Current + " input " + GUITextCommandInput.current);
-		Keys(KeyCode.Return);
+		Log("current " + LogicTester.current + " logic " + (LogicTester.current == null ? null : LogicTester.current.logic));
+		Keys(KeyCode.Space);
+		Seconds(1);
+		Keys(KeyCode.N);
+		Seconds(3);
+		Log("e2 " + Adventure.current.logic.GetElementByID("EYMERICH2").parent.Def.ID);
+		Click(Screen.width - 100, Screen.height - 38);
 		Seconds(2);
-		Log("parent " + AdventureLogicUtils.Self.currentCharacterElement.parent.Def.ID);
+		Log("view " + Adventure.current.view + " lvl " + Application.loadedLevelName);
+		Log("e2 " + Adventure.current.logic.GetElementByID("EYMERICH2").parent.Def.ID);
 	}
 }

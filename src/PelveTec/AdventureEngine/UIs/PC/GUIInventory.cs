@@ -601,6 +601,10 @@ namespace PelveTec.AdventureEngine.UIs.PC
         
         public void HideHandler()
         {
+            if (headerHandler != null)
+            {
+                headerHandler.y = container.h;
+            }
         }
         
         public void ShowHandler()

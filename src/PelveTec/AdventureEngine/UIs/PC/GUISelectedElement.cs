@@ -195,6 +195,7 @@ namespace PelveTec.AdventureEngine.UIs.PC {
 		
 		public void hUpdate() {
 			if(_hidden) {return;}
+			CheckTextInputBegin();
 		}
 		
 		

@@ -239,6 +239,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
 
             ((AdventureView_Default)Adventure.current.view).ChangeState<AdventureView_Default_State_InputText>();
             CreateGUI();
+            touchScreenKeyboard = TouchScreenKeyboard.Open(_startString);
 
 
 
@@ -627,6 +628,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
 				{
 					if(MiniGame.current is InteractiveBackGround)
                         ((InteractiveBackGround)MiniGame.current).Exit();
+					return true;
 
 
                    
