@@ -34,7 +34,7 @@ public class EymerichGUIGameBar_BugReport : EymerichGUIGameBar_Button
     public void CreateIcon()
     {
         Texture2D t = ResourcesManager.Self.LoadGUICustomTexture("infoIcon") as Texture2D;
-        icon = EvilGuiImageButton.create(GUIID + ".infoIcon", t, SIZEFIX, 0, SIZEFIX, SIZEFIX, 
+        icon = EvilGuiImageButton.create(GUIID + ".bugIcon", t, SIZEFIX * 3, 0, SIZEFIX, SIZEFIX, 
                                          SIZEFIX, SIZEFIX, null, EvilGuiComponent.Align.Bottom, EvilGuiComponent.Align.Right);
 
         icon.setSkin("EmptyImageButton");

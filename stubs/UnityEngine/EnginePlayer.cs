@@ -17,9 +17,10 @@ namespace UnityEngine
 
 		// Everything back to the start: objects (DontDestroyOnLoad ones too), coroutines, time, input,
 		// the quit flag, the level name, loaded resources, the random sequence, the render settings; PlayerPrefs reload from their file.
-		// The scene is then Unity's empty scene: a Main Camera.
+		// The scene is then Unity's empty scene: a Main Camera. The LevelLoaded handlers are dropped.
 		public static void Reset(string levelName = "")
 		{
+			LevelLoaded = null;
 			Engine.Reset();
 			Input.Reset();
 			Application.quitRequested = false;

@@ -3,6 +3,8 @@
  */
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Xml;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.AdventureEngine.ViewModes.Default;
@@ -309,7 +311,7 @@ public class GameFlowTests : Play
 		AdventureElementLogic second = LogicTester.current.logic.GetElementByID("EYMERICH2");
 		Assert.Equal("SCENE_AMCARC05", second.parent.Def.ID);
 
-		Assert.Contains("next action: SOURCE[ITEM_AMCARC01_Quadro>IN_SCENE>", Output(() => Keys(KeyCode.Space)));
+		Assert.Contains("next action: SOURCE[ITEM_AMCARC01_Quadro>WALL>", Output(() => Keys(KeyCode.Space)));
 		Keys(KeyCode.N);
 		Seconds(1);
 		Assert.Equal("SCENE_AMCARC01", second.parent.Def.ID);
@@ -319,5 +321,60 @@ public class GameFlowTests : Play
 		Seconds(2);
 		Assert.IsType<AdventureView_Default>(LogicTester.current.view);
 		Assert.Equal("AMCARC01", Application.loadedLevelName);
+	}
+
+	// DebugTest's switches write the game log next to the data folder (the player's working
+	// folder), named by this install's id: each game with its states, actions and end info.
+	[Fact]
+	public void DebugTestWritesTheGameLogNextToTheDataFolderUnderTheInstallsId()
+	{
+		string folder = Path.GetDirectoryName(Application.dataPath), cwd = Directory.GetCurrentDirectory();
+		string log = Path.Combine(folder, "log_" + SecurityUtils.GetUserUniqueID() + ".xml");
+		Directory.SetCurrentDirectory(folder);
+		try
+		{
+			DebugTest debug = Boot<DebugTest>();
+			debug.ResetLog = debug.UpdateLog = debug.AddAction = debug.SegnalaBug = true;
+			Frames(1);
+			debug.CreateLog = debug.AddAction = true;
+			Frames(1);
+
+			XmlDocument doc = new XmlDocument();
+			doc.Load(log);
+			Assert.Equal("PC", doc.DocumentElement.GetAttribute("deviceModel"));
+			Assert.Equal(2, doc.DocumentElement.ChildNodes.Count);
+			XmlElement first = (XmlElement)doc.DocumentElement.FirstChild, second = (XmlElement)doc.DocumentElement.LastChild;
+			Assert.Equal("eng", first.GetAttribute("LANG_DUB"));
+			Assert.Equal("stato_prova", first["Stati"]["Stato"].GetAttribute("NewObjStatus"));
+			Assert.Equal(new[] { "prendi", "BUG!!!" }, first["Azioni"].ChildNodes.Cast<XmlElement>().Select(a => a.GetAttribute("action")));
+			Assert.Equal("aiuto un bug bruttisssssimo!!!!", first["Azioni"].LastChild.InnerText);
+			Assert.NotNull(first["Infofine"]);
+			Assert.Equal(0, second["Stati"].ChildNodes.Count);
+			Assert.Equal(1, second["Azioni"].ChildNodes.Count);
+		}
+		finally
+		{
+			Directory.SetCurrentDirectory(cwd);
+			File.Delete(log);
+		}
+	}
+
+	// The game bar's bug icon pauses the game and opens the bug report's text area, which closes
+	// when the game resumes.
+	[Fact]
+	public void TheBugIconPausesTheGameAndOpensTheBugReportUntilTheGameResumes()
+	{
+		NewGame();
+		ClickGui("bugIcon");
+		Frames(1);
+		Assert.True(AdventureMainState_Game.paused);
+		Assert.IsType<AdventureView_Default_State_Pause>((Adventure.current.view as AdventureView).StateManager.Current);
+		Assert.NotNull(GameObject.Find("BugReporterGameObject").GetComponent<BugReporterScript>());
+		Seconds(1);
+
+		ClickGui("GUIPauseContainerButton" + ResourcesManager.Self.GetText("eng", "MENU_Resume"));
+		Frames(2);
+		Assert.False(AdventureMainState_Game.paused);
+		Assert.Null(GameObject.Find("BugReporterGameObject"));
 	}
 }

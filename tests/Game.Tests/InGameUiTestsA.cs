@@ -72,7 +72,6 @@ public class InGameUiTestsA : Play
 	static void ClickOn(string id)
 	{
 		Vector3 p = ScreenOf(id);
-		System.Console.WriteLine("=== click " + id + " at " + p + " level " + Application.loadedLevelName + " cam " + Camera.main.transform.position + " " + Camera.main.transform.rotation.eulerAngles + " " + ViewOf(id).transform.position + " state " + ViewState);
 		Hover(p);
 		Click(p.x, p.y);
 	}
@@ -273,7 +272,7 @@ public class InGameUiTestsA : Play
 	}
 
 	[Fact]
-	public void ADialogueOffersItsAnswersAndTheChosenOneLeadsOnToItsEnd()
+	public void ADialogueOffersItsAnswersAndEachLeadsOnToItsOwnEnd()
 	{
 		StartGame();
 		Act("ITEM_Door_AMCARC05", "GO", 6);
@@ -288,85 +287,141 @@ public class InGameUiTestsA : Play
 		// the inventory's handle is out of the screen while the dialogue lasts
 		Assert.True(Gui("headerHandler").ry >= Screen.height);
 
-		ClickGui("GUIMultipleAnswersContainerAnswer0");
+		ClickGui("GUIMultipleAnswersContainerAnswer1");
 		Seconds(0.5f);
 		Assert.Null(GUIMultipleAnswers.current);
+		Assert.Equal("Go with God, father.", GUITalk.current._textLabels[0].text);
+		WaitFor<AdventureView_Default_State_Navigation>(4);
+		Assert.Equal("GUARDING", Logic("CHARACTER_Guardia").CurrentStateID);
+		Assert.True(Gui("headerHandler").ry < Screen.height);
+		Assert.True(Gui("MousePointer").renderer.enabled);
+
+		Act("CHARACTER_Guardia", "TALK", 1);
+		WaitFor<AdventureView_Default_State_Dialogue>(6);
+		Seconds(0.5f);
+		ClickGui("GUIMultipleAnswersContainerAnswer0");
+		Seconds(0.5f);
 		Assert.Equal("I guard this courtyard for the bishop.", GUITalk.current._textLabels[0].text);
 		Assert.Equal("2004", ViewOf("CHARACTER_Guardia").GetComponent<AudioSource>().clip.name);
 		Assert.Equal("TALKED", Logic("CHARACTER_Guardia").CurrentStateID);
-
 		WaitFor<AdventureView_Default_State_Navigation>(4);
 		Assert.Null(GUITalk.current);
-		Assert.True(Gui("headerHandler").ry < Screen.height);
-		Assert.True(Gui("MousePointer").renderer.enabled);
 	}
 
 	[Fact]
-	public void Explore22()
+	public void TypedCommandsFireActionWordsTheGodsHelpStepAndBack()
 	{
 		StartGame();
 		Seconds(1);
-		Type("o");
+		// a first key opens the command line; the words typed get their completion hint
+		Type("e");
 		Frames(2);
-		System.Console.WriteLine("=== state " + ViewState + " input " + GUITextCommandInput.current);
+		Assert.IsType<AdventureView_Default_State_InputText>(ViewState);
 		Type("exam");
 		Frames(2);
-		System.Console.WriteLine("=== text " + GUITextCommandInput.current._inputText.text + " sugg " + GUITextCommandInput.current._suggestText.text);
-		Type("ine pict");
+		Assert.Equal("ine", GUITextCommandInput.current._suggestText.text);
+		Type("ine picture");
 		Frames(2);
-		System.Console.WriteLine("=== text " + GUITextCommandInput.current._inputText.text + " sugg " + GUITextCommandInput.current._suggestText.text);
-		Type("ure");
-		Frames(3);
-		System.Console.WriteLine("=== text " + GUITextCommandInput.current._inputText.text + " sugg " + GUITextCommandInput.current._suggestText.text);
 		Keys(KeyCode.Return);
-		for (int i = 0; i < 40; i++) { Frames(3); System.Console.WriteLine("=== state " + ViewState + " cmds " + AdventureLogicUtils.Self.currentCharacterElement.commandManager.childs.Count + " text " + GUITextCommandInput.current._inputText.text); }
-	}
+		WaitFor<AdventureView_Default_State_Talk>(8);
+		Assert.Equal("A portrait of the bishop. Someone has scratched his eyes out.", GUITalk.current._textLabels[0].text);
+		WaitFor<AdventureView_Default_State_Navigation>(4);
 
-	[Fact]
-	public void Explore22b()
-	{
-		StartGame();
+		// help plays the next step of the solution once the command line is left
 		AdventureMainState_Game.SetCoolDownCounter(AdventureMainState_Game.COOLDOWNMAX);
-		Seconds(1);
-		Type("h");
-		Frames(2);
-		Type("help");
-		Frames(2);
-		Keys(KeyCode.Return);
+		int helps = AdventureMainState_Game.GetNumberOfGodHelp();
+		Command("help");
 		Keys(KeyCode.Escape);
-		for (int i = 0; i < 30; i++) { Frames(5); System.Console.WriteLine("=== state " + ViewState + " cmds " + AdventureLogicUtils.Self.currentCharacterElement.commandManager.childs.Count + " key " + Logic("ITEM_AMCARC01_Chiave").CurrentStateID + " busy " + AutomationCommandsManager.instance.isBusy); }
+		Seconds(8);
+		Assert.Equal(helps - 1, AdventureMainState_Game.GetNumberOfGodHelp());
+		Assert.Equal("IN_INVENTORY", Logic("ITEM_AMCARC01_Chiave").CurrentStateID);
+
+		// back leaves a minigame
 		Scenes.OnLoad("AMCARC12_SFI01", () => { foreach (string n in "PartiScoia Ghianda1 OcchioChiuso Occhio1_1".Split(' ')) Objects(n, typeof(MeshRenderer)); });
 		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", "MINIGAME_AMCARC12_SFI01");
-		Seconds(3);
-		System.Console.WriteLine("=== state " + ViewState + " mg " + MiniGame.current + " level " + Application.loadedLevelName);
-		Type("b");
-		Frames(2);
-		System.Console.WriteLine("=== state " + ViewState);
-		Type("back");
-		Frames(2);
-		Keys(KeyCode.Return);
-		for (int i = 0; i < 20; i++) { Frames(5); System.Console.WriteLine("=== state " + ViewState + " mg " + MiniGame.current + " level " + Application.loadedLevelName); }
+		WaitFor<AdventureView_Default_State_MiniGame>(3);
+		Command("back");
+		Seconds(2);
+		Assert.Equal("AMCARC01", Application.loadedLevelName);
+		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
 	}
 
 	[Fact]
-	public void Explore22c()
+	public void TheActionRingClosesOnEscapeAndOnAClickBesideIt()
 	{
 		StartGame();
-		Scenes.OnLoad("AMCARC12_SFI01", () => { foreach (string n in "PartiScoia Ghianda1 OcchioChiuso Occhio1_1".Split(' ')) Objects(n, typeof(MeshRenderer)); });
-		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", "MINIGAME_AMCARC12_SFI01");
-		Seconds(3);
-		System.Console.WriteLine("=== state " + ViewState + " mg " + MiniGame.current + " level " + Application.loadedLevelName);
-		((InteractiveBackGround)MiniGame.current).Exit();
-		for (int i = 0; i < 20; i++) { Frames(5); System.Console.WriteLine("=== state " + ViewState + " mg " + MiniGame.current + " level " + Application.loadedLevelName); }
+		ClickOn("ITEM_Door_AMCARC05");
+		Seconds(0.5f);
+		Keys(KeyCode.Escape);
+		Frames(2);
+		Assert.Null(GUIActions.current);
+		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+
+		ClickOn("ITEM_Door_AMCARC05");
+		Seconds(0.5f);
+		Vector3 beside = Camera.main.WorldToScreenPoint(new Vector3(1, -1, 6));
+		Click(beside.x, beside.y);
+		Seconds(0.5f);
+		Assert.Null(GUIActions.current);
+		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+		Assert.Empty(AdventureLogicUtils.Self.currentCharacterElement.commandManager.childs);
 	}
 
 	[Fact]
-	public void Explore21()
+	public void TheCommandLineOpensOnALetterOnlyWhileTheLabelShowsAndClosesOnEscape()
 	{
 		StartGame();
-		Act("ITEM_Door_AMCARC05", "GO", 6);
-		Act("CHARACTER_Guardia", "TALK", 1);
-		for (int i = 0; i < 40; i++) { Frames(3); System.Console.WriteLine("=== state " + ViewState + " answers " + GUIMultipleAnswers.current + " talk " + (GUITalk.current == null ? "-" : string.Join("/", GUITalk.current._textLabels.ConvertAll(l => l.text)))); }
-		foreach (string k in EvilGui.instance().components.Keys) System.Console.WriteLine("=== gui " + k);
+		foreach (string key in new[] { "1", "\b", " " })
+		{
+			Type(key);
+			Frames(2);
+			Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+		}
+		ClickOn("ITEM_AMCARC01_Quadro");
+		WaitFor<AdventureView_Default_State_Talk>(8);
+		Type("x");
+		Frames(2);
+		Assert.IsType<AdventureView_Default_State_Talk>(ViewState);
+		WaitFor<AdventureView_Default_State_Navigation>(4);
+
+		Type("x");
+		Frames(2);
+		Assert.False(GUITextCommandInput.current.hidden);
+		Keys(KeyCode.Escape);
+		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+		Assert.True(GUITextCommandInput.current.hidden);
+	}
+
+	[Fact]
+	public void TheRingsUseCarriesTheItemToTheElementClickedAndEscapeDropsADrag()
+	{
+		StartGame();
+		TakeTheKeyAndOpenTheInventory();
+		Vector3 from = Center(Gui("ITEM_AMCARC01_Chiave_0"));
+		EnginePlayer.MouseDown(from.x, from.y);
+		Seconds(1);
+		Keys(KeyCode.Escape);
+		EnginePlayer.MouseUp(from.x, from.y);
+		Frames(2);
+		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+		Assert.Equal("CLOSED", Logic("ITEM_AMCARC01_Baule").CurrentStateID);
+		Assert.Equal(1, GUIInventory.current.nItems);
+
+		// the inventory stays out; its handle closes it and opens it again for its items' rings
+		ClickGui("headerHandler");
+		Seconds(1.5f);
+		ClickGui("headerHandler");
+		Seconds(1);
+		ClickGui("ITEM_AMCARC01_Chiave_0");
+		Seconds(0.5f);
+		ClickGui("ActionButton_DRAG");
+		Assert.IsType<AdventureView_Default_State_DraggingItems>(ViewState);
+		Seconds(1);
+		ClickOn("ITEM_AMCARC01_Baule");
+		WaitFor<AdventureView_Default_State_Talk>(10);
+		Assert.Equal("OPEN", Logic("ITEM_AMCARC01_Baule").CurrentStateID);
+		WaitFor<AdventureView_Default_State_Navigation>(4);
+		Hover(ScreenOf("ITEM_AMCARC01_Quadro"));
+		Assert.Equal("Painting", Label);
 	}
 }

@@ -21,13 +21,6 @@ public class InGameUiTestsB : Play
 		Frames(1);
 	}
 
-	static void Enter(string text)
-	{
-		Type(text);
-		Frames(2);
-		Keys(KeyCode.Return);
-	}
-
 	static object ViewState { get { return (Adventure.current.view as AdventureView).StateManager.Current; } }
 	static AdventureElementLogic Element(string id) { return Adventure.current.logic.GetElementByID(id); }
 	static string Scene { get { return AdventureLogicUtils.Self.currentSceneElement.Def.ID; } }
@@ -55,28 +48,32 @@ public class InGameUiTestsB : Play
 		Objects("TempConsole", typeof(TempConsoleScript));
 	}
 
-	static string ConsoleText { get { return ((EvilGuiLabel)EvilGui.instance().getComponent("Label")).text; } }
+	// The console's lines as its label shows them.
+	class ConsoleLines : Console { public static string Text { get { return string.Join("\n", lines); } } }
+	static string ConsoleText { get { return ConsoleLines.Text; } }
 
+	// Over the pause menu (while navigating, typed letters also start the typed-command input).
 	[Fact]
 	public void ConsoleOpensOnTabAndAnswersTypedCommands()
 	{
 		Scenes.NewGame(Scenes.GameSkins);
 		ConsoleObjects();
-		Frames(1);
+		Keys(KeyCode.Escape);
 		Keys(KeyCode.Tab);
 		Seconds(1);
-		Enter("loglevel warning");
-		Assert.Contains("Log level set to: Warning", ConsoleText);
+		Type("loglevel warning\n");
 		Assert.Equal(ConsoleLogLevel.Warning, Console.messageThresold);
-		Enter("help");
+		Assert.Contains("Log level set to: Warning", ConsoleText);
+		Type("help\n");
 		Assert.Contains("sysinfo:  Show system infos", ConsoleText);
-		Enter("bogus");
+		Type("bogus\n");
 		Assert.Contains("ERROR: Command <bogus> not found", ConsoleText);
-		Enter("clear");
+		Type("clear\n");
 		Assert.DoesNotContain("help", ConsoleText);
 		Keys(KeyCode.UpArrow);
 		Keys(KeyCode.UpArrow);
 		Assert.Equal("bogus", ((EvilGuiText)EvilGui.instance().getComponent("CommandLine")).text);
+		Assert.IsType<AdventureView_Default_State_Pause>(ViewState);
 	}
 
 	[Fact]

@@ -15,11 +15,13 @@ using Xunit;
 public class LauncherTests : Play
 {
 	Process _server;
+	readonly string _data = Path.Combine(Path.GetTempPath(), "launcher-values-" + Environment.ProcessId + ".txt");
 
 	public override void Dispose()
 	{
 		if (_server != null && !_server.HasExited)
 			_server.Kill();
+		File.Delete(_data);
 		Environment.SetEnvironmentVariable(LauncherUtils.SERVER_URL_VARIABLE, null);
 		base.Dispose();
 	}
@@ -41,13 +43,12 @@ public class LauncherTests : Play
 		Environment.SetEnvironmentVariable(LauncherUtils.SERVER_URL_VARIABLE, "http://127.0.0.1:" + port + "/");
 		if (values == null)
 			return;
-		string data = Path.Combine(Path.GetTempPath(), "launcher-values-" + Environment.ProcessId + ".txt");
-		File.WriteAllText(data, values);
+		File.WriteAllText(_data, values);
 		string script = Path.Combine(Application.dataPath, "..", "stubs", "LauncherServer", "launcher_server.py");
 		ProcessStartInfo start = new ProcessStartInfo("python3") { RedirectStandardOutput = true, UseShellExecute = false };
 		start.ArgumentList.Add(script);
 		start.ArgumentList.Add(port.ToString());
-		start.ArgumentList.Add(data);
+		start.ArgumentList.Add(_data);
 		_server = Process.Start(start);
 		_server.StandardOutput.ReadLine();   // it prints once it listens
 	}

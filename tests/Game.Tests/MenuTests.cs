@@ -127,7 +127,7 @@ public class MenuPlay : Play
 			else
 				Adventure.current.Save(points);
 		}
-		PlayerPrefs.SetString(ResourcesManager.SAVESYSTEMKEYS_SLOTS, "Empty|Empty|Second game|Empty|Empty|Fifth game|Empty|Empty|Empty|Empty|");
+		PlayerPrefs.SetString(ResourcesManager.SAVESYSTEMKEYS_SLOTS, "Empty|Empty|Game 2|Empty|Empty|Game 5|Empty|Empty|Empty|Empty|");
 		Restart();
 	}
 
@@ -229,7 +229,7 @@ public class MenuTests : MenuPlay
 	}
 
 	[Fact]
-	public void ContinueLoadsTheLastGameAndLoadTheChosenSlot()
+	public void ContinueLoadsTheLastGameAndLoadAChosenSlot()
 	{
 		SavedGames();
 		StartMenu();

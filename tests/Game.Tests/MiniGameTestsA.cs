@@ -47,11 +47,6 @@ public class MiniGameTestsA : Play
 		});
 	}
 
-	static T Current<T>() where T : class
-	{
-		return MiniGame.current.StateManager.Current as T;
-	}
-
 	// The player clicks the object (brought just in front of the main camera, then put back); a
 	// handler on no scene object is on the place holder the framework made for it.
 	static void ClickOn(string name)
@@ -94,9 +89,10 @@ public class MiniGameTestsA : Play
 		Frames(2);
 	}
 
-	// Clicks the middle of a GUI piece.
+	// Clicks the middle of a GUI piece, once the game bar has slid back in after a line.
 	static void ClickGui(string name)
 	{
+		Seconds(1);
 		EvilGuiComponent piece = EvilGui.instance().getComponent(name);
 		Click(piece.rx + piece.w / 2, piece.ry + piece.h / 2);
 	}
@@ -112,7 +108,7 @@ public class MiniGameTestsA : Play
 	}
 
 	// The minigame ended: its element in SUCCESS (or still ACTIVE), the character back in the
-	// scene it came from, with no minigame or handler left.
+	// scene it came from, no minigame left.
 	static void Ended(AdventureElementLogic minigame, bool success)
 	{
 		Assert.Equal(success ? "SUCCESS" : "ACTIVE", minigame.CurrentStateID);
@@ -398,8 +394,6 @@ public class MiniGameTestsA : Play
 		Assert.Equal("SUCCESS", minigame.CurrentStateID);
 		Assert.True(book.Locked);
 		EndTalk();
-		// the game bar slides back in after the line
-		Seconds(1);
 		ClickGui("backIcon");
 		Ended(minigame, true);
 	}
@@ -439,7 +433,8 @@ public class MiniGameTestsA : Play
 		Ended(minigame, true);
 	}
 
-	// The fifteen roots cut one by one; the inscription appears and a click leaves.
+	// The fifteen roots cut one by one, the last by the god's help (which passes over the roots
+	// already cut); the inscription appears and a click leaves.
 	[Fact]
 	public void AMCARC02_SFI03_CuttingTheFifteenRootsSucceeds()
 	{
@@ -455,7 +450,10 @@ public class MiniGameTestsA : Play
 		EndTalk();
 		for (int i = 1; i <= 15; i++)
 		{
-			ClickOn("tagl" + i);
+			if (i < 15)
+				ClickOn("tagl" + i);
+			else
+				GodsHelp();
 			// the character pulls for a second, then the next root may be cut
 			Seconds(1.2f);
 			Assert.True(GameObject.Find("tagl" + i).renderer.enabled);

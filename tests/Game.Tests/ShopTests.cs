@@ -37,6 +37,11 @@ public class ShopTests : MenuPlay
 		Frames(3);
 	}
 
+	static string Purchased(string language)
+	{
+		return ResourcesManager.Self.GetText(language, "SUCCESSFULLY_PURCHASED").ToUpper();
+	}
+
 	static MainMenuIAPButtonV4GooglePlay Product(int index)
 	{
 		return (MainMenuIAPButtonV4GooglePlay)Element("IAPBTp_" + index);
@@ -67,12 +72,12 @@ public class ShopTests : MenuPlay
 	}
 
 	[Fact]
-	public void BoughtTheUnlockEndsTheDemoAndTheRestoreGivesItBack()
+	public void WithThePaidStoreTheUnlockEndsTheDemoAPackAddsGodsHelpAndTheRestoreGivesTheUnlockBack()
 	{
 		Billing.paid = true;
 		StartDemo();
 		ClickOn("IAP");
-		Assert.Contains("[text] Message: PURCHASE COMPLETED.", Printed(() => ClickOnObject("UnlockButton")));
+		Assert.Contains("[text] Message: " + Purchased("eng"), Printed(() => ClickOnObject("UnlockButton")));
 		Assert.False(AdventureConfig.Self.IsDemoVersion());
 		Assert.True(AdventureInAppPurchase.IsLanguagePurchased("ita"));
 
@@ -95,7 +100,7 @@ public class ShopTests : MenuPlay
 		Keys(KeyCode.Escape);
 		ClickOn("IAP");
 		Assert.True(AdventureConfig.Self.IsDemoVersion());
-		Assert.Contains("[text] Message: ACQUISTO COMPLETATO.", Printed(() => ClickOnObject("RestoreButton")));
+		Assert.Contains("[text] Message: " + Purchased("ita"), Printed(() => ClickOnObject("RestoreButton")));
 		Assert.False(AdventureConfig.Self.IsDemoVersion());
 	}
 }
