@@ -232,15 +232,12 @@ namespace UnityEngine
 		{
 			Input.BeginFrame();
 			MouseMessages();
-			// Scripts added by a Start get their Start in the same pass, as in Unity.
 			MonoBehaviour[] list = behaviours.ToArray();
-			for (bool more = true; more; )
-			{
-				more = false;
-				foreach (MonoBehaviour mb in list)
-					if (!mb.m_Started && Runnable(mb)) { mb.m_Started = true; more = true; CallMessage(mb, "Start"); }
-				list = behaviours.ToArray();
-			}
+			// Scripts added by a Start get their Start in this frame too, as in Unity (before a
+			// level load at the frame's end); their first Update comes next frame.
+			for (MonoBehaviour[] starting = list; starting.Length > 0; starting = behaviours.FindAll(mb => !mb.m_Started && Runnable(mb)).ToArray())
+				foreach (MonoBehaviour mb in starting)
+					if (!mb.m_Started && Runnable(mb)) { mb.m_Started = true; CallMessage(mb, "Start"); }
 			foreach (string message in new[] { "FixedUpdate", "Update" })
 				foreach (MonoBehaviour mb in list)
 					if (mb.m_Started && Runnable(mb)) CallMessage(mb, message);

@@ -20,6 +20,15 @@ public class InGameUiTestsA : Play
 		Objects(path).transform.position = new Vector3(x, y, z);
 	}
 
+	// Elements of the scene that a test does not place go out of sight, so they stop no click.
+	static void OutOfSight(string scene, string sceneID)
+	{
+		int i = 0;
+		foreach (AdventureElementLogic child in Adventure.current.logic.GetElementByID(sceneID).childs)
+			if (GameObject.Find(scene + "/_PlaceHolder_" + child.Def.ID) == null && GameObject.Find(scene + "/_ViewOf_" + child.Def.ID) == null)
+				Place(scene + "/_PlaceHolder_" + child.Def.ID, 0, 40 + 2 * i++, 6);
+	}
+
 	static void Cell()
 	{
 		Place("AMCARC01/_PlaceHolder_ITEM_AMCARC01_Quadro", -2, 1, 6);
@@ -29,6 +38,7 @@ public class InGameUiTestsA : Play
 		Place("AMCARC01/_PlaceHolder_EYMERICH", -4, -2, 6);
 		Place("AMCARC01/_PlaceHolderFrom_SCENE_AMCARC05", 4, -2, 6);
 		Place("AMCARC01/_PlaceHolderFrom_SCENE_AMCARC05/_DestinationPoint", 3, -2, 6);
+		OutOfSight("AMCARC01", "SCENE_AMCARC01");
 	}
 
 	static void Courtyard()
@@ -41,6 +51,7 @@ public class InGameUiTestsA : Play
 		Place("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01", -4, -2, 6);
 		Place("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01/_DestinationPoint", -3, -2, 6);
 		Objects("AMCARC05/Dialogues", typeof(DialogueView));
+		OutOfSight("AMCARC05", "SCENE_AMCARC05");
 	}
 
 	static Adventure StartGame()
@@ -295,6 +306,7 @@ public class InGameUiTestsA : Play
 		Assert.Equal("GUARDING", Logic("CHARACTER_Guardia").CurrentStateID);
 		Assert.True(Gui("headerHandler").ry < Screen.height);
 		Assert.True(Gui("MousePointer").renderer.enabled);
+		Seconds(0.5f);
 
 		Act("CHARACTER_Guardia", "TALK", 1);
 		WaitFor<AdventureView_Default_State_Dialogue>(6);
@@ -306,6 +318,15 @@ public class InGameUiTestsA : Play
 		Assert.Equal("TALKED", Logic("CHARACTER_Guardia").CurrentStateID);
 		WaitFor<AdventureView_Default_State_Navigation>(4);
 		Assert.Null(GUITalk.current);
+	}
+
+	static void Command(string text)
+	{
+		Type(text.Substring(0, 1));
+		Frames(2);
+		Type(text);
+		Frames(2);
+		Keys(KeyCode.Return);
 	}
 
 	[Fact]
