@@ -1,10 +1,11 @@
 /*
  * Test bed for the logic layer. Start builds the main menu view, registers the adventure and
  * application script locators, runs a script manager loaded with the alias file, and creates and
- * runs a fixed adventure, keeping the object across scenes. Each frame it updates the menu and
- * runs the static analyzer when Space is released. When N is released it sends EYMERICH2 one scene
- * link closer to EYMERICH's scene. Its GUI builds a default or debug view from the logic, or
- * reloads the scene when a view exists.
+ * runs a fixed adventure with a new game's logic and the UI (which the views and the menu's input
+ * need), keeping the object across scenes. Each frame it updates the menu and runs the static
+ * analyzer when Space is released. When N is released it sends EYMERICH2 one scene link closer to
+ * EYMERICH's scene. Its GUI builds a default or debug view from the logic, or reloads the scene
+ * when a view exists.
  */
 using UnityEngine;
 using PelveTec.Events;

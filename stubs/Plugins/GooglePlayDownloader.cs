@@ -1,7 +1,8 @@
 /*
- * Stand-in for the Google Play expansion-file (OBB) downloader plug-in. This is not Android, so
- * RunningOnAndroid is false; the expansion files are looked for in Application.persistentDataPath
- * (main.*.obb, patch.*.obb); FetchOBB, which starts the download on a device, only logs.
+ * Stand-in for the Google Play expansion-file (OBB) downloader plug-in. RunningOnAndroid tells
+ * whether the player runs on Android (this machine is not, unless the player is set to it); the
+ * expansion files are looked for in Application.persistentDataPath (main.*.obb, patch.*.obb);
+ * FetchOBB, which starts the download on a device, only logs.
  */
 using System.IO;
 using UnityEngine;
@@ -10,7 +11,7 @@ public class GooglePlayDownloader
 {
 	public static bool RunningOnAndroid()
 	{
-		return false;
+		return Application.platform == RuntimePlatform.Android;
 	}
 
 	public static string GetExpansionFilePath()

@@ -47,7 +47,8 @@ namespace UnityEngine
 		}
 
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+		internal static RuntimePlatform runningOn = RuntimePlatform.WindowsPlayer;
+		public static RuntimePlatform platform { get { return runningOn; } }
 		public static string loadedLevelName { get { return levelName; } }
 
 		internal static string pendingLevel;

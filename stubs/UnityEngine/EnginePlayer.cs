@@ -26,6 +26,7 @@ namespace UnityEngine
 			Application.quitRequested = false;
 			Application.levelName = levelName;
 			Application.pendingLevel = null;
+			Application.runningOn = RuntimePlatform.WindowsPlayer;
 			Resources.Clear();
 			PlayerPrefs.Reload();
 			Random.rng = new System.Random(Random.Seed);
@@ -48,5 +49,7 @@ namespace UnityEngine
 		// Touches begin this frame, stay for the given seconds, and end on the frame after.
 		public static void Touch(int fingers, float seconds) { Input.queuedFingers = fingers; Input.queuedHold = seconds; }
 		public static void SetScreenSize(int width, int height) { Screen.w = width; Screen.h = height; }
+		// The platform the player says it runs on (a Windows player unless set).
+		public static void SetPlatform(RuntimePlatform platform) { Application.runningOn = platform; }
 	}
 }

@@ -1,5 +1,8 @@
 /*
- * The main state flow from the boot object: EntryPoint builds the Adventure and opens the menu.
+ * The game's flow across its parts, each from its start: the main states (menu, intro with its
+ * video or the video's audio replacement, game, back to the menu), AutoStart, the demo limits
+ * (demo end, god's help budget, cheat word) and their lifting by a purchase, the end screens,
+ * the logic test tool, the test log, the bug report, and the boot scenes that chain to the next.
  */
 using System.Globalization;
 using System.IO;
@@ -18,7 +21,7 @@ public class GameFlowTests : Play
 
 	public GameFlowTests()
 	{
-		if (System.Environment.GetEnvironmentVariable("FLOWSHOW") == null) System.Console.SetOut(_printed);
+		System.Console.SetOut(_printed);
 	}
 
 	public override void Dispose()
@@ -35,38 +38,6 @@ public class GameFlowTests : Play
 		int from = _printed.GetStringBuilder().Length;
 		action();
 		return Printed.Substring(from);
-	}
-
-	[Fact]
-	public void EntryPointBuildsTheAdventureAndEntersTheMenu()
-	{
-		Scenes.Gui();
-		Scenes.OnLoad("MainMenu", Scenes.MainMenu);
-		Boot<EntryPoint>("_Main");
-		Seconds(1);
-
-		Assert.NotNull(EntryPoint.Self.currentAdventure.def);
-		Assert.IsType<AdventureMainState_Menu>(EntryPoint.Self.currentAdventure.StateManager.Current);
-		Assert.NotNull(MainMenu.instance.currentState);
-	}
-
-	[Fact]
-	public void AutoStartStartsANewGameInTheFirstSceneInTheInspectorsLanguages()
-	{
-		Scenes.Gui(Scenes.GameSkins);
-		SceneRoots();
-		EntryPoint entry = Boot<EntryPoint>("_Main");
-		entry.AutoStart = true;
-		entry.startLanguageText = "ita";
-		entry.startLanguageDubbing = "ita";
-		Seconds(2);
-		Adventure adventure = Adventure.current;
-
-		Assert.IsType<AdventureMainState_Game>(adventure.StateManager.Current);
-		Assert.IsType<AdventureView_Default_State_Navigation>((adventure.view as AdventureView).StateManager.Current);
-		Assert.Equal("SCENE_AMCARC01", AdventureLogicUtils.Self.currentCharacterElement.parent.Def.ID);
-		Assert.Equal("ita", LanguageModes.GetTextLangID());
-		Assert.Equal("ita", LanguageModes.currentDubbing.GetLangID());
 	}
 
 	// The root object of each scene of the data, built when the game loads the scene.
@@ -89,13 +60,21 @@ public class GameFlowTests : Play
 		GameObject.Find("ContinuePlaceHolder").transform.position = new Vector3(0, 3, 0);
 	}
 
-	// A new game as AutoStart starts it, in Navigation in the first scene; the menu can follow.
-	static Adventure NewGame()
+	// The boot object of a new game as AutoStart starts it (at the next frame); the menu can follow.
+	static EntryPoint AutoStart()
 	{
 		Scenes.Gui(Scenes.GameSkins);
 		SceneRoots();
 		Scenes.OnLoad("MainMenu", MenuScene);
-		Boot<EntryPoint>("_Main").AutoStart = true;
+		EntryPoint entry = Boot<EntryPoint>("_Main");
+		entry.AutoStart = true;
+		return entry;
+	}
+
+	// The new game, in Navigation in the first scene.
+	static Adventure NewGame()
+	{
+		AutoStart();
 		Seconds(2);
 		return Adventure.current;
 	}
@@ -112,6 +91,16 @@ public class GameFlowTests : Play
 	{
 		Vector3 point = Camera.main.WorldToScreenPoint(target.transform.position);
 		Click(point.x, point.y);
+	}
+
+	// A line typed on the command line (a first key opens it), then Return.
+	static void TypeCommand(string line)
+	{
+		Type(line.Substring(0, 1));
+		Frames(2);
+		Type(line);
+		Frames(2);
+		Keys(KeyCode.Return);
 	}
 
 	static string CharacterPlace { get { return AdventureLogicUtils.Self.currentCharacterElement.parent.Def.ID; } }
@@ -131,6 +120,8 @@ public class GameFlowTests : Play
 		Boot<EntryPoint>("_Main");
 		Seconds(1);
 		Adventure adventure = EntryPoint.Self.currentAdventure;
+		Assert.IsType<AdventureMainState_Menu>(adventure.StateManager.Current);
+		Assert.IsType<MainMenuState_MainMenuV4>(MainMenu.instance.currentState);
 
 		Keys(KeyCode.Return);
 		Assert.IsType<MainMenuState_GameModeV4>(MainMenu.instance.currentState);
@@ -153,6 +144,21 @@ public class GameFlowTests : Play
 		Assert.False(AdventureMainState_Game.paused);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.IsType<MainMenuState_MainMenuV4>(MainMenu.instance.currentState);
+	}
+
+	[Fact]
+	public void AutoStartStartsANewGameInTheFirstSceneInTheInspectorsLanguages()
+	{
+		EntryPoint entry = AutoStart();
+		entry.startLanguageText = "ita";
+		entry.startLanguageDubbing = "ita";
+		Seconds(2);
+
+		Assert.IsType<AdventureMainState_Game>(Adventure.current.StateManager.Current);
+		Assert.IsType<AdventureView_Default_State_Navigation>((Adventure.current.view as AdventureView).StateManager.Current);
+		Assert.Equal("SCENE_AMCARC01", CharacterPlace);
+		Assert.Equal("ita", LanguageModes.GetTextLangID());
+		Assert.Equal("ita", LanguageModes.currentDubbing.GetLangID());
 	}
 
 	[Fact]
@@ -228,9 +234,10 @@ public class GameFlowTests : Play
 		Assert.Equal(15, AdventureLogicUtils.Self.GetStepsPercentage());
 	}
 
-	// A demo's god's help: five, each after the cooldown; once spent, only the "wrong" sound.
+	// A demo's god's help: five, each after the cooldown; once spent, only the "wrong" sound. The
+	// cheat word is only a word the game doesn't understand.
 	[Fact]
-	public void ADemosGodsHelpIsFiveWithTheCooldownAndOnceSpentOnlySaysWrong()
+	public void ADemosGodsHelpIsFiveWithTheCooldownOnceSpentOnlySaysWrongAndTheCheatWordDoesNothing()
 	{
 		SubVersioningDef.Self.Select("PC_DEMO");
 		Adventure adventure = NewGame();
@@ -246,6 +253,9 @@ public class GameFlowTests : Play
 		Seconds(1);
 		Assert.IsType<AdventureMainState_Game>(adventure.StateManager.Current);
 		Assert.False(MainMenuState.LANDING_STATE_INAPPPURCHASE);
+
+		Assert.Contains("[audio] rgn", Output(() => { TypeCommand("bidibibodibibu"); Seconds(3); }));
+		Assert.Equal("SCENE_AMCARC01", CharacterPlace);
 	}
 
 	// The last scene's end animation, then the end screen with the completion figures; a click
@@ -324,7 +334,8 @@ public class GameFlowTests : Play
 	}
 
 	// DebugTest's switches write the game log next to the data folder (the player's working
-	// folder), named by this install's id: each game with its states, actions and end info.
+	// folder), named by this install's id: each game with its states, actions and end info; the
+	// log analyzer finds it there.
 	[Fact]
 	public void DebugTestWritesTheGameLogNextToTheDataFolderUnderTheInstallsId()
 	{
@@ -351,6 +362,10 @@ public class GameFlowTests : Play
 			Assert.NotNull(first["Infofine"]);
 			Assert.Equal(0, second["Stati"].ChildNodes.Count);
 			Assert.Equal(1, second["Azioni"].ChildNodes.Count);
+
+			LogAnalyzer analyzer = Boot<LogAnalyzer>();
+			Assert.True(analyzer.ReadLogFile(Path.GetFileNameWithoutExtension(log)));
+			Assert.False(analyzer.ReadLogFile("log_elsewhere"));
 		}
 		finally
 		{
@@ -376,5 +391,76 @@ public class GameFlowTests : Play
 		Frames(2);
 		Assert.False(AdventureMainState_Game.paused);
 		Assert.Null(GameObject.Find("BugReporterGameObject"));
+	}
+
+	// The boot scenes: the cover goes on to the launcher at a click, the logos each show with its
+	// sound for their time and then the game's scene loads, the prefetch loads the intro video.
+	[Fact]
+	public void CoverLogosAndPrefetchLoadTheirNextScenes()
+	{
+		Boot<CoverScript>();
+		Frames(2);
+		Assert.Equal("", Application.loadedLevelName);
+		Click(500, 300);
+		Assert.Equal("BetaLauncher", Application.loadedLevelName);
+
+		IntroLogoScript logos = Boot<IntroLogoScript>();
+		logos.logos = new[] { new Texture2D(720, 576), new Texture2D(720, 576) };
+		logos.timePoints = new[] { 1f, 2f };
+		logos.audios = new[] { Resources.Load("Audio/Sfx/jingleBell") as AudioClip };
+		Assert.Contains("[audio] jingleBell", Output(() => Frames(2)));
+		Assert.Same(logos.logos[0], logos.currentTexture);
+		Seconds(1);
+		Assert.Same(logos.logos[1], logos.currentTexture);
+		Assert.Equal("BetaLauncher", Application.loadedLevelName);
+		Seconds(1);
+		Assert.Equal("_Main", Application.loadedLevelName);
+
+		Boot<PrefetchSceneScript>();
+		Seconds(0.5f);
+		Assert.Equal("IntroVideo", Application.loadedLevelName);
+	}
+
+	// The expansion-file start on Android: with the main file missing, a click fetches it; once
+	// it is there the intro video loads.
+	[Fact]
+	public void DownloadObbLoadsTheIntroVideoOnceTheMainExpansionFileIsThere()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "obb-" + System.Environment.ProcessId);
+		Directory.CreateDirectory(folder);
+		System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+		try
+		{
+			EnginePlayer.SetPlatform(RuntimePlatform.Android);
+			DownloadObbExample download = Boot<DownloadObbExample>();
+			download.unzipBar = Objects("UnzipBar", typeof(MeshRenderer));
+			download.unzipBarRenderer = download.unzipBar.renderer;
+			Frames(2);
+			Assert.Equal(DownloadObbExample.DOBBStates.DOWNLOAD, download.state);
+			Assert.Contains("START DOWNLOAD", Output(() => Click(500, 300)));
+			Seconds(1);
+			Assert.Equal("", Application.loadedLevelName);
+
+			File.WriteAllText(Path.Combine(folder, "main.1.eymerich.obb"), string.Empty);
+			Seconds(1);
+			Assert.Equal("IntroVideo", Application.loadedLevelName);
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+			Directory.Delete(folder, true);
+		}
+	}
+
+	// The cheat word typed on the command line takes the character into the dream.
+	[Fact]
+	public void TheTypedCheatWordTakesTheCharacterIntoTheDream()
+	{
+		Scenes.OnLoad("AMDREAM01", () => Objects("AMDREAM01"));
+		NewGame();
+		TypeCommand("bidibibodibibu");
+		Seconds(3);
+		Assert.Equal("SCENE_AMDREAM01", CharacterPlace);
+		Assert.Equal("AMDREAM01", Application.loadedLevelName);
 	}
 }
