@@ -10,14 +10,7 @@ public class SaveLoadTests : Play
 {
 	public SaveLoadTests()
 	{
-		ApplicationManager.current.StopFromDestroy(Adventure.current);
-		Adventure.current = null;
-		ApplicationManager.current.Stop(ScriptManager.current);
-		ScriptManager.Locator.AddExternalLocator(new ScriptAdventureLocator());
-		ScriptManager.Locator.AddExternalLocator(new ScriptApplicationManagerLocator());
-		ApplicationManager.current.Run(new ScriptManager(ResourcesManager.Self.GetXMLScriptAliasFilePath()));
-		ApplicationManager.current.Services.Add("AdventureLogicUtils", AdventureLogicUtils.Self);
-		Adventure.CreateAndRun("Eymerich_AMCARC").New();
+		Scenes.NewGame();
 	}
 
 	static AdventureElementLogic Element(string id)

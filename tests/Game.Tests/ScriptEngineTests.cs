@@ -14,21 +14,7 @@ public class ScriptEngineTests : Play
 {
 	public ScriptEngineTests()
 	{
-		ApplicationManager.current.StopFromDestroy(Adventure.current);
-		Adventure.current = null;
-		ApplicationManager.current.Stop(ScriptManager.current);
-		ScriptManager.Locator.AddExternalLocator(new ScriptAdventureLocator());
-		ScriptManager.Locator.AddExternalLocator(new ScriptApplicationManagerLocator());
-		ApplicationManager.current.Run(new ScriptManager(ResourcesManager.Self.GetXMLScriptAliasFilePath()));
-		ApplicationManager.current.Services.Add("AdventureLogicUtils", AdventureLogicUtils.Self);
-		Adventure.CreateAndRun("Eymerich_AMCARC").New();
-		Tick(1);
-	}
-
-	static void Tick(int frames)
-	{
-		for (int i = 0; i < frames; i++)
-			ApplicationManager.current.Update();
+		Scenes.NewGame();
 	}
 
 	static AdventureElementLogic Element(string id)
@@ -41,7 +27,7 @@ public class ScriptEngineTests : Play
 	{
 		IEventManager events = ApplicationManager.current.Services.Get<IEventManager>() as IEventManager;
 		events.WriteEvent(Element(elementID).StateManager.Current, eventName);
-		Tick(1);
+		Frames(1);
 	}
 
 	// Adds a condition to the element's current state script and re-enters the state.
@@ -76,9 +62,9 @@ public class ScriptEngineTests : Play
 	public void DelayFiresOnceAfterItsSeconds()
 	{
 		AddCondition("ITEM_AMCARC01_Quadro", "*.Delay(1)", "THIS_VARIABLES.AddTo(Looks,1)");
-		Tick(FramesPerSecond / 2);
+		Frames(FramesPerSecond / 2);
 		Assert.Equal(0f, Element("ITEM_AMCARC01_Quadro").variables.GetFloat("Looks", 0));
-		Tick(2 * FramesPerSecond);
+		Frames(2 * FramesPerSecond);
 		Assert.Equal(1f, Element("ITEM_AMCARC01_Quadro").variables.GetFloat("Looks", 0));
 	}
 
