@@ -209,11 +209,6 @@ public class InGameUiTestsA : Play
 		Assert.Null(GUITalk.current);
 	}
 
-	static AdventureElementLogic Logic(string id)
-	{
-		return Adventure.current.logic.GetElementByID(id);
-	}
-
 	static Vector3 Center(EvilGuiComponent c)
 	{
 		return new Vector3(c.rx + c.w / 2, c.ry + c.h / 2);
@@ -231,7 +226,7 @@ public class InGameUiTestsA : Play
 	{
 		StartGame();
 		TakeTheKeyAndOpenTheInventory();
-		Assert.Equal("IN_INVENTORY", Logic("ITEM_AMCARC01_Chiave").CurrentStateID);
+		Assert.Equal("IN_INVENTORY", Element("ITEM_AMCARC01_Chiave").CurrentStateID);
 		Assert.False(GUIInventory.hidden);
 		Assert.IsType<AdventureView_Default_State_InventoryNavigation>(ViewState);
 
@@ -254,8 +249,8 @@ public class InGameUiTestsA : Play
 		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
 
 		WaitFor<AdventureView_Default_State_Talk>(10);
-		Assert.Equal("OPEN", Logic("ITEM_AMCARC01_Baule").CurrentStateID);
-		Assert.Equal("USED", Logic("ITEM_AMCARC01_Chiave").CurrentStateID);
+		Assert.Equal("OPEN", Element("ITEM_AMCARC01_Baule").CurrentStateID);
+		Assert.Equal("USED", Element("ITEM_AMCARC01_Chiave").CurrentStateID);
 		Assert.Equal("The key turns: the chest is open.", GUITalk.current._textLabels[0].text);
 		Assert.Equal(0, GUIInventory.current.nItems);
 	}
@@ -303,7 +298,7 @@ public class InGameUiTestsA : Play
 		Assert.Null(GUIMultipleAnswers.current);
 		Assert.Equal("Go with God, father.", GUITalk.current._textLabels[0].text);
 		WaitFor<AdventureView_Default_State_Navigation>(4);
-		Assert.Equal("GUARDING", Logic("CHARACTER_Guardia").CurrentStateID);
+		Assert.Equal("GUARDING", Element("CHARACTER_Guardia").CurrentStateID);
 		Assert.True(Gui("headerHandler").ry < Screen.height);
 		Assert.True(Gui("MousePointer").renderer.enabled);
 		Seconds(0.5f);
@@ -315,7 +310,7 @@ public class InGameUiTestsA : Play
 		Seconds(0.5f);
 		Assert.Equal("I guard this courtyard for the bishop.", GUITalk.current._textLabels[0].text);
 		Assert.Equal("2004", ViewOf("CHARACTER_Guardia").GetComponent<AudioSource>().clip.name);
-		Assert.Equal("TALKED", Logic("CHARACTER_Guardia").CurrentStateID);
+		Assert.Equal("TALKED", Element("CHARACTER_Guardia").CurrentStateID);
 		WaitFor<AdventureView_Default_State_Navigation>(4);
 		Assert.Null(GUITalk.current);
 	}
@@ -355,7 +350,7 @@ public class InGameUiTestsA : Play
 		Keys(KeyCode.Escape);
 		Seconds(8);
 		Assert.Equal(helps - 1, AdventureMainState_Game.GetNumberOfGodHelp());
-		Assert.Equal("IN_INVENTORY", Logic("ITEM_AMCARC01_Chiave").CurrentStateID);
+		Assert.Equal("IN_INVENTORY", Element("ITEM_AMCARC01_Chiave").CurrentStateID);
 
 		// back leaves a minigame
 		Scenes.OnLoad("AMCARC12_SFI01", () => { foreach (string n in "PartiScoia Ghianda1 OcchioChiuso Occhio1_1".Split(' ')) Objects(n, typeof(MeshRenderer)); });
@@ -425,7 +420,7 @@ public class InGameUiTestsA : Play
 		EnginePlayer.MouseUp(from.x, from.y);
 		Frames(2);
 		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
-		Assert.Equal("CLOSED", Logic("ITEM_AMCARC01_Baule").CurrentStateID);
+		Assert.Equal("CLOSED", Element("ITEM_AMCARC01_Baule").CurrentStateID);
 		Assert.Equal(1, GUIInventory.current.nItems);
 
 		// the inventory stays out; its handle closes it and opens it again for its items' rings
@@ -440,7 +435,7 @@ public class InGameUiTestsA : Play
 		Seconds(1);
 		ClickOn("ITEM_AMCARC01_Baule");
 		WaitFor<AdventureView_Default_State_Talk>(10);
-		Assert.Equal("OPEN", Logic("ITEM_AMCARC01_Baule").CurrentStateID);
+		Assert.Equal("OPEN", Element("ITEM_AMCARC01_Baule").CurrentStateID);
 		WaitFor<AdventureView_Default_State_Navigation>(4);
 		Hover(ScreenOf("ITEM_AMCARC01_Quadro"));
 		Assert.Equal("Painting", Label);

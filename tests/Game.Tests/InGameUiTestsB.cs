@@ -22,19 +22,7 @@ public class InGameUiTestsB : Play
 	}
 
 	static object ViewState { get { return (Adventure.current.view as AdventureView).StateManager.Current; } }
-	static AdventureElementLogic Element(string id) { return Adventure.current.logic.GetElementByID(id); }
 	static string Scene { get { return AdventureLogicUtils.Self.currentSceneElement.Def.ID; } }
-
-	// Output lines of the stand-in ([audio] <clip>, [text] ...) written while the action runs.
-	static string Output(System.Action action)
-	{
-		System.IO.TextWriter old = System.Console.Out;
-		System.IO.StringWriter captured = new System.IO.StringWriter();
-		System.Console.SetOut(captured);
-		try { action(); }
-		finally { System.Console.SetOut(old); }
-		return captured.ToString();
-	}
 
 	// The scene's console object (its inspector field set before Awake), the script console and the
 	// FPS text it shows.
@@ -195,13 +183,13 @@ public class InGameUiTestsB : Play
 	public void SubGoalNotifierSpeaksOpenSubGoals()
 	{
 		Scenes.NewGame(Scenes.GameSkins);
-		Assert.Contains("[audio] subgoal_01", Output(() => Seconds(5)));
+		Assert.Contains("[audio] subgoal_01", Printed(() => Seconds(5)));
 		Assert.Equal(1, EymerichGUISubGoalNotifier.N_NOTIFY);
 		Element("SUBGOAL_01").ChangeState("OFF");
 		Seconds(1);
 		Assert.Equal(0, EymerichGUISubGoalNotifier.N_NOTIFY);
-		Assert.DoesNotContain("[audio] subgoal_01", Output(() => { Click(500, 400); Frames(10); }));
-		Assert.Contains("[audio] subgoal_01", Output(() => { Element("SUBGOAL_01").ChangeState("ON"); Frames(5); }));
+		Assert.DoesNotContain("[audio] subgoal_01", Printed(() => { Click(500, 400); Frames(10); }));
+		Assert.Contains("[audio] subgoal_01", Printed(() => { Element("SUBGOAL_01").ChangeState("ON"); Frames(5); }));
 		Assert.Equal("1", ((EvilGuiLabel)EvilGui.instance().getComponent("infoIconNotifyLabel")).text);
 	}
 
@@ -212,12 +200,12 @@ public class InGameUiTestsB : Play
 	public void GodsHelpPlaysTheNextActionsWithinBudgetAndCooldown()
 	{
 		Scenes.NewGame(Scenes.GameSkins);
-		Assert.Contains("[audio] wrong", Output(() => ClickOn("croceDivina")));
+		Assert.Contains("[audio] wrong", Printed(() => ClickOn("croceDivina")));
 		Assert.Equal(10, AdventureMainState_Game.GetNumberOfGodHelp());
 		Seconds(AdventureMainState_Game.COOLDOWNMAX);
-		Assert.Contains("[audio] MI", Output(() => ClickOn("croceDivina")));
+		Assert.Contains("[audio] MI", Printed(() => ClickOn("croceDivina")));
 		Assert.Equal(9, AdventureMainState_Game.GetNumberOfGodHelp());
-		Assert.Contains("[audio] wrong", Output(() => ClickOn("croceDivina")));
+		Assert.Contains("[audio] wrong", Printed(() => ClickOn("croceDivina")));
 		Seconds(10);
 		Assert.Equal("SEEN", Element("ITEM_AMCARC01_Quadro").CurrentStateID);
 		Seconds(AdventureMainState_Game.COOLDOWNMAX);
@@ -279,10 +267,10 @@ public class InGameUiTestsB : Play
 		Assert.IsType<AdventureView_Default_State_Pause>(ViewState);
 		ClickOn("GUIPauseContainerButtonResume");
 
-		Assert.Contains("[audio] subgoal_01", Output(() => { Type("4"); Frames(2); }));
+		Assert.Contains("[audio] subgoal_01", Printed(() => { Type("4"); Frames(2); }));
 
 		AdventureConfig.Self.modes.Add(AdventureConfig.MODE_ACCESSIBILITY);
-		Assert.Contains("[audio] 1100", Output(() => { Keys(KeyCode.LeftControl); Frames(5); }));
+		Assert.Contains("[audio] 1100", Printed(() => { Keys(KeyCode.LeftControl); Frames(5); }));
 	}
 
 	// Scroll mode pans the camera after the character within the scene's bounds; the arrows follow

@@ -68,23 +68,6 @@ public class LauncherTests : Play
 		}
 	}
 
-	static string Run(Action play)
-	{
-		TextWriter console = System.Console.Out;
-		StringWriter output = new StringWriter();
-		System.Console.SetOut(output);
-		try
-		{
-			play();
-		}
-		finally
-		{
-			System.Console.SetOut(console);
-			console.Write(output.ToString());
-		}
-		return output.ToString();
-	}
-
 	static void ClickOn(string name)
 	{
 		Vector3 point = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
@@ -96,7 +79,7 @@ public class LauncherTests : Play
 	{
 		Server("Eymerich01ServerVersion=1.7\nEymerich02WebPage=http://pages.example/two\nEymerich03WebPage=http://pages.example/three\nEymerich04WebPage=http://pages.example/four\n");
 		LauncherScene();
-		string output = Run(() =>
+		string output = Printed(() =>
 		{
 			Boot<LauncherEntryPoint>("BetaLauncher");
 			Seconds(1);
@@ -117,7 +100,7 @@ public class LauncherTests : Play
 		Server(null);
 		LauncherScene();
 		string[] defaults = (string[])EymerichSystemConstants.EYMERICH_DEFAULT_WEB_PAGES.Clone();
-		string output = Run(() =>
+		string output = Printed(() =>
 		{
 			Boot<LauncherEntryPoint>("BetaLauncher");
 			Seconds(1);

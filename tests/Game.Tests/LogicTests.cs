@@ -50,15 +50,14 @@ public class LogicTests : Play
 		Assert.Equal("AMCARC05", Application.loadedLevelName);
 	}
 
-	static AdventureElementLogic Logic(string id) { return Adventure.current.logic.GetElementByID(id); }
 	static AdventureCharacterLogic Character { get { return AdventureLogicUtils.Self.currentCharacterElement; } }
 	static object ViewState { get { return ((AdventureView_Default)Adventure.current.view).StateManager.Current; } }
-	static float Variable(string id, string name) { return Logic(id).variables.GetFloat(name); }
+	static float Variable(string id, string name) { return Element(id).variables.GetFloat(name); }
 
 	// A condition put first in the element's current state script (the state is entered again).
 	static void AddCondition(string elementID, string expression, string onTrue, params ScriptConditionDef[] nested)
 	{
-		AdventureElementLogic element = Logic(elementID);
+		AdventureElementLogic element = Element(elementID);
 		element.Def.ByID[element.CurrentStateID].Script.Conditions.Insert(0, new ScriptConditionDef { Expression = expression, OnTrue = onTrue, Conditions = nested.ToList() });
 		element.ChangeState(element.CurrentStateID);
 	}
@@ -90,10 +89,10 @@ public class LogicTests : Play
 			new ScriptConditionDef { Expression = "THIS_VARIABLES.StringCompare(Seen,bishop|eyes)", OnTrue = "THIS_VARIABLES.AddTo(Checks,10)" },
 			new ScriptConditionDef { Expression = "THIS_VARIABLES.IsLower(Missing,1)", OnTrue = "THIS_VARIABLES.AddTo(Checks,100)" },
 			new ScriptConditionDef { Expression = "THIS_VARIABLES.IsGreater(Half,2.5)", OnTrue = "THIS_VARIABLES.AddTo(Checks,1000)" });
-		Logic("ITEM_AMCARC01_Quadro").actions.FireAction("OBSERVE", "EYMERICH");
+		Element("ITEM_AMCARC01_Quadro").actions.FireAction("OBSERVE", "EYMERICH");
 		Seconds(2);
 
-		AdventureElementLogic painting = Logic("ITEM_AMCARC01_Quadro");
+		AdventureElementLogic painting = Element("ITEM_AMCARC01_Quadro");
 		Assert.Equal("SEEN", painting.CurrentStateID);
 		Assert.Equal(2f, painting.variables.GetFloat("Looks"));
 		Assert.Equal(2.5f, painting.variables.GetFloat("Half"));
@@ -109,7 +108,7 @@ public class LogicTests : Play
 		int ups = 0, downs = 0;
 		AdventureLogicUtils.Self.OnOnePointUp += () => ups++;
 		AdventureLogicUtils.Self.OnOnePointDown += () => downs++;
-		Logic("ITEM_AMCARC01_Quadro").actions.FireAction("OBSERVE", "EYMERICH");
+		Element("ITEM_AMCARC01_Quadro").actions.FireAction("OBSERVE", "EYMERICH");
 		Seconds(2);
 		Assert.Equal(1f, AdventureLogicUtils.Self.GetPoints());
 		Assert.Equal(10, AdventureLogicUtils.Self.GetPointsPercentage());
@@ -166,7 +165,7 @@ public class LogicTests : Play
 			ToTheCourtyard();
 		CountEvents(target, action);
 		AddCondition(target, "*.OnEvent(THIS_STATE,ACTION__END)", "THIS_VARIABLES.AddTo(AnimStopEnded,1)");
-		Logic(target).actions.FireAction(action, "EYMERICH");
+		Element(target).actions.FireAction(action, "EYMERICH");
 
 		HashSet<string> played = new HashSet<string>();
 		for (int i = 0; i < 25 * FramesPerSecond && Variable(target, action + "_Ended") == 0; i++)
@@ -181,7 +180,7 @@ public class LogicTests : Play
 			Assert.Contains(animation, played);
 		Seconds(15);
 		Assert.Empty(Character.commandManager.childs);
-		Assert.Empty(((AdventureCharacterLogic)Logic("CHARACTER_Guardia")).commandManager.childs);
+		Assert.Empty(((AdventureCharacterLogic)Element("CHARACTER_Guardia")).commandManager.childs);
 		Assert.Equal(target == "CHARACTER_Guardia" && action == "CRUSH" ? 1f : 0f, Variable(target, "AnimStopEnded"));
 		Assert.True(GameObject.Find("Guardia") == null || GameObject.Find("Guardia").animation.enabled);
 	}
@@ -197,7 +196,7 @@ public class LogicTests : Play
 		CountEvents("ITEM_AMCARC01_Quadro", "PUSH");
 		CountEvents("ITEM_AMCARC01_Quadro", "CRUSH_NOT");
 		CountEvents("ITEM_AMCARC01_Quadro", "OPEN");
-		AdventureElementLogic painting = Logic("ITEM_AMCARC01_Quadro");
+		AdventureElementLogic painting = Element("ITEM_AMCARC01_Quadro");
 		painting.actions.FireAction("KICK", "EYMERICH");
 		painting.actions.FireAction("PUSH", "EYMERICH");
 		Assert.Null(Character.commandManager.AddCommandFromScript("AdventureCommand_ChangeSceneLogic", "SCENE_AMCARC05"));
@@ -270,12 +269,12 @@ public class LogicTests : Play
 	{
 		NewGame();
 		ToTheCourtyard();
-		Logic("CHARACTER_Guardia").variables.SetString("DialogueID", "DIALOGUE_GuardiaWatchword");
+		Element("CHARACTER_Guardia").variables.SetString("DialogueID", "DIALOGUE_GuardiaWatchword");
 		AddCondition("CHARACTER_Guardia", "*.OnEvent(THIS_STATE,ACTION_TALK_SENTENCE_12)", "THIS_VARIABLES.AddTo(Passed,1)");
 		foreach (string[] round in new[] { new[] { "", "Peace", "That is the watchword. Go in, father." }, new[] { "bishop", "pax", "The bishop's confessor may always pass." } })
 		{
 			Character.variables.SetString("DialogueParams", round[0]);
-			Logic("CHARACTER_Guardia").actions.FireAction("TALK", "EYMERICH");
+			Element("CHARACTER_Guardia").actions.FireAction("TALK", "EYMERICH");
 			WaitFor<AdventureView_Default_State_Dialogue>(8);
 			Seconds(1);
 			Assert.Equal("The watchword, father?", GUITalk.current._textLabels[0].text);
@@ -288,7 +287,7 @@ public class LogicTests : Play
 			WaitFor<AdventureView_Default_State_Navigation>(4);
 		}
 		Assert.Equal(1f, Variable("CHARACTER_Guardia", "Passed"));
-		Assert.Equal("GUARDING", Logic("CHARACTER_Guardia").CurrentStateID);
+		Assert.Equal("GUARDING", Element("CHARACTER_Guardia").CurrentStateID);
 	}
 
 	// An answer shows once one of its words has happened as an event and the confidence the

@@ -161,22 +161,6 @@ public class MenuPlay : Play
 		Seconds(0.5f);
 	}
 
-	protected static string Printed(Action play)
-	{
-		TextWriter console = System.Console.Out;
-		StringWriter output = new StringWriter();
-		System.Console.SetOut(output);
-		try
-		{
-			play();
-		}
-		finally
-		{
-			System.Console.SetOut(console);
-			console.Write(output.ToString());
-		}
-		return output.ToString();
-	}
 }
 
 public class MenuTests : MenuPlay

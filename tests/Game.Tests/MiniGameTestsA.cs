@@ -31,11 +31,6 @@ public class MiniGameTestsA : Play
 		return Run("MINIGAME_" + className, className, className, build);
 	}
 
-	static AdventureElementLogic Element(string id)
-	{
-		return Adventure.current.logic.GetElementByID(id);
-	}
-
 	// Scene objects, out of the camera's way until a click brings one in front of it.
 	static GameObject[] Build(string names, params Type[] components)
 	{

@@ -24,11 +24,6 @@ public class MiniGameTestsB : Play
 		return Element("MINIGAME_" + className);
 	}
 
-	static AdventureElementLogic Element(string id)
-	{
-		return Adventure.current.logic.GetElementByID(id);
-	}
-
 	// The character does the action on the element, as the action ring fires it.
 	static void Fire(string elementID, string actionID)
 	{

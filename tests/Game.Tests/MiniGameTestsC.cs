@@ -11,11 +11,6 @@ using Xunit;
 
 public class MiniGameTestsC : Play
 {
-	static AdventureElementLogic Element(string id)
-	{
-		return Adventure.current.logic.GetElementByID(id);
-	}
-
 	// The scene (or minigame) the player's character is in.
 	static string Place { get { return AdventureLogicUtils.Self.currentCharacterElement.parent.Def.ID; } }
 

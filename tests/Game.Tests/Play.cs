@@ -65,6 +65,30 @@ public class Play : IDisposable
 		return value is Array array ? array.Clone() : value;
 	}
 
+	public static PelveTec.AdventureEngine.AdventureElementLogic Element(string id)
+	{
+		return PelveTec.AdventureEngine.Adventure.current.logic.GetElementByID(id);
+	}
+
+	// What the game prints (its log, [text], [audio], [url] lines) while play runs; it still
+	// reaches the console.
+	public static string Printed(Action play)
+	{
+		TextWriter console = System.Console.Out;
+		StringWriter output = new StringWriter();
+		System.Console.SetOut(output);
+		try
+		{
+			play();
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+			console.Write(output.ToString());
+		}
+		return output.ToString();
+	}
+
 	public static T Boot<T>(string objectName = null) where T : MonoBehaviour
 	{
 		return new GameObject(objectName ?? typeof(T).Name).AddComponent<T>();

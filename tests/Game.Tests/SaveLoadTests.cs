@@ -13,11 +13,6 @@ public class SaveLoadTests : Play
 		Scenes.NewGame();
 	}
 
-	static AdventureElementLogic Element(string id)
-	{
-		return Adventure.current.logic.GetElementByID(id);
-	}
-
 	[Fact]
 	public void ASavedGameLoadsWithEveryElementsStateAndVariables()
 	{

@@ -17,11 +17,6 @@ public class ScriptEngineTests : Play
 		Scenes.NewGame();
 	}
 
-	static AdventureElementLogic Element(string id)
-	{
-		return Adventure.current.logic.GetElementByID(id);
-	}
-
 	// What an action's command view writes when the action ends.
 	static void ActionEnds(string elementID, string eventName)
 	{
@@ -73,19 +68,9 @@ public class ScriptEngineTests : Play
 	{
 		AddCondition("ITEM_AMCARC01_Quadro", "THIS_LOGIC.NoSuchMethod()", "THIS_VARIABLES.AddTo(Looks,100)");
 		AddCondition("ITEM_AMCARC01_Quadro", "{NOBODY}.IsState(X)", "THIS_VARIABLES.AddTo(Looks,100)");
-		TextWriter console = System.Console.Out;
-		StringWriter output = new StringWriter();
-		System.Console.SetOut(output);
-		try
-		{
-			ActionEnds("ITEM_AMCARC01_Quadro", "ACTION_OBSERVE_END");
-		}
-		finally
-		{
-			System.Console.SetOut(console);
-		}
-		Assert.Contains("[XMLScript] can't find the object of '{NOBODY}.IsState(X)'", output.ToString());
-		Assert.Contains("NoSuchMethod", output.ToString());
+		string output = Printed(() => ActionEnds("ITEM_AMCARC01_Quadro", "ACTION_OBSERVE_END"));
+		Assert.Contains("[XMLScript] can't find the object of '{NOBODY}.IsState(X)'", output);
+		Assert.Contains("NoSuchMethod", output);
 		Assert.True(Element("ITEM_AMCARC01_Quadro").IsState("SEEN"));
 		Assert.Equal(0f, Element("ITEM_AMCARC01_Quadro").variables.GetFloat("Looks", 0));
 	}
