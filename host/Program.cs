@@ -2,8 +2,9 @@
  * The start: plays the Unity player's part and no more. It creates the boot scene's object with
  * the given MonoBehaviour, sets its public fields as the inspector would, feeds the input read
  * from standard input (one event a line) and runs frames until Application.Quit or the end of
- * input. When the game loads a scene that holds a start class, the class is added again unless an
- * object of it persists.
+ * input. Each scene's objects come from the scene stand-in (stubs/Scenes), the boot scene's at the
+ * start and a scene's each time the game loads it. When the game loads a scene that holds a start
+ * class, the class is added again unless an object of it persists.
  *   dotnet run --project host -- [BootClass] [field=value ...]
  * Input lines: key <KeyCode> [<KeyCode> ...] | type <text> | click <x> <y> |
  *              touch <fingers> [<seconds held>] | wait <seconds> | quit
@@ -35,6 +36,7 @@ static class Program
 		string scene = SceneStartClasses.FirstOrDefault(s => s.Value == bootClass).Key ?? bootClass;
 		EnginePlayer.Reset(scene);
 		EnginePlayer.LevelLoaded += OnLevelLoaded;
+		SceneObjects.Build(scene);
 		MonoBehaviour boot = AddStartClass(bootClass, scene);
 		if (boot == null)
 			return 1;
@@ -107,6 +109,7 @@ static class Program
 	static void OnLevelLoaded(string scene)
 	{
 		System.Console.WriteLine("[scene] " + scene);
+		SceneObjects.Build(scene);
 		string startClass;
 		if (SceneStartClasses.TryGetValue(scene, out startClass) && UnityEngine.Object.FindObjectOfType(FindType(startClass)) == null)
 			AddStartClass(startClass, scene);

@@ -4,7 +4,7 @@
  * images give a Texture2D (size from the header), .wav an AudioClip (length from the header),
  * .prefab an inactive template GameObject, anything else a TextAsset. Loaded assets are cached.
  * A .prefab is a plain text file with one line per object: "<path>: <ComponentType>, <ComponentType>";
- * the first line names the root, "#" starts a comment line. A component may carry the values of its
+ * the first line names the root, "#" starts a comment line; "<path> [<tag>]" tags the object. A component may carry the values of its
  * serialized fields, as a Unity prefab does: "<ComponentType>(field=value; field=a|b|c)"; a value of
  * a GameObject, Transform or component field is the path of an object of the prefab ("" the root),
  * one of an asset field is loaded from Resources, a blank placeholder where the art is missing.
@@ -143,7 +143,9 @@ namespace UnityEngine
 				string line = raw.Trim();
 				if (line.Length == 0 || line.StartsWith("#")) continue;
 				int colon = line.IndexOf(':');
-				string path = (colon < 0 ? line : line.Substring(0, colon)).Trim().Trim('/');
+				string path = (colon < 0 ? line : line.Substring(0, colon)).Trim().Trim('/'), tag = null;
+				int bracket = path.IndexOf('[');
+				if (bracket > 0) { tag = path.Substring(bracket + 1).TrimEnd(']'); path = path.Substring(0, bracket).Trim(); }
 				GameObject go;
 				if (root == null)
 				{
@@ -168,6 +170,7 @@ namespace UnityEngine
 						go = next;
 					}
 				}
+				if (tag != null) go.m_Tag = tag;
 				if (colon < 0) continue;
 				foreach (string token in SplitTop(line.Substring(colon + 1)))
 				{

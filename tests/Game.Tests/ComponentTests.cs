@@ -398,12 +398,7 @@ public class ComponentTests : Play
 	[Fact]
 	public void RandomWalkTakesTheGuardOnToALinkedNodeAndStopsNearThePlayer()
 	{
-		Scenes.OnLoad("AMCARC05", () =>
-		{
-			Objects("AMCARC05/_PlaceHolder_CHARACTER_Guardia").transform.position = new Vector3(-2, 1, 6);
-			Objects("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01/_DestinationPoint").transform.position = new Vector3(-3, -2, 6);
-		});
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_ChangeSceneLogic", "SCENE_AMCARC05");
 		Seconds(6);
 		Transform guard = AdventureViewUtils.Self.GetGameObjectOfLogicElementByID("CHARACTER_Guardia").transform;

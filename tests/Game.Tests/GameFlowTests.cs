@@ -40,43 +40,12 @@ public class GameFlowTests : Play
 		return Printed.Substring(from);
 	}
 
-	// The root object of each scene of the data, built when the game loads the scene.
-	static void SceneRoots()
-	{
-		foreach (string root in new[] { "AMCARC01", "AMCARC05", "AMCARC12_SFI01", "DEMO_END", "AMCARC_INFO", "AMCARC_MAP" })
-		{
-			string name = root;
-			Scenes.OnLoad(name, () => Objects(name));
-		}
-	}
-
-	// The menu scene, its camera before the buttons: the game mode's Play to the right, Continue above.
-	static void MenuScene()
-	{
-		Scenes.MainMenu();
-		Objects("DescriptionPanel", typeof(MeshRenderer));
-		Camera.main.transform.position = new Vector3(0, 0, -10);
-		GameObject.Find("GameModePlayPlaceHolder").transform.position = new Vector3(3, 0, 0);
-		GameObject.Find("ContinuePlaceHolder").transform.position = new Vector3(0, 3, 0);
-	}
-
-	// The boot object of a new game as AutoStart starts it (at the next frame); the menu can follow.
+	// The boot object of a new game as AutoStart starts it (at the next frame).
 	static EntryPoint AutoStart()
 	{
-		Scenes.Gui(Scenes.GameSkins);
-		SceneRoots();
-		Scenes.OnLoad("MainMenu", MenuScene);
 		EntryPoint entry = Boot<EntryPoint>("_Main");
 		entry.AutoStart = true;
 		return entry;
-	}
-
-	// The new game, in Navigation in the first scene.
-	static Adventure NewGame()
-	{
-		AutoStart();
-		Seconds(2);
-		return Adventure.current;
 	}
 
 	// Clicks the middle of a GUI piece.
@@ -113,10 +82,6 @@ public class GameFlowTests : Play
 	[Fact]
 	public void MenuPlayRunsTheIntroIntoANewGameAndThePauseMenuExitsToTheMenu()
 	{
-		Scenes.Gui(Scenes.GameSkins);
-		Scenes.OnLoad("MainMenu", MenuScene);
-		Scenes.OnLoad("MenuVideo", () => Camera.main.gameObject.AddComponent<FMVScript>());
-		SceneRoots();
 		Boot<EntryPoint>("_Main");
 		Seconds(1);
 		Adventure adventure = EntryPoint.Self.currentAdventure;
@@ -164,10 +129,7 @@ public class GameFlowTests : Play
 	[Fact]
 	public void AudioGameNewGamePlaysTheIntroVideosAudioReplacementUntilItEndsThenStartsTheGame()
 	{
-		Scenes.Gui(Scenes.GameSkins);
-		Scenes.OnLoad("_Main", () => Boot<EntryPoint>("_Main"));
-		Scenes.OnLoad("MenuVideo", () => Camera.main.gameObject.AddComponent<FMVScript>().accessibileAudioIDAsVideoReplace = "_menuvideo_audio");
-		SceneRoots();
+		OnLoad("_Main", () => Boot<EntryPoint>("_Main"));
 		Boot<AudioGameEntryPoint>();
 		Seconds(3);
 		Touch(1);
@@ -216,7 +178,7 @@ public class GameFlowTests : Play
 		{
 			Billing.paid = true;
 			GameObject unlock = Objects("UnlockButton", typeof(BoxCollider), typeof(IAPUnlockButton));
-			unlock.transform.position = new Vector3(-3, 0, 0);
+			unlock.transform.position = Camera.main.transform.position + Camera.main.transform.forward * 5;
 			ClickAt(unlock);
 			Seconds(1);
 		}
@@ -263,26 +225,6 @@ public class GameFlowTests : Play
 	[Fact]
 	public void TheLastSceneEndsInTheEndScreenWithTheCompletionFiguresThenTheMenu()
 	{
-		Scenes.OnLoad("AMVILL10", () =>
-		{
-			GameObject root = Objects("AMVILL10");
-			root.active = false;
-			Amvill10EndGameScript end = root.AddComponent<Amvill10EndGameScript>();
-			end.text = Objects("AMVILL10/Text", typeof(MeshRenderer));
-			end.title = Objects("AMVILL10/Title", typeof(MeshRenderer));
-			end.black = Objects("AMVILL10/Black", typeof(MeshRenderer));
-			root.active = true;
-		});
-		Scenes.OnLoad("BetaEnd", () =>
-		{
-			foreach (string text in new[] { "TextAdventureCompletedAt", "Score", "Text01", "Text02", "TextP01", "TextP02", "EndGameText" })
-				Objects(text, typeof(TextMesh));
-			Objects("100");
-			Objects("LeafParticles");
-			for (int i = 0; i < 100; i++)
-				Objects("foglia" + i, typeof(MeshRenderer)).renderer.enabled = false;
-			Objects("EndGame", typeof(Animation), typeof(EndGameScript));
-		});
 		Adventure adventure = NewGame();
 		AdventureLogicUtils.Self.AddPoints("3");
 		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_ChangeSceneLogic", "SCENE_AMVILL10");
@@ -312,10 +254,6 @@ public class GameFlowTests : Play
 	[Fact]
 	public void LogicTesterAnalysesOnSpaceMovesTheSecondCharacterOnNAndBuildsTheViewFromItsButton()
 	{
-		Scenes.Gui(Scenes.GameSkins);
-		Scenes.MainMenu();
-		Objects("DescriptionPanel", typeof(MeshRenderer));
-		SceneRoots();
 		Boot<LogicTester>("LOGICtester");
 		Frames(2);
 		AdventureElementLogic second = LogicTester.current.logic.GetElementByID("EYMERICH2");
@@ -456,7 +394,6 @@ public class GameFlowTests : Play
 	[Fact]
 	public void TheTypedCheatWordTakesTheCharacterIntoTheDream()
 	{
-		Scenes.OnLoad("AMDREAM01", () => Objects("AMDREAM01"));
 		NewGame();
 		TypeCommand("bidibibodibibu");
 		Seconds(3);

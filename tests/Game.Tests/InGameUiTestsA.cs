@@ -2,8 +2,8 @@
  * The first half of the in-game interface, driven as a player does from a new game on the shipped
  * data: scene changes through a door, element click with the action ring, the selected-element
  * label and the mouse pointer, the inventory with drag and use-on, item zoom, a spoken line with
- * subtitles and dubbing, a dialogue with answers, typed text commands. The test scenes hold the
- * place holders of the cell (AMCARC01) and the courtyard (AMCARC05) in front of the camera.
+ * subtitles and dubbing, a dialogue with answers, typed text commands. The scene stand-in holds
+ * the place holders of the cell (AMCARC01) and the courtyard (AMCARC05) in front of the camera.
  */
 using System;
 using System.Collections.Generic;
@@ -15,50 +15,9 @@ using Xunit;
 
 public class InGameUiTestsA : Play
 {
-	static void Place(string path, float x, float y, float z)
-	{
-		Objects(path).transform.position = new Vector3(x, y, z);
-	}
-
-	// Elements of the scene that a test does not place go out of sight, so they stop no click.
-	static void OutOfSight(string scene, string sceneID)
-	{
-		int i = 0;
-		foreach (AdventureElementLogic child in Adventure.current.logic.GetElementByID(sceneID).childs)
-			if (GameObject.Find(scene + "/_PlaceHolder_" + child.Def.ID) == null && GameObject.Find(scene + "/_ViewOf_" + child.Def.ID) == null)
-				Place(scene + "/_PlaceHolder_" + child.Def.ID, 0, 40 + 2 * i++, 6);
-	}
-
-	static void Cell()
-	{
-		Place("AMCARC01/_PlaceHolder_ITEM_AMCARC01_Quadro", -2, 1, 6);
-		Place("AMCARC01/_PlaceHolder_ITEM_AMCARC01_Chiave", 0, 1, 6);
-		Place("AMCARC01/_PlaceHolder_ITEM_AMCARC01_Baule", 2, 1, 6);
-		Place("AMCARC01/_PlaceHolder_ITEM_Door_AMCARC05", 4, 1, 6);
-		Place("AMCARC01/_PlaceHolder_EYMERICH", -4, -2, 6);
-		Place("AMCARC01/_PlaceHolderFrom_SCENE_AMCARC05", 4, -2, 6);
-		Place("AMCARC01/_PlaceHolderFrom_SCENE_AMCARC05/_DestinationPoint", 3, -2, 6);
-		OutOfSight("AMCARC01", "SCENE_AMCARC01");
-	}
-
-	static void Courtyard()
-	{
-		Place("AMCARC05/_PlaceHolder_CHARACTER_Guardia", -2, 1, 6);
-		Place("AMCARC05/_PlaceHolder_EYMERICH2", -4, 1, 8);
-		Place("AMCARC05/_PlaceHolder_ITEM_Door_AMCARC01", -4, 1, 6);
-		Place("AMCARC05/_ViewOf_ITEM_AMCARC05_Tana", 2, 1, 6);
-		Objects("AMCARC05/_ViewOf_ITEM_AMCARC05_Tana", typeof(SphereCollider));
-		Place("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01", -4, -2, 6);
-		Place("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01/_DestinationPoint", -3, -2, 6);
-		Objects("AMCARC05/Dialogues", typeof(DialogueView));
-		OutOfSight("AMCARC05", "SCENE_AMCARC05");
-	}
-
 	static Adventure StartGame()
 	{
-		Scenes.OnLoad("AMCARC01", Cell);
-		Scenes.OnLoad("AMCARC05", Courtyard);
-		return Scenes.NewGame(Scenes.GameSkins);
+		return NewGame();
 	}
 
 	static AdventureView_Default View { get { return (AdventureView_Default)Adventure.current.view; } }
@@ -353,7 +312,6 @@ public class InGameUiTestsA : Play
 		Assert.Equal("IN_INVENTORY", Element("ITEM_AMCARC01_Chiave").CurrentStateID);
 
 		// back leaves a minigame
-		Scenes.OnLoad("AMCARC12_SFI01", () => { foreach (string n in "PartiScoia Ghianda1 OcchioChiuso Occhio1_1".Split(' ')) Objects(n, typeof(MeshRenderer)); });
 		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", "MINIGAME_AMCARC12_SFI01");
 		WaitFor<AdventureView_Default_State_MiniGame>(3);
 		Command("back");

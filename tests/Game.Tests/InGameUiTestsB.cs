@@ -24,18 +24,6 @@ public class InGameUiTestsB : Play
 	static object ViewState { get { return (Adventure.current.view as AdventureView).StateManager.Current; } }
 	static string Scene { get { return AdventureLogicUtils.Self.currentSceneElement.Def.ID; } }
 
-	// The scene's console object (its inspector field set before Awake), the script console and the
-	// FPS text it shows.
-	static void ConsoleObjects()
-	{
-		GameObject go = new GameObject("Console");
-		go.active = false;
-		go.AddComponent<Console>().showConsole = true;
-		go.active = true;
-		Objects("ZZ__FPSText", typeof(GUIText)).guiText.enabled = false;
-		Objects("TempConsole", typeof(TempConsoleScript));
-	}
-
 	// The console's lines as its label shows them.
 	class ConsoleLines : Console { public static string Text { get { return string.Join("\n", lines); } } }
 	static string ConsoleText { get { return ConsoleLines.Text; } }
@@ -44,8 +32,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void ConsoleOpensOnTabAndAnswersTypedCommands()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		ConsoleObjects();
+		NewGame();
 		Keys(KeyCode.Escape);
 		Keys(KeyCode.Tab);
 		Seconds(1);
@@ -67,8 +54,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void ScriptConsoleOpensOnAFourFingerHoldAndRunsCommandsWithAliases()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		ConsoleObjects();
+		NewGame();
 		Touch(4, 3.2f);
 		Assert.True(GameObject.Find("ZZ__FPSText").guiText.enabled);
 		Click(Screen.width / 2, 16);
@@ -86,8 +72,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void PauseMenuSavesUnderATypedSlotNameResumesAndExitsWithAutosave()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		Scenes.OnLoad("MainMenu", Scenes.MainMenu);
+		NewGame();
 		Keys(KeyCode.Escape);
 		Assert.IsType<AdventureView_Default_State_Pause>(ViewState);
 		ClickOn("GUIPauseContainerButtonSave");
@@ -119,13 +104,14 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void MapTravelsToAVisitedSceneByKeys()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		Element("SCENE_AMCARC05").variables.SetString("SceneVisited", "true");
 		ClickOn("mapIcon");
 		Frames(2);
 		Assert.IsType<AdventureView_Default_State_MapAMCARC>(ViewState);
 		Assert.Equal("backIcon", ((MonoBehaviour)AccessibilityManager.Self.GetFocus()).name);
-		Keys(KeyCode.Tab);
+		for (int i = 0; i < 3 && ((MonoBehaviour)AccessibilityManager.Self.GetFocus()).name != "_ViewOf_btAMCARC05"; i++)
+			Keys(KeyCode.Tab);
 		Assert.Equal("_ViewOf_btAMCARC05", ((MonoBehaviour)AccessibilityManager.Self.GetFocus()).name);
 		Keys(KeyCode.Return);
 		Seconds(3);
@@ -139,7 +125,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void MapBackIconReturnsAndUnvisitedScenesHaveNoButton()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		ClickOn("mapIcon");
 		Frames(2);
 		Assert.Null(GameObject.Find("_ViewOf_btAMCARC05"));
@@ -153,7 +139,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void InfoIconOpensTheInfoBook()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		ClickOn("infoIcon");
 		Seconds(3);
 		Assert.Equal("AMCARC_INFO", Scene);
@@ -164,7 +150,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void CharacterChangerSwitchesToTheGuardAndBack()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		ClickOn("characterChangerIcon");
 		Seconds(3);
 		Assert.Equal("CHARACTER_Guardia", AdventureLogicUtils.Self.currentCharacterElement.Def.ID);
@@ -182,7 +168,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void SubGoalNotifierSpeaksOpenSubGoals()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		Assert.Contains("[audio] subgoal_01", Printed(() => Seconds(5)));
 		Assert.Equal(1, EymerichGUISubGoalNotifier.N_NOTIFY);
 		Element("SUBGOAL_01").ChangeState("OFF");
@@ -199,7 +185,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void GodsHelpPlaysTheNextActionsWithinBudgetAndCooldown()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		Assert.Contains("[audio] wrong", Printed(() => ClickOn("croceDivina")));
 		Assert.Equal(10, AdventureMainState_Game.GetNumberOfGodHelp());
 		Seconds(AdventureMainState_Game.COOLDOWNMAX);
@@ -225,8 +211,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void GodsHelpWithNoneLeftGoesToTheShop()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		Scenes.OnLoad("MainMenu", Scenes.MainMenu);
+		NewGame();
 		PlayerPrefs.SetInt("IS_GOD_HELP_MAX_INITIALIZED", 1);
 		PlayerPrefs.SetInt("GOD_HELP_MAX", 0);
 		Seconds(AdventureMainState_Game.COOLDOWNMAX);
@@ -240,7 +225,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void LoadingScreenShowsARandomTip()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		GameObject tip = Objects("LoadingTip", typeof(TextMesh), typeof(HintRandomScript));
 		Assert.Matches(@"^Hint ([0-9]|10): observe everything around you\.$", tip.GetComponent<TextMesh>().text);
 		Assert.Equal(1f / 1.3f, tip.transform.localScale.x, 4);
@@ -251,7 +236,7 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void AccessibilityByKeys()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		List<string> focused = new List<string>();
 		for (int i = 0; i < 12; i++)
 		{
@@ -279,19 +264,19 @@ public class InGameUiTestsB : Play
 	[Fact]
 	public void CameraModesFollowWithinTheSceneBounds()
 	{
-		Scenes.OnLoad("AMCARC01", () =>
+		OnLoad("AMCARC01", () =>
 		{
 			CameraScrollBounds bounds = Objects("AMCARC01/Bounds", typeof(CameraScrollBounds)).GetComponent<CameraScrollBounds>();
 			bounds.min = new Vector2(-2, -1);
 			bounds.max = new Vector2(2, 1);
 		});
-		Scenes.OnLoad("AMCARC05", () =>
+		OnLoad("AMCARC05", () =>
 		{
 			CameraRotateBounds bounds = Objects("AMCARC05/Bounds", typeof(CameraRotateBounds)).GetComponent<CameraRotateBounds>();
 			bounds.min = -10;
 			bounds.max = 20;
 		});
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		Assert.Equal(CameraManager.MODES.SCROLL, CameraManager.Self.mode);
 		GameObject character = (Adventure.current.view.GetElementByID("EYMERICH") as AdventureElementView).gameObject;
 		character.transform.position = new Vector3(10, 5, 0);

@@ -53,21 +53,6 @@ public class LauncherTests : Play
 		_server.StandardOutput.ReadLine();   // it prints once it listens
 	}
 
-	// The objects of the launcher scene that the launcher looks up: the version label, the cover
-	// whose picture follows the pointed chapter, the buttons of chapters 2 to 4.
-	static void LauncherScene()
-	{
-		Objects("TextVersion", typeof(GUIText));
-		LauncherCoverScript cover = Objects("Cover", typeof(MeshRenderer), typeof(LauncherCoverScript)).GetComponent<LauncherCoverScript>();
-		cover.textures = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
-		for (int id = 2; id <= 4; id++)
-		{
-			GameObject button = Objects("Chapter" + id, typeof(BoxCollider), typeof(ButtonScript));
-			button.GetComponent<ButtonScript>().id = id;
-			button.transform.position = new Vector3(id * 2 - 6, 1, 0);
-		}
-	}
-
 	static void ClickOn(string name)
 	{
 		Vector3 point = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
@@ -78,7 +63,6 @@ public class LauncherTests : Play
 	public void TheLauncherShowsItsVersionFindsTheUpdateAndOpensTheServersPages()
 	{
 		Server("Eymerich01ServerVersion=1.7\nEymerich02WebPage=http://pages.example/two\nEymerich03WebPage=http://pages.example/three\nEymerich04WebPage=http://pages.example/four\n");
-		LauncherScene();
 		string output = Printed(() =>
 		{
 			Boot<LauncherEntryPoint>("BetaLauncher");
@@ -98,7 +82,6 @@ public class LauncherTests : Play
 	public void WithTheServerDownTheLauncherKeepsItsDefaultsAndLogsTheError()
 	{
 		Server(null);
-		LauncherScene();
 		string[] defaults = (string[])EymerichSystemConstants.EYMERICH_DEFAULT_WEB_PAGES.Clone();
 		string output = Printed(() =>
 		{
@@ -121,7 +104,6 @@ public class LauncherTests : Play
 	public void LauncherUtilsHandsOnTheServersValueOrItsErrorReply()
 	{
 		Server("Eymerich01ServerVersion=1.6\n");
-		LauncherScene();
 		Boot<LauncherEntryPoint>("BetaLauncher");
 		Frames(2);
 		Assert.True(LauncherEntryPoint.ServerVersionKnown);

@@ -3,8 +3,7 @@
  * steps, play time and the progress percentage; the adventure commands (open and its variants,
  * push, kick, crush, dance, empty, anim-stop) with their views, events, max times and queue;
  * texts, dubbing and languages; dialogue sentence selection and typed answers; the script form
- * (ZS) of element definitions translated and run. The cell (AMCARC01) and the courtyard (AMCARC05)
- * hold the place holders the views stand on.
+ * (ZS) of element definitions translated and run, from a new game in the cell.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -19,28 +18,11 @@ using Xunit;
 
 public class LogicTests : Play
 {
-	static void Place(string path, float x, float y, float z)
+	// The painting hangs where the character stands: its actions take no walk.
+	static new Adventure NewGame()
 	{
-		Objects(path).transform.position = new Vector3(x, y, z);
-	}
-
-	// The painting hangs where the character stands, the chest is a few steps away.
-	static Adventure NewGame()
-	{
-		Scenes.OnLoad("AMCARC01", () =>
-		{
-			Place("AMCARC01/_PlaceHolder_EYMERICH", -4, -2, 6);
-			Place("AMCARC01/_PlaceHolder_ITEM_AMCARC01_Quadro", -4, -2, 6);
-			Place("AMCARC01/_PlaceHolder_ITEM_AMCARC01_Baule", 2, 1, 6);
-		});
-		Scenes.OnLoad("AMCARC05", () =>
-		{
-			Place("AMCARC05/_PlaceHolder_CHARACTER_Guardia", -2, 1, 6);
-			Place("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01", -4, -2, 6);
-			Place("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01/_DestinationPoint", -3, -2, 6);
-			Objects("AMCARC05/Dialogues", typeof(DialogueView));
-		});
-		return Scenes.NewGame(Scenes.GameSkins);
+		OnLoad("AMCARC01", () => Objects("AMCARC01/_PlaceHolder_ITEM_AMCARC01_Quadro").transform.position = new Vector3(-4, -2, 6));
+		return Play.NewGame();
 	}
 
 	static void ToTheCourtyard()

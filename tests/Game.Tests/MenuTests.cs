@@ -1,82 +1,19 @@
 /*
  * The main menu (V4) and the accessible audio menu, driven as a player does: the 3D menu's buttons
- * and options by clicks on the place holders of the "MainMenu" scene (built here), the audio menu
- * by touches. A restart keeps the PlayerPrefs file and starts the
- * game's statics and the engine anew, as a new process.
+ * and options by clicks on the place holders of the "MainMenu" scene, the audio menu by touches.
+ * A restart keeps the PlayerPrefs file and starts the game's statics and the engine anew, as a
+ * new process.
  */
-using System;
-using System.Collections.Generic;
-using System.IO;
 using PelveTec.AdventureEngine;
 using PelveTec.XMLScript;
 using UnityEngine;
 using Xunit;
 
-// What the menu tests share: the scenes they build, clicks on menu elements, a restart, saved games.
+// What the menu tests share: their starts, clicks on menu elements, a restart, saved games.
 public class MenuPlay : Play
 {
-	readonly Dictionary<string, Action<string>> _onLoad = new Dictionary<string, Action<string>>();
-
-	public override void Dispose()
+	protected static void StartMenu()
 	{
-		foreach (Action<string> build in _onLoad.Values)
-			EnginePlayer.LevelLoaded -= build;
-		base.Dispose();
-	}
-
-	// Builds the named scene's objects each time the game loads it, for this test only (once a
-	// scene, after a restart too).
-	protected void OnLoad(string scene, Action build)
-	{
-		if (_onLoad.ContainsKey(scene))
-			EnginePlayer.LevelLoaded -= _onLoad[scene];
-		_onLoad[scene] = name => { if (name == scene) build(); };
-		EnginePlayer.LevelLoaded += _onLoad[scene];
-	}
-
-	// The "MainMenu" scene, seen from a camera that looks down at it: the place holders in a grid
-	// above the option lists, which the menu places around their containers, and the load list,
-	// whose rows the menu lays out along the depth of the scene (so they go down the screen); the
-	// previews, the credits and the demo label. The music bar comes under the camera, where the
-	// perspective of the stand-in's camera doesn't skew the bar's ends (the menu's is orthographic).
-	protected static void MenuScene()
-	{
-		Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0);
-		GameObject root = Objects("MenuRoot");
-		root.transform.position = new Vector3(6.8f, -40, 0);
-		root.transform.rotation = Quaternion.Euler(90, 0, 0);
-		for (int i = 0; i < Scenes.MainMenuPlaceHolders.Length; i++)
-			Holder(root, Scenes.MainMenuPlaceHolders[i], new Vector3(-20 + (i % 5) * 10, 20 - (i / 5) * 4, 0));
-		Holder(root, "LocalizationContainer", Vector3.zero);
-		Holder(root, "LoadListPlaceHolder", new Vector3(0, -5, 0));
-		Holder(root, "ProductContainer", new Vector3(20, 0, 0));
-		foreach (string name in new[] { "DescriptionPanel", "BGPrev_dialogueText", "BGPrev_interface" })
-			Objects(name, typeof(MeshRenderer));
-		foreach (string name in new[] { "PreviewDialoguesContainer", "PreviewDescriptionContainer", "PreviewInterfaceContainer", "CreditsPlaneContainer/Plane" })
-			Objects(name);
-		Objects("CreditsLight1", typeof(Light));
-		Objects("CreditsLight2", typeof(Light));
-		Objects("DemoVersionText", typeof(GUIText));
-	}
-
-	static GameObject Holder(GameObject root, string name, Vector3 position)
-	{
-		GameObject holder = GameObject.Find(name) ?? new GameObject(name);
-		holder.transform.parent = root.transform;
-		holder.transform.rotation = root.transform.rotation;
-		holder.transform.localPosition = position;
-		return holder;
-	}
-
-	protected void StartMenu()
-	{
-		Scenes.Gui(Scenes.GameSkins);
-		OnLoad("MainMenu", MenuScene);
-		foreach (string root in new[] { "AMCARC01", "AMCARC05" })
-		{
-			string name = root;
-			OnLoad(name, () => Objects(name));
-		}
 		Boot<EntryPoint>("_Main");
 		Seconds(2);
 	}
@@ -103,10 +40,7 @@ public class MenuPlay : Play
 	protected static void Restart()
 	{
 		Application.Quit();
-		string prefs = File.ReadAllText(PrefsFile);
-		new MenuPlay();
-		File.WriteAllText(PrefsFile, prefs);
-		EnginePlayer.Reset();
+		NewProcess();
 	}
 
 	// Games saved in an earlier run: USER's Points tell them apart. Slots 2 and 5 of the menu's list
@@ -137,18 +71,10 @@ public class MenuPlay : Play
 		set { Adventure.current.logic.GetElementByID("USER").variables.SetFloat("Points", value); }
 	}
 
-	// The audio game's start, with what the game it starts looks up: the GUI root, the intro video's
-	// audio replacement, the scenes' root objects.
-	protected void StartAudioMenu()
+	// The audio game's start; "_Main" holds the game's start class.
+	protected static void StartAudioMenu()
 	{
-		Scenes.Gui(Scenes.GameSkins);
 		OnLoad("_Main", () => { if (UnityEngine.Object.FindObjectOfType(typeof(EntryPoint)) == null) Boot<EntryPoint>("_Main"); });
-		OnLoad("MenuVideo", () => (Camera.main.GetComponent<FMVScript>() ?? Camera.main.gameObject.AddComponent<FMVScript>()).accessibileAudioIDAsVideoReplace = "_menuvideo_audio");
-		foreach (string root in new[] { "AMCARC01", "AMCARC05" })
-		{
-			string name = root;
-			OnLoad(name, () => Objects(name));
-		}
 		Boot<AudioGameEntryPoint>();
 		Seconds(1);
 	}

@@ -13,12 +13,10 @@ using Xunit;
 
 public class MiniGameTestsA : Play
 {
-	// A new game in SCENE_AMCARC01 whose character runs the minigame element as a script does;
-	// build makes the objects of the minigame's Unity scene when the game loads it.
-	static AdventureElementLogic Run(string elementID, string className, string sceneName, Action build)
+	// A new game in SCENE_AMCARC01 whose character runs the minigame element as a script does.
+	static AdventureElementLogic Run(string elementID, string className, string sceneName)
 	{
-		Scenes.OnLoad(sceneName, build);
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", elementID);
 		Seconds(2);
 		Assert.Equal(className, MiniGame.current.GetType().Name);
@@ -26,20 +24,9 @@ public class MiniGameTestsA : Play
 		return Element(elementID);
 	}
 
-	static AdventureElementLogic Run(string className, Action build)
+	static AdventureElementLogic Run(string className)
 	{
-		return Run("MINIGAME_" + className, className, className, build);
-	}
-
-	// Scene objects, out of the camera's way until a click brings one in front of it.
-	static GameObject[] Build(string names, params Type[] components)
-	{
-		return Array.ConvertAll(names.Split(' '), name =>
-		{
-			GameObject go = Objects(name, components);
-			go.transform.position = new Vector3(0, -1000, 0);
-			return go;
-		});
+		return Run("MINIGAME_" + className, className, className);
 	}
 
 	// The player clicks the object (brought just in front of the main camera, then put back); a
@@ -122,12 +109,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void GodsHelpInAMinigamePlaysItsNextStepAndLeavingCostsALeaf()
 	{
-		Run("AMCARC04_SFI03", () =>
-		{
-			Build("AMCARC04_SFI03 SportelloD SportelloS Eyes1", typeof(MeshRenderer));
-			for (int i = 1; i <= 10; i++)
-				Build("Button" + i + "_1", typeof(MeshRenderer), typeof(FadeObject));
-		});
+		Run("AMCARC04_SFI03");
 		EndTalk();
 		AdventureLogicUtils.Self.currentUserElement.variables.SetFloat("Points", 50);
 		GodsHelp();
@@ -146,7 +128,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AScriptForcesTheSuccessOfAMinigame()
 	{
-		AdventureElementLogic minigame = Run("AMCARC04_SFI05", () => Build("AMCARC04_SFI05 Light", typeof(Light)));
+		AdventureElementLogic minigame = Run("AMCARC04_SFI05");
 		((AdventureLogic)Adventure.current.logic).SetStateOf("MINIGAME_AMCARC04_SFI05", "FORCE_SUCCESS");
 		Frames(2);
 		Ended(minigame, true);
@@ -157,7 +139,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC05_SFI01_ObservingTheBaphometSucceeds()
 	{
-		AdventureElementLogic minigame = Run("AMCARC05_SFI01", () => Build("AMCARC05_SFI01 ITEM_Guardia_BaphometZoom ITEM_Guardia_EyeZoom ITEM_Guardia_BodyZoom"));
+		AdventureElementLogic minigame = Run("AMCARC05_SFI01");
 		EndTalk();
 		ClickOn("ITEM_Guardia_EyeZoom");
 		EndTalk();
@@ -171,11 +153,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC05_SFI02_PoisonOnTheBaphometThenBack()
 	{
-		AdventureElementLogic minigame = Run("AMCARC05_SFI02", () =>
-		{
-			Build("AMCARC05_SFI02 ITEM_BaphometOnPanni DropSplash", typeof(MeshRenderer));
-			Build("Drops", typeof(ParticleSystem))[0].GetComponent<ParticleSystem>().enableEmission = false;
-		});
+		AdventureElementLogic minigame = Run("AMCARC05_SFI02");
 		AdventureLogicUtils.Self.currentUserElement.variables.SetFloat("Points", 5);
 		Take("ITEM_Veleno");
 		Drop("ITEM_Veleno", "ITEM_BaphometOnPanni");
@@ -192,11 +170,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC05_SFI03_SevenGemsOnTheirLayersSucceed()
 	{
-		AdventureElementLogic minigame = Run("AMCARC05_SFI03", () =>
-		{
-			foreach (GameObject gem in Build("AMCARC05_SFI03 Gemma1_1 Gemma2_1 Gemma3_1 Gemma4_1 Gemma5_1 Gemma6_1 Gemma7_1", typeof(MeshRenderer)))
-				gem.renderer.enabled = false;
-		});
+		AdventureElementLogic minigame = Run("AMCARC05_SFI03");
 		EndTalk();
 		Take("ITEM_Gemma1", "ITEM_Gemma2", "ITEM_Gemma3", "ITEM_Gemma4", "ITEM_Gemma5", "ITEM_Gemma6", "ITEM_Gemma7");
 		Drop("ITEM_Gemma2", "layer1");
@@ -219,14 +193,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC04_SFI01_TheStatuesMechanismsRaiseTheLock()
 	{
-		AdventureElementLogic minigame = Run("MINIGAME_AMCARC04_SFI01", "AMCARC04_SFI01", "AMCARC04_SFI01", () =>
-		{
-			GameObject statues = ResourcesManager.Self.GetGameObjectFromCommonPrefab("AMCARC04-SFI01");
-			statues.name = "AMCARC04-SFI01";
-			statues.transform.position = new Vector3(0, 0, -1000);
-			GameObject.Find("statua0_arm").transform.localRotation = Quaternion.Euler(0, 0, 40);
-			GameObject.Find("wingsSx").transform.localRotation = Quaternion.Euler(10, 0, 0);
-		});
+		AdventureElementLogic minigame = Run("MINIGAME_AMCARC04_SFI01", "AMCARC04_SFI01", "AMCARC04_SFI01");
 		EndTalk();
 		ClickOn("statuaC_buttonC");
 		EndTalk();
@@ -259,12 +226,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC04_SFI02_SeventeenStonesThenTheCross()
 	{
-		AdventureElementLogic minigame = Run("AMCARC04_SFI02", () =>
-		{
-			Build("AMCARC04_SFI02 croce");
-			for (int i = 1; i <= 20; i++)
-				Build("pt" + i, typeof(MeshRenderer), typeof(FadeObject));
-		});
+		AdventureElementLogic minigame = Run("AMCARC04_SFI02");
 		EndTalk();
 		ClickOn("pt2");
 		EndTalk();
@@ -284,13 +246,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC04_SFI03_TenStonesInOrderOpenTheShutters()
 	{
-		AdventureElementLogic minigame = Run("AMCARC04_SFI03", () =>
-		{
-			Build("AMCARC04_SFI03 SportelloD SportelloS");
-			Build("Eyes1", typeof(MeshRenderer))[0].renderer.enabled = false;
-			for (int i = 1; i <= 10; i++)
-				Build("Button" + i + "_1", typeof(MeshRenderer), typeof(FadeObject));
-		});
+		AdventureElementLogic minigame = Run("AMCARC04_SFI03");
 		EndTalk();
 		ClickOn("Button1_1");
 		EndTalk();
@@ -306,14 +262,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC04_SFI04_TheAltarpieceTakesApartAndTheFrameGoesInPlace()
 	{
-		AdventureElementLogic minigame = Run("AMCARC04_SFI04", () =>
-		{
-			Build("AMCARC04_SFI04 Polvere DecoroAlSx01Goal DecoroAlSx02Goal LevaDecoroGoal DoppiaFascGoal StrutturaLPos");
-			Build("BottoneO01 BottoneO02 BottoneO03 BottoneO04 BottoneO05 BottoneO06 BottoneO07 BottoneO08 BottoneO09 BottoneOro Floreale1_ Floreale2_ Floreale3_ Floreale4_ Floreale5_ Floreale6_ ColonninaO Colonnin01 DecoroAl01 DecoroAlSx01 DecoroAlSx02 LevaDecoro DoppiaFasc FasciaSant CorniceOro Pinnacolo1 PinnacoloA SferaInser SferaPinna BucoSfera1 StrutturaL", typeof(MeshRenderer), typeof(FadeObject));
-			Objects("StrutturaL", typeof(BoxCollider));
-			// where the frame's drag ray, from behind the camera, meets it
-			Objects("StrutturaLGoal", typeof(BoxCollider)).transform.position = new Vector3(0, 0, -5);
-		});
+		AdventureElementLogic minigame = Run("AMCARC04_SFI04");
 		EndTalk();
 		ClickOn("Pinnacolo1");
 		EndTalk();
@@ -331,7 +280,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC04_SFI05_TheGodsHelpLeavesTheDarkRoom()
 	{
-		AdventureElementLogic minigame = Run("AMCARC04_SFI05", () => Build("AMCARC04_SFI05 Light", typeof(Light)));
+		AdventureElementLogic minigame = Run("AMCARC04_SFI05");
 		EndTalk();
 		EnginePlayer.MoveMouse(100, 200);
 		Frames(2);
@@ -347,7 +296,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC02_SFI01_TheBookOpenedAtTheStuckPageSucceeds()
 	{
-		AdventureElementLogic minigame = Run("AMCARC02_SFI01", () => Build("AMCARC02_SFI01"));
+		AdventureElementLogic minigame = Run("AMCARC02_SFI01");
 		EndTalk();
 		BookFlip book = ((AMCARC02_SFI01)MiniGame.current).book;
 		foreach (int page in new[] { 1, 2, 4, 5, 6, 7 })
@@ -373,7 +322,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC02_SFI01B_TheLastPageOfTheBookSucceeds()
 	{
-		AdventureElementLogic minigame = Run("MINIGAME_AMCARC02_SFI01B", "AMCARC02_SFI01B", "AMCARC02_SFI01", () => Build("AMCARC02_SFI01"));
+		AdventureElementLogic minigame = Run("MINIGAME_AMCARC02_SFI01B", "AMCARC02_SFI01B", "AMCARC02_SFI01");
 		EndTalk();
 		BookFlip book = ((AMCARC02_SFI01B)MiniGame.current).book;
 		for (int page = 1; page < book.MaxPage; page++)
@@ -398,11 +347,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC02_SFI02_TheWindowPiecesInTheirSlotsSucceed()
 	{
-		AdventureElementLogic minigame = Run("AMCARC02_SFI02", () =>
-		{
-			Build("AMCARC02_SFI02 EyemerichOnWindowPlane WindowBG");
-			Build("finalPhrase", typeof(MeshRenderer));
-		});
+		AdventureElementLogic minigame = Run("AMCARC02_SFI02");
 		Seconds(4);
 		EndTalk();
 		Vector3[] slots = { new Vector3(-2.442552f, 0.8230758f, 7), new Vector3(-1.132342f, 1.086872f, 7), new Vector3(-2.810151f, 0.8915584f, 7), new Vector3(-1.444743f, 1.49997f, 7), new Vector3(-1.764719f, 0.6258267f, 7), new Vector3(-0.6298418f, 1.102877f, 7), new Vector3(-2.268442f, 1.499367f, 7) };
@@ -433,15 +378,7 @@ public class MiniGameTestsA : Play
 	[Fact]
 	public void AMCARC02_SFI03_CuttingTheFifteenRootsSucceeds()
 	{
-		AdventureElementLogic minigame = Run("AMCARC02_SFI03", () =>
-		{
-			Build("AMCARC02_SFI03 MandragoraScritta", typeof(MeshRenderer));
-			for (int i = 1; i <= 15; i++)
-			{
-				Build("int" + i, typeof(MeshRenderer));
-				Build("tagl" + i, typeof(MeshRenderer), typeof(Rigidbody))[0].renderer.enabled = false;
-			}
-		});
+		AdventureElementLogic minigame = Run("AMCARC02_SFI03");
 		EndTalk();
 		for (int i = 1; i <= 15; i++)
 		{

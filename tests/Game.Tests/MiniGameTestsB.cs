@@ -4,7 +4,6 @@
  * command on its element, played with the actions, drops and state changes its states expect, up
  * to its success and the way back to the last scene (or, without success, its exit).
  */
-using System;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using UnityEngine;
@@ -12,12 +11,10 @@ using Xunit;
 
 public class MiniGameTestsB : Play
 {
-	// A new game in SCENE_AMCARC01 whose character runs the element's minigame as a script does;
-	// build makes the objects of the minigame's scene (named as its class) when the game loads it.
-	static AdventureElementLogic Run(string className, Action build)
+	// A new game in SCENE_AMCARC01 whose character runs the element's minigame as a script does.
+	static AdventureElementLogic Run(string className)
 	{
-		Scenes.OnLoad(className, build);
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", "MINIGAME_" + className);
 		Seconds(2);
 		Assert.Equal(className, MiniGame.current.GetType().Name);
@@ -50,11 +47,6 @@ public class MiniGameTestsB : Play
 		}
 	}
 
-	static GameObject[] Build(string names, params Type[] components)
-	{
-		return Array.ConvertAll(names.Split(' '), name => Objects(name, components));
-	}
-
 	// The minigame ended: its element in SUCCESS (or not), the character back in the first scene.
 	static void Ended(AdventureElementLogic minigame, bool success)
 	{
@@ -64,20 +56,13 @@ public class MiniGameTestsB : Play
 		Assert.Equal("SCENE_AMCARC01", AdventureLogicUtils.Self.currentSceneElement.Def.ID);
 	}
 
-	// A library shelf: its light, a white book (a title at random), a red one and the one AMCARC07_SFI03
-	// looks for.
-	static AdventureElementLogic Library(string className)
-	{
-		return Run(className, () => Build(className.Replace('_', '-') + "_Light books/wBook_1 books/rBook_2 books/rBook_9"));
-	}
-
 	[Theory]
 	[InlineData("AMCARC07_SFI01")]
 	[InlineData("AMCARC07_SFI02")]
 	[InlineData("AMCARC07_SFI04")]
 	public void AMCARC07_TheLibraryBooksSayTheirTitlesUntilTheBackIconExits(string className)
 	{
-		AdventureElementLogic minigame = Library(className);
+		AdventureElementLogic minigame = Run(className);
 		Fire("wBook_1", "TAKE");
 		Seconds(2);
 		Assert.Equal(((AMCARC07_SFI01)MiniGame.current).RandomTitleList[1].Title, AdventureView_Default_State_Talk.textID);
@@ -91,7 +76,7 @@ public class MiniGameTestsB : Play
 	[Fact]
 	public void AMCARC07_SFI03_TheRightBookReadToItsFifthPageSucceeds()
 	{
-		AdventureElementLogic minigame = Library("AMCARC07_SFI03");
+		AdventureElementLogic minigame = Run("AMCARC07_SFI03");
 		Fire("rBook_9", "TAKE");
 		Seconds(1.5f);
 		Click(100, 100);
@@ -115,11 +100,7 @@ public class MiniGameTestsB : Play
 	[Fact]
 	public void AMCARC08_SFI01_TheDrawerTrickThenThePiecesGiveBothVials()
 	{
-		AdventureElementLogic minigame = Run("AMCARC08_SFI01", () =>
-		{
-			Build("cassettoGameObject Serratura Cassetto");
-			Build("pieceA1 pieceA2 pieceB1 pieceB2", typeof(MeshRenderer));
-		});
+		AdventureElementLogic minigame = Run("AMCARC08_SFI01");
 		foreach (string action in new[] { "HIT", "PULL", "PRESS", "MOVE" })
 			Fire("Cassetto", action);
 		Fire("pieceA1", "TAKE");
@@ -136,14 +117,7 @@ public class MiniGameTestsB : Play
 	[Fact]
 	public void AMCARC08_SFI02_TheKnifeTheThreePiecesThenTheBarsOpenTheTrapdoor()
 	{
-		AdventureElementLogic minigame = Run("AMCARC08_SFI02", () =>
-		{
-			foreach (GameObject crust in Build("Incrostazione1 Incrostazione2 Incrostazione3 Incrostazione4 Incrostazione5 Incrostazione6 IncrostazioneProva", typeof(MeshRenderer), typeof(BoxCollider), typeof(AudioSource)))
-				crust.renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = new Texture2D(1024, 1024) };
-			Build("Particle1 Particle2 Particle3", typeof(ParticleSystem));
-			Build("incrostazione Coltello Triangolo1 Esagono1 Sbarra1_1 Barra1 SbarraContainer", typeof(MeshRenderer), typeof(BoxCollider));
-			Build("ColtelloPos Botola TestaSbarra BarraGoal TestaSbarraGoal SbarraContainerGoal BotolaGoal");
-		});
+		AdventureElementLogic minigame = Run("AMCARC08_SFI02");
 		Take("ITEM_Coltellino", "ITEM_MetalPiece1", "ITEM_MetalPiece2", "ITEM_MetalPiece3");
 		Drop("ITEM_Coltellino", "incrostazione");
 		Assert.IsType<MiniGames.AMCARC10SFI01.AMCARC08_SFI02_State1>(MiniGame.current.StateManager.Current);
@@ -164,10 +138,7 @@ public class MiniGameTestsB : Play
 	[Fact]
 	public void AMCARC10_SFI01_TheRightNoteOnThePaperSucceeds()
 	{
-		AdventureElementLogic minigame = Run("AMCARC10_SFI01", () =>
-		{
-			Build("AMCARC10-SFI01_Notes/Note01 AMCARC10-SFI01_Notes/Note02 AMCARC10-SFI01_Notes/Note03 paper MainCameraIntroTarget");
-		});
+		AdventureElementLogic minigame = Run("AMCARC10_SFI01");
 		Fire("Note01", "OBSERVE");
 		Fire("paper", "OBSERVE");
 		Fire("Note03", "OBSERVE");
@@ -182,7 +153,7 @@ public class MiniGameTestsB : Play
 	[Fact]
 	public void AMCARC11_SFI01_ExitsOnceItsLineIsSaid()
 	{
-		AdventureElementLogic minigame = Run("AMCARC11_SFI01", () => { });
+		AdventureElementLogic minigame = Run("AMCARC11_SFI01");
 		Assert.IsType<AdventureView_Default_State_Talk>(((AdventureView)Adventure.current.view).StateManager.Current);
 		Seconds(1);
 		Click(100, 100);
@@ -192,7 +163,7 @@ public class MiniGameTestsB : Play
 	[Fact]
 	public void AMCARC12_SFI01_TakingTheAcornSucceeds()
 	{
-		AdventureElementLogic minigame = Run("AMCARC12_SFI01", () => Build("PartiScoia Ghianda1 OcchioChiuso Occhio1_1", typeof(MeshRenderer)));
+		AdventureElementLogic minigame = Run("AMCARC12_SFI01");
 		Fire("Ghianda", "TAKE");
 		Assert.True(AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild("ITEM_CMP01_GhiandaDoppia"));
 		Seconds(3.5f);
@@ -202,7 +173,7 @@ public class MiniGameTestsB : Play
 	[Fact]
 	public void AMCARC12_SFI02_ObservingTheAcornThenClickingSucceeds()
 	{
-		AdventureElementLogic minigame = Run("AMCARC12_SFI02", () => Build("Luce ambiente_back GhiandaDoppia OcchioDx OcchioSx", typeof(MeshRenderer)));
+		AdventureElementLogic minigame = Run("AMCARC12_SFI02");
 		Fire("GhiandaDoppia", "OBSERVE");
 		Seconds(1);
 		Click(100, 100);
@@ -212,14 +183,7 @@ public class MiniGameTestsB : Play
 	[Fact]
 	public void AMVILL01_SFI01_TheBodyThenEachWoundThenTheEarSucceeds()
 	{
-		AdventureElementLogic minigame = Run("AMVILL01_SFI01", () =>
-		{
-			Build("OsservaCadavere1 OsservaCadavere2 OsservaCadavere3 OsservaCadavere4", typeof(BoxCollider));
-			Build("OsservaCadavereDettaglio1 OsservaCadavereDettaglio2 OsservaCadavereDettaglio3 OsservaCadavereDettaglio3b OsservaCadavereDettaglio4 OsservaCadavereDettaglio5 OsservaCadavereDettaglio6 OsservaCadavereDettaglio6b OsservaCadavereDettaglio7", typeof(BoxCollider));
-			Build("ScenaCadavereDettaglio");
-			Build("PlaneCadavere", typeof(MeshRenderer), typeof(FadeObject));
-			Build("OrecchioGrande", typeof(MeshRenderer), typeof(Animation));
-		});
+		AdventureElementLogic minigame = Run("AMVILL01_SFI01");
 		foreach (string part in new[] { "1", "2", "3", "4", "1" })
 			Fire("OsservaCadavere" + part, "OBSERVE");
 		Assert.IsType<MiniGames.AMCARC10SFI01.AMVILL01_SFI01_State1>(MiniGame.current.StateManager.Current);

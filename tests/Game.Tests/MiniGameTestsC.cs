@@ -20,12 +20,6 @@ public class MiniGameTestsC : Play
 		Seconds(2);
 	}
 
-	// Builds a minigame scene's root and objects each time it loads, its camera looking at them.
-	static void OnLoad(string scene, Action build)
-	{
-		Scenes.OnLoad(scene, () => { Camera.main.transform.position = new Vector3(0, 0, -10); Objects(scene); build(); });
-	}
-
 	static void ClickOn(string name)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
@@ -53,8 +47,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void AmDream02BreaksBothJointsThenTheArteryDissolvesAndTheGameGoesBack()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		OnLoad("AMDREAM02_SFI0x", () => Objects("AMDREAM02_SFI0x", typeof(AMDREAM02_InitMinigame)));
+		NewGame();
 		Run("MINIGAME_AMDREAM02_SFI01");
 		GameObject.Find("_c1b").transform.position = Vector3.right * 2;
 
@@ -72,8 +65,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void AmDream06EndsOnceTheMaskIsPaintedAway()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		OnLoad("AMDREAM06_SFI0x", () => Objects("AMDREAM06_SFI0x", typeof(AMDREAM06_InitMinigame)));
+		NewGame();
 		Run("MINIGAME_AMDREAM06_SFI01");
 
 		// What the painter reads once the player has painted the mask away (the stand-in's rays
@@ -89,17 +81,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void MapShowsTheVisitedScenesAndTravelsToOne()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		OnLoad("AMCARC_MAP", () =>
-		{
-			Objects("AMCARC_MAP/ProgressionText", typeof(TextMesh));
-			Objects("AMCARC_MAP/ARROWSCONTAINER/arrow_SCENE_AMCARC01");
-			Objects("AMCARC_MAP/ARROWSCONTAINER/arrow_SCENE_AMCARC05");
-			Objects("AMCARC_MAP/_ViewOf_btAMCARC01").transform.position = Vector3.left * 2;
-			Objects("AMCARC_MAP/_ViewOf_btAMCARC05").transform.position = Vector3.right * 2;
-			Objects("AMCARC_MAP/CHARACTER_Vinet_0", typeof(MeshRenderer)).renderer.enabled = false;
-			Objects("AMCARC_MAP/CHARACTER_Guardia_0", typeof(MeshRenderer)).renderer.enabled = false;
-		});
+		NewGame();
 		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_ChangeSceneLogic", "SCENE_AMCARC05");
 		Seconds(3);
 		Run("AMCARC_MAP");
@@ -117,17 +99,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void InfoBookShowsTheSubGoalsThenReadsAFoundNoteAndGoesBack()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		OnLoad("AMCARC_INFO", () =>
-		{
-			foreach (string name in new[] { "_PlaneSegnalibro2", "lHnd", "rHnd" })
-				Objects("AMCARC_INFO/" + name, typeof(MeshRenderer));
-			Objects("AMCARC_INFO/PageTextTitle0", typeof(MeshRenderer), typeof(TextMesh));
-			Objects("AMCARC_INFO/PageTextContainer0");
-			Objects("AMCARC_INFO/PageTextContainer1");
-			Objects("AMCARC_INFO/_SEGNALIBRO_1").transform.position = Vector3.right * 3;
-			Objects("AMCARC_INFO/_INFO_PageRight").transform.position = new Vector3(1, -2, 0);
-		});
+		NewGame();
 		Element("NARRATIVE_INFO_0").ChangeState("ON");
 		ClickGui("infoIcon");
 		Seconds(3);
@@ -150,7 +122,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void DemoEndStaysUntilTheFullVersionIsBought()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		((AdventureLogic)Adventure.current.logic).GoToDemoEndScreen();
 		Seconds(2);
 		Assert.Equal("The demo ends here. Buy the full game to go on.", GuiText("DEMO_ENDTalkMainLabel"));
@@ -166,7 +138,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void DemoEndLetsTheBoughtFullVersionGoOn()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		PlayerPrefs.SetString("FULL_VERSION_PURCHASED", "true");
 		((AdventureLogic)Adventure.current.logic).GoToDemoEndScreen();
 		Seconds(2);
@@ -176,12 +148,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void FmvMinigamesSucceedWhenTheMovieIsSkipped()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
-		foreach (string id in new[] { "FMV_AMCARC_AMVILL", "FMV_AMVILL_END" })
-		{
-			string scene = id;
-			Scenes.OnLoad(scene, () => { Objects(scene); Camera.main.gameObject.AddComponent<FMVScript>(); });
-		}
+		NewGame();
 		Run("FMV_AMCARC_AMVILL");
 		Assert.Equal("ACTIVE", Element("FMV_AMCARC_AMVILL").CurrentStateID);
 		Keys(KeyCode.Return);
@@ -223,7 +190,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void ItemScriptsOfAmcarc02To08FollowTheirElementsState()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		Objects("Ragno/spider", typeof(Animation));
 		Objects("Ragno", typeof(Animation));
 		View<ITEMAMCARC02ragnoScript>("Ragno", "ITEM_AMCARC02_Ragno");
@@ -262,7 +229,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void ItemScriptsOfAmcarc12FollowTheirElementsState()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		Objects("Diana_Fader", typeof(MeshRenderer));
 		Objects("_ViewOf_ITEM_AMCARC12_Diana", typeof(SphereCollider));
 		View<ITEMAMCARC12DianaScript>("_ViewOf_ITEM_AMCARC12_Diana", "ITEM_AMCARC12_Diana");
@@ -307,7 +274,7 @@ public class MiniGameTestsC : Play
 	[Fact]
 	public void CharacterSceneAndEasterEggScriptsFollowTheirElements()
 	{
-		Scenes.NewGame(Scenes.GameSkins);
+		NewGame();
 		AdventureViewUtils.Self.GetGameObjectOfLogicElementByID("EYMERICH").AddComponent<CHARACTERAMCARCEymerichScript>().logicID = "EYMERICH";
 		SCENEAMCARC07lightManager brazier = Objects("Lights07").AddComponent<SCENEAMCARC07lightManager>();
 		brazier.braciereID = "ITEM_AMCARC01_Baule";

@@ -1,8 +1,9 @@
 /*
  * Runs the game on the engine stand-in as the host does: for each test a fresh engine, a fresh
  * PlayerPrefs file and the game's static state as a new process has it; then a boot object with
- * its start class, frames, and the player's input. Objects of the unwritten scenes that a job looks
- * up are built by the tests with Objects().
+ * its start class, frames, and the player's input. The objects of the unwritten scenes come from
+ * the scene stand-in (stubs/Scenes), the boot scene's with the boot object and a scene's each time
+ * the game loads it; objects that a test places only to check a component are its own (Objects()).
  */
 using System;
 using System.Collections;
@@ -26,8 +27,16 @@ public class Play : IDisposable
 	{
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsFile);
 		File.Delete(PrefsFile);
+		NewProcess();
+	}
+
+	// A new process: the engine anew (PlayerPrefs read from their file), the game's statics as a
+	// new process has them, the scene stand-in building each scene the game loads.
+	protected static void NewProcess()
+	{
 		EnginePlayer.Reset();
 		RestoreStatics();
+		EnginePlayer.LevelLoaded += SceneObjects.Build;
 	}
 
 	public virtual void Dispose()
@@ -89,26 +98,32 @@ public class Play : IDisposable
 		return output.ToString();
 	}
 
-	public static T Boot<T>(string objectName = null) where T : MonoBehaviour
+	// The boot scene's objects, then its boot object with the start class.
+	public static T Boot<T>(string scene = null) where T : MonoBehaviour
 	{
-		return new GameObject(objectName ?? typeof(T).Name).AddComponent<T>();
+		SceneObjects.Build(scene ?? typeof(T).Name);
+		return new GameObject(scene ?? typeof(T).Name).AddComponent<T>();
 	}
 
-	// Builds scene objects by path ("Root/Child"), each with the given components.
+	// A new game as AutoStart starts it, once the first scene is in Navigation.
+	public static PelveTec.AdventureEngine.Adventure NewGame()
+	{
+		Boot<EntryPoint>("_Main").AutoStart = true;
+		Seconds(2);
+		return PelveTec.AdventureEngine.Adventure.current;
+	}
+
+	// Builds the test's own objects of the named scene each time the game loads it, after the
+	// stand-in's.
+	public static void OnLoad(string scene, Action build)
+	{
+		EnginePlayer.LevelLoaded += name => { if (name == scene) build(); };
+	}
+
+	// Finds or builds objects by path ("Root/Child"), each with the given components.
 	public static GameObject Objects(string path, params Type[] components)
 	{
-		GameObject found = GameObject.Find(path);
-		if (found == null)
-		{
-			int slash = path.LastIndexOf('/');
-			found = new GameObject(path.Substring(slash + 1));
-			if (slash > 0)
-				found.transform.parent = Objects(path.Substring(0, slash)).transform;
-		}
-		foreach (Type component in components)
-			if (found.GetComponent(component) == null)
-				found.AddComponent(component);
-		return found;
+		return SceneObjects.Objects(path, components);
 	}
 
 	public static void Frames(int count)

@@ -10,7 +10,7 @@ public class SaveLoadTests : Play
 {
 	public SaveLoadTests()
 	{
-		Scenes.NewGame();
+		NewGame();
 	}
 
 	[Fact]

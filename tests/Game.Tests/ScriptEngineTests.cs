@@ -14,7 +14,7 @@ public class ScriptEngineTests : Play
 {
 	public ScriptEngineTests()
 	{
-		Scenes.NewGame();
+		NewGame();
 	}
 
 	// What an action's command view writes when the action ends.

@@ -18,15 +18,9 @@ public class ShopTests : MenuPlay
 
 	// The Google Play demo's menu, whose shop button leads to the demo end scene, which holds the
 	// unlock, restore and back buttons.
-	void StartDemo()
+	static void StartDemo()
 	{
 		SubVersioningDef.Self.Select("GOOGLEPLAY_DEMO");
-		OnLoad("DemoEnd", () =>
-		{
-			Objects("UnlockButton", typeof(BoxCollider), typeof(IAPUnlockButton)).transform.position = new Vector3(-2, 0, 10);
-			Objects("RestoreButton", typeof(BoxCollider), typeof(MeshRenderer), typeof(IAPRestoreButton)).transform.position = new Vector3(2, 0, 10);
-			Objects("BackButton", typeof(BoxCollider), typeof(IAPBackButton)).transform.position = new Vector3(0, -2, 10);
-		});
 		StartMenu();
 	}
 
