@@ -342,6 +342,18 @@ public class InGameUiTestsA : Play
 		WaitFor<AdventureView_Default_State_Talk>(8);
 		Assert.Equal("A portrait of the bishop. Someone has scratched his eyes out.", GUITalk.current._textLabels[0].text);
 		WaitFor<AdventureView_Default_State_Navigation>(4);
+		// an action's and an element's first word (the shown name) can be typed as well
+		Type("o");
+		Frames(2);
+		Type("observe che");
+		Frames(2);
+		Assert.Equal("st", GUITextCommandInput.current._suggestText.text);
+		Type("st");
+		Frames(2);
+		Keys(KeyCode.Return);
+		WaitFor<AdventureView_Default_State_Talk>(8);
+		Assert.Equal("The chest is locked.", GUITalk.current._textLabels[0].text);
+		WaitFor<AdventureView_Default_State_Navigation>(4);
 
 		// help plays the next step of the solution once the command line is left
 		AdventureMainState_Game.SetCoolDownCounter(AdventureMainState_Game.COOLDOWNMAX);
@@ -360,6 +372,12 @@ public class InGameUiTestsA : Play
 		Seconds(2);
 		Assert.Equal("AMCARC01", Application.loadedLevelName);
 		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+
+		// and in Italian
+		LanguageModes.currentDialogueText.SetLangID("ita");
+		Command("osserva baule");
+		WaitFor<AdventureView_Default_State_Talk>(8);
+		Assert.Equal("Il baule e chiuso a chiave.", GUITalk.current._textLabels[0].text);
 	}
 
 	[Fact]
