@@ -165,7 +165,7 @@ public static partial class SceneObjects
 	//--"BetaLauncher"---------------------------------------------------------------
 
 	// The version label, the cover whose picture follows the pointed chapter, the buttons of
-	// chapters 2 to 4 in a row before the camera.
+	// chapters 2 to 4 in a row, before the camera once it has come to its place.
 	static void Launcher()
 	{
 		Objects("TextVersion", typeof(GUIText));
