@@ -66,7 +66,7 @@ public class MainMenuState_InAppPurchaseV4:MainMenuState
 	
 	public 			override	void				Destroy			(							)
 	{
-		if(SubVersioningDef.IsGooglePlay)
+		if(!SubVersioningDef.IsAmazon)
 		{
 			GoogleIABManager.billingSupportedEvent					-= GP_IAB_V3billingSupportedEvent;
 			GoogleIABManager.billingNotSupportedEvent				-= GP_IAB_V3billingNotSupportedEvent;

@@ -121,10 +121,12 @@ public class LogicTests : Play
 		Assert.Equal(2, ups);
 		Assert.Equal(20, AdventureLogicUtils.Self.GetStepsPercentage());
 
-		// a leaf lost takes points, never below none, and leaves the steps
+		// a leaf lost takes 1 % of the total and a point, never below none, and leaves the steps
 		AdventureLogicUtils.Self.RemovePercentagePoints(1);
 		Assert.Equal(1, downs);
-		Assert.InRange(AdventureLogicUtils.Self.GetPoints(), 0f, 1.99f);
+		Assert.Equal(0.9, AdventureLogicUtils.Self.GetPoints(), 4);
+		AdventureLogicUtils.Self.RemovePercentagePoints(1);
+		Assert.Equal(0f, AdventureLogicUtils.Self.GetPoints());
 		Assert.Equal(20, AdventureLogicUtils.Self.GetStepsPercentage());
 		AdventureLogicUtils.Self.AddPoints("200");
 		Assert.Equal(100, AdventureLogicUtils.Self.GetPointsPercentage());
@@ -138,6 +140,8 @@ public class LogicTests : Play
 		played = user.playTime;
 		Seconds(5);
 		Assert.Equal(played, user.playTime);
+		user.variables.SetFloat("PlayTime", 3725);
+		Assert.Equal(62, AdventureLogicUtils.Self.GetTotalMinutes());
 	}
 
 	// ---- 11. Adventure commands

@@ -138,7 +138,7 @@ public class MiniGameTestsA : Play
 		ClickGui("backIcon");
 		Ended(Element("MINIGAME_AMCARC04_SFI03"), false);
 		Assert.Null(Element("Button1_1"));
-		Assert.Equal(50 - (100 / AdventureDefStaticAnalyzer.current.GetTotalPoints() + 1), AdventureLogicUtils.Self.GetPoints());
+		Assert.Equal(50 - (AdventureDefStaticAnalyzer.current.GetTotalPoints() / 100 + 1), AdventureLogicUtils.Self.GetPoints());
 	}
 
 	// A script that puts a minigame in FORCE_SUCCESS has its view solve it, even one with no

@@ -23,8 +23,10 @@ public class SaveLoadTests : Play
 
 		Adventure.current.New();
 		Assert.Equal("IN_SCENE", Element("ITEM_AMCARC01_Chiave").CurrentStateID);
+		AdventureMainState_Game.mode = AdventureMainState_Game.MODES.INTERACTIVE_NOVEL;   // the last game's
 
 		Adventure.current.Load(2);
+		Assert.False(AdventureMainState_Game.isInteractiveNovel);
 		AdventureElementLogic key = Element("ITEM_AMCARC01_Chiave");
 		Assert.Equal("IN_INVENTORY", key.CurrentStateID);
 		Assert.Equal("yes", key.variables.GetString("Looked", string.Empty));

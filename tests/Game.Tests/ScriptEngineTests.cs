@@ -80,6 +80,8 @@ public class ScriptEngineTests : Play
 	{
 		// Quadro 1, Chiave 1, Baule 2, Guardia 2, cell door 1, minigame 3.
 		Assert.Equal(10f, AdventureDefStaticAnalyzer.current.GetTotalPoints());
+		AdventureElementLogic.Create<AdventureItemLogic>("ITEM_Copy", "ITEM_AMCARC01_Quadro");   // made at run time
+		Assert.Equal(11f, AdventureDefStaticAnalyzer.current.GetTotalPoints());
 	}
 
 	[Fact]

@@ -1,7 +1,8 @@
 /*
- * The shop on the billing stand-in, in the Google Play demo: the menu's shop (god's help packs),
- * reached from a demo's locked language, and the demo end's unlock and restore buttons, reached
- * from the menu's shop button. The store answers unpaid; one test sets it to paid.
+ * The shop on the billing stand-in, in the Google Play demo (and, opened twice, the PC demo): the
+ * menu's shop (god's help packs), reached from a demo's locked language, and the demo end's unlock
+ * and restore buttons, reached from the menu's shop button. The store answers unpaid; one test
+ * sets it to paid.
  */
 using PelveTec.AdventureEngine;
 using UnityEngine;
@@ -69,6 +70,24 @@ public class ShopTests : MenuPlay
 		Assert.False(AdventureInAppPurchase.FullVersionPuchased);
 		Assert.True(AdventureConfig.Self.IsDemoVersion());
 		Assert.False(AdventureInAppPurchase.IsLanguagePurchased("ita"));
+	}
+
+	// A PC demo's shop, opened twice, shows its four packs each time and leaves none behind.
+	[Fact]
+	public void APCShopOpenedTwiceShowsItsProductsOnceAndLeavesNoneBehind()
+	{
+		SubVersioningDef.Self.Select("PC_DEMO");
+		StartMenu();
+		for (int visit = 0; visit < 2; visit++)
+		{
+			ClickOn("Options");
+			ClickOn("DialoguesText_dia");
+			Frames(3);
+			Assert.Equal(4, Object.FindObjectsOfType(typeof(MainMenuIAPButtonV4GooglePlay)).Length);
+			Keys(KeyCode.Escape);
+			Frames(3);
+		}
+		Assert.Empty(Object.FindObjectsOfType(typeof(MainMenuIAPButtonV4GooglePlay)));
 	}
 
 	[Fact]

@@ -235,6 +235,8 @@ namespace PelveTec.AdventureEngine
 			{
 				AdventureMainState_Game.mode = AdventureMainState_Game.MODES.INTERACTIVE_NOVEL;
 			}
+			else
+				AdventureMainState_Game.mode = AdventureMainState_Game.MODES.DEFAULT;
 			string s = PlayerPrefs.GetString(
 				ResourcesManager.SAVESYSTEMKEYS_SLOTNAME+slotIndex,
 				string.Empty

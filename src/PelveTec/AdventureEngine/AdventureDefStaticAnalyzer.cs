@@ -30,6 +30,7 @@ namespace PelveTec.AdventureEngine
 		}
 
 		protected Dictionary<string, AdventureElementDef> _analyzedElements;
+		protected int _analyzedCount;
 		protected List<ScriptConditionToState> _linksToStates = new List<ScriptConditionToState>();
 		protected List<ScriptConditionToScene> _linksToScenes = new List<ScriptConditionToScene>();
 		protected float _totalPoints = 0;
@@ -37,6 +38,7 @@ namespace PelveTec.AdventureEngine
 		public void Analyze(Adventure adventure)
 		{
 			_analyzedElements = adventure.def.elementsByID;
+			_analyzedCount = _analyzedElements.Count;
 			_linksToStates = new List<ScriptConditionToState>();
 			_linksToScenes = new List<ScriptConditionToScene>();
 			_totalPoints = 0;
@@ -156,7 +158,7 @@ namespace PelveTec.AdventureEngine
 
 		protected void AnalyzeIfChanged()
 		{
-			if (_analyzedElements != Adventure.current.def.elementsByID)
+			if (_analyzedElements != Adventure.current.def.elementsByID || _analyzedCount != _analyzedElements.Count)
 			{
 				Analyze(Adventure.current);
 			}

@@ -167,7 +167,7 @@ namespace PelveTec.AdventureEngine{
 
 		public void RemovePercentagePoints(float percentagePoint){
 			
-			float pointsToRemove = (percentagePoint *100) / AdventureDefStaticAnalyzer.current.GetTotalPoints();
+			float pointsToRemove = (percentagePoint * AdventureDefStaticAnalyzer.current.GetTotalPoints()) / 100;
 			currentUserElement.variables.GetVariable("Points").SubFloat(pointsToRemove + 1f);
 
 			float newPoints = currentUserElement.variables.GetFloat("Points",0);
@@ -182,7 +182,7 @@ namespace PelveTec.AdventureEngine{
 
 		public int GetTotalMinutes(){
 			TimeSpan t = TimeSpan.FromSeconds(currentUserElement.variables.GetFloat("PlayTime",0));
-	        return t.Minutes;
+	        return (int)t.TotalMinutes;
 		}
 
 		public bool IsCurrentControlledCharacterInMiniGame(){
