@@ -486,7 +486,7 @@ public class TextCommandInput2 {
 						tmpLen = tmpCommParts[i].Length;
 						
 						for( int lei = 0; lei < this.textcomLogEl.Count; ++lei ) {
-							if( (IDlogicelement != this.textcomLogEl[lei].ID) && ( Adventure.current.logic.GetElementByID(this.textcomLogEl[lei].ID).actions.GetActionByID( "DRAG" ) != null )) {
+							if( IDlogicelement != this.textcomLogEl[lei].ID ) {
 								for ( int leis = 0; leis < this.textcomLogEl[lei].logel_synonyms.Count; ++leis ) {
 									if (tmpCommParts[i] == this.textcomLogEl[lei].logel_synonyms[leis]) {
 										IDlogicelementDest = this.textcomLogEl[lei].ID;

@@ -323,6 +323,13 @@ public class InGameUiTestsA : Play
 		Assert.Equal(helps - 1, AdventureMainState_Game.GetNumberOfGodHelp());
 		Assert.Equal("IN_INVENTORY", Element("ITEM_AMCARC01_Chiave").CurrentStateID);
 
+		// an item is used on an element, as the drag from the inventory does
+		Command("use key on chest");
+		WaitFor<AdventureView_Default_State_Talk>(10);
+		Assert.Equal("OPEN", Element("ITEM_AMCARC01_Baule").CurrentStateID);
+		Assert.Equal("The key turns: the chest is open.", GUITalk.current._textLabels[0].text);
+		WaitFor<AdventureView_Default_State_Navigation>(4);
+
 		// back leaves a minigame
 		AdventureLogicUtils.Self.currentCharacterElement.commandManager.AddCommandFromScript("AdventureCommand_RunMiniGameLogic", "MINIGAME_AMCARC12_SFI01");
 		WaitFor<AdventureView_Default_State_MiniGame>(3);
@@ -335,7 +342,7 @@ public class InGameUiTestsA : Play
 		LanguageModes.currentDialogueText.SetLangID("ita");
 		Command("osserva baule");
 		WaitFor<AdventureView_Default_State_Talk>(8);
-		Assert.Equal("Il baule e chiuso a chiave.", GUITalk.current._textLabels[0].text);
+		Assert.Equal("Dentro solo vecchi panni.", GUITalk.current._textLabels[0].text);
 	}
 
 	[Fact]
