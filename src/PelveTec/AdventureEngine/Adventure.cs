@@ -236,7 +236,9 @@ namespace PelveTec.AdventureEngine
 				AdventureMainState_Game.mode = AdventureMainState_Game.MODES.INTERACTIVE_NOVEL;
 			}
 			else
+			{
 				AdventureMainState_Game.mode = AdventureMainState_Game.MODES.DEFAULT;
+			}
 			string s = PlayerPrefs.GetString(
 				ResourcesManager.SAVESYSTEMKEYS_SLOTNAME+slotIndex,
 				string.Empty
