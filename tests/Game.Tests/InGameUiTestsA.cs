@@ -15,11 +15,6 @@ using Xunit;
 
 public class InGameUiTestsA : Play
 {
-	static Adventure StartGame()
-	{
-		return NewGame();
-	}
-
 	static AdventureView_Default View { get { return (AdventureView_Default)Adventure.current.view; } }
 	static object ViewState { get { return View.StateManager.Current; } }
 
@@ -77,7 +72,7 @@ public class InGameUiTestsA : Play
 	[Fact]
 	public void TheDoorLoadsTheNextSceneThroughTheFadeWithItsViewsOnThePlaceHoldersAndAutosaves()
 	{
-		StartGame();
+		NewGame();
 		HashSet<Type> states = Act("ITEM_Door_AMCARC05", "GO", 6);
 
 		Assert.Contains(typeof(AdventureView_Default_State_FadeOut), states);
@@ -109,7 +104,7 @@ public class InGameUiTestsA : Play
 	[Fact]
 	public void AnElementsLabelPointerIconsAndActionRingLeadToTheFiredAction()
 	{
-		StartGame();
+		NewGame();
 		Hover(ScreenOf("ITEM_AMCARC01_Quadro"));
 		Assert.Equal("Painting", Label);
 		// the only action fires at the click, with no ring; the talk that follows hides the
@@ -154,7 +149,7 @@ public class InGameUiTestsA : Play
 	public void ALineIsSpokenWithItsTextSubtitlesAndDubbingUntilTheClipEnds()
 	{
 		PlayerPrefs.SetInt("MainMenuOptions.Localization_SubTitles", 2);
-		StartGame();
+		NewGame();
 		ClickOn("ITEM_AMCARC01_Quadro");
 		WaitFor<AdventureView_Default_State_Talk>(8);
 
@@ -183,7 +178,7 @@ public class InGameUiTestsA : Play
 	[Fact]
 	public void TheInventoryOpensAndAnItemDraggedOntoAnElementIsUsedOnIt()
 	{
-		StartGame();
+		NewGame();
 		TakeTheKeyAndOpenTheInventory();
 		Assert.Equal("IN_INVENTORY", Element("ITEM_AMCARC01_Chiave").CurrentStateID);
 		Assert.False(GUIInventory.hidden);
@@ -217,7 +212,7 @@ public class InGameUiTestsA : Play
 	[Fact]
 	public void ObservingAnItemOfTheInventoryZoomsOnIt()
 	{
-		StartGame();
+		NewGame();
 		TakeTheKeyAndOpenTheInventory();
 		ClickGui("ITEM_AMCARC01_Chiave_0");
 		Seconds(0.5f);
@@ -239,7 +234,7 @@ public class InGameUiTestsA : Play
 	[Fact]
 	public void ADialogueOffersItsAnswersAndEachLeadsOnToItsOwnEnd()
 	{
-		StartGame();
+		NewGame();
 		Act("ITEM_Door_AMCARC05", "GO", 6);
 		Act("CHARACTER_Guardia", "TALK", 1);
 		WaitFor<AdventureView_Default_State_Dialogue>(6);
@@ -286,7 +281,7 @@ public class InGameUiTestsA : Play
 	[Fact]
 	public void TypedCommandsFireActionWordsTheGodsHelpStepAndBack()
 	{
-		StartGame();
+		NewGame();
 		Seconds(1);
 		// a first key opens the command line; the words typed get their completion hint
 		Type("e");
@@ -348,7 +343,7 @@ public class InGameUiTestsA : Play
 	[Fact]
 	public void TheActionRingClosesOnEscapeAndOnAClickBesideIt()
 	{
-		StartGame();
+		NewGame();
 		ClickOn("ITEM_Door_AMCARC05");
 		Seconds(0.5f);
 		Keys(KeyCode.Escape);
@@ -369,7 +364,7 @@ public class InGameUiTestsA : Play
 	[Fact]
 	public void TheCommandLineOpensOnALetterOnlyWhileTheLabelShowsAndClosesOnEscape()
 	{
-		StartGame();
+		NewGame();
 		foreach (string key in new[] { "1", "\b", " " })
 		{
 			Type(key);
@@ -394,7 +389,7 @@ public class InGameUiTestsA : Play
 	[Fact]
 	public void TheRingsUseCarriesTheItemToTheElementClickedAndEscapeDropsADrag()
 	{
-		StartGame();
+		NewGame();
 		TakeTheKeyAndOpenTheInventory();
 		Vector3 from = Center(Gui("ITEM_AMCARC01_Chiave_0"));
 		EnginePlayer.MouseDown(from.x, from.y);
