@@ -69,7 +69,7 @@ public static partial class SceneObjects
 	//--"_Main"----------------------------------------------------------------------
 
 	// Every skin the game sets (the menus, the game bar, labels, talk, inventory, pause, consoles).
-	public static readonly string[] Skins = {
+	static readonly string[] SkinNames = {
 		"AnswerButton", "AnswerButton_small", "AnswerButtonDislessia", "BarFrame", "BarFrameSimple", "Button",
 		"DislessiaPanel", "DislessiaPanel1", "EmptyContainer", "EmptyImageButton", "Evil-Console", "Evil-Console-Textbox",
 		"HintLabel", "Image", "ImageButton", "InputText", "InputTextSaveButton", "InputTextSuggestion", "IntroFadeOut",
@@ -89,7 +89,7 @@ public static partial class SceneObjects
 		{
 			root.guiCamera = guiCamera.camera;
 			Skins skins = root.gameObject.AddComponent<Skins>();
-			foreach (string name in Skins)
+			foreach (string name in SkinNames)
 				skins.skins.Add(new EvilGuiSkin(name));
 			root.guiSkins = new[] { skins };
 			root.fonts = new List<EvilGuiFont> { new PlainFont() };
@@ -102,7 +102,7 @@ public static partial class SceneObjects
 
 	// The font of the GUI root: the skins name none, so labels find this one (no name either);
 	// every glyph is a square of the font's size (the art is blank).
-	public class PlainFont : EvilGuiFont
+	class PlainFont : EvilGuiFont
 	{
 		public PlainFont()
 		{
@@ -115,7 +115,7 @@ public static partial class SceneObjects
 
 	//--"MainMenu"-------------------------------------------------------------------
 
-	public static readonly string[] MainMenuPlaceHolders = {
+	static readonly string[] MainMenuPlaceHolders = {
 		"PlayPlaceHolder", "ContinuePlaceHolder", "LoadPlaceHolder", "OptionsPlaceHolder", "IAPPlaceHolder",
 		"LoadListPlaceHolder", "LoadBackPlaceHolder", "OptionBackPlaceHolder", "OptionCreditsPlaceHolder",
 		"OptionTutorialPlaceHolder", "GameModePlayPlaceHolder", "GameModeBackPlaceHolder", "InteractiveNovelPlaceHolder",
