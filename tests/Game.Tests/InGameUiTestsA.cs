@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.AdventureEngine.ViewModes.Default;
@@ -257,16 +258,30 @@ public class InGameUiTestsA : Play
 		Assert.True(Gui("MousePointer").renderer.enabled);
 		Seconds(0.5f);
 
-		Act("CHARACTER_Guardia", "TALK", 1);
-		WaitFor<AdventureView_Default_State_Dialogue>(6);
-		Seconds(0.5f);
+		// the question is heard once while its answers wait
+		Assert.Single(Regex.Matches(Printed(() => { Act("CHARACTER_Guardia", "TALK", 1); WaitFor<AdventureView_Default_State_Dialogue>(6); Seconds(4); }), "audio. 2001"));
 		ClickGui("GUIMultipleAnswersContainerAnswer0");
 		Seconds(0.5f);
 		Assert.Equal("I guard this courtyard for the bishop.", GUITalk.current._textLabels[0].text);
 		Assert.Equal("2004", ViewOf("CHARACTER_Guardia").GetComponent<AudioSource>().clip.name);
 		Assert.Equal("TALKED", Element("CHARACTER_Guardia").CurrentStateID);
-		WaitFor<AdventureView_Default_State_Navigation>(4);
+		WaitFor<AdventureView_Default_State_Navigation>(5);
 		Assert.Null(GUITalk.current);
+
+		// talked to, he asks for the watchword; each typed answer is taken once
+		foreach (string[] round in new[] { new[] { "blorp", "That is not the watchword." }, new[] { "blorp", "That is not the watchword." }, new[] { "pax", "That is the watchword. Go in, father." } })
+		{
+			Seconds(0.5f);
+			Act("CHARACTER_Guardia", "TALK", 1);
+			WaitFor<AdventureView_Default_State_Dialogue>(6);
+			Seconds(3);
+			Assert.Equal("The watchword, father?", GUITalk.current._textLabels[0].text);
+			Type(round[0]);
+			Keys(KeyCode.Return);
+			Frames(2);
+			Assert.Equal(round[1], GUITalk.current._textLabels[0].text);
+			WaitFor<AdventureView_Default_State_Navigation>(4);
+		}
 	}
 
 	static void Command(string text)
@@ -309,6 +324,17 @@ public class InGameUiTestsA : Play
 		Assert.Equal("The chest is locked.", GUITalk.current._textLabels[0].text);
 		WaitFor<AdventureView_Default_State_Navigation>(4);
 
+		// the words follow the text language, switched mid-game
+		LanguageModes.currentDialogueText.SetLangID("ita");
+		foreach (string[] said in new[] { new[] { "osserva baule", "Il baule e chiuso a chiave." }, new[] { "observe chest", "Non" } })
+		{
+			Command(said[0]);
+			WaitFor<AdventureView_Default_State_Talk>(8);
+			Assert.StartsWith(said[1], GUITalk.current._textLabels[0].text);
+			WaitFor<AdventureView_Default_State_Navigation>(4);
+		}
+		LanguageModes.currentDialogueText.SetLangID("eng");
+
 		// help plays the next step of the solution once the command line is left
 		AdventureMainState_Game.SetCoolDownCounter(AdventureMainState_Game.COOLDOWNMAX);
 		int helps = AdventureMainState_Game.GetNumberOfGodHelp();
@@ -332,12 +358,6 @@ public class InGameUiTestsA : Play
 		Seconds(2);
 		Assert.Equal("AMCARC01", Application.loadedLevelName);
 		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
-
-		// and in Italian
-		LanguageModes.currentDialogueText.SetLangID("ita");
-		Command("osserva baule");
-		WaitFor<AdventureView_Default_State_Talk>(8);
-		Assert.Equal("Dentro solo vecchi panni.", GUITalk.current._textLabels[0].text);
 	}
 
 	[Fact]

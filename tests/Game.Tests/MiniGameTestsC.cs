@@ -146,21 +146,24 @@ public class MiniGameTestsC : Play
 	}
 
 	[Fact]
-	public void FmvMinigamesSucceedWhenTheMovieIsSkipped()
+	public void FmvMinigamesSucceedWhenTheMovieIsSkippedAndGoOnToTheVillage()
 	{
-		NewGame();
-		Run("FMV_AMCARC_AMVILL");
-		Assert.Equal("ACTIVE", Element("FMV_AMCARC_AMVILL").CurrentStateID);
-		Keys(KeyCode.Return);
-		Assert.Equal("SUCCESS", Element("FMV_AMCARC_AMVILL").CurrentStateID);
-		// Its exit is the data's: the movie stays until the element's script goes on.
-		Assert.Equal("FMV_AMCARC_AMVILL", Place);
-
-		Run("FMV_AMVILL_END");
-		Assert.Null(PelveTec.AdventureEngine.UIs.PC.GUIInventory.current);
-		Assert.Null(GameObject.Find("backIcon"));
-		Keys(KeyCode.Return);
-		Assert.Equal("SUCCESS", Element("FMV_AMVILL_END").CurrentStateID);
+		foreach (string movie in new[] { "FMV_AMCARC_AMVILL", "FMV_AMVILL_END" })
+		{
+			NewGame();
+			Run(movie);
+			Assert.Equal("ACTIVE", Element(movie).CurrentStateID);
+			if (movie == "FMV_AMVILL_END")
+			{
+				Assert.Null(PelveTec.AdventureEngine.UIs.PC.GUIInventory.current);
+				Assert.Null(GameObject.Find("backIcon"));
+			}
+			Keys(KeyCode.Return);
+			Assert.Equal("SUCCESS", Element(movie).CurrentStateID);
+			// What follows is the data's: the village, where the game ends.
+			Seconds(3);
+			Assert.Equal("AMVILL10", Application.loadedLevelName);
+		}
 	}
 
 	[Fact]

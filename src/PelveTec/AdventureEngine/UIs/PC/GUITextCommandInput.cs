@@ -321,7 +321,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
         {
 			if (SpecialWords (inputText, pressedEnter))
 				return;
-			if(tci==null)
+			if(tci==null || tci.currentLang!=LanguageModes.GetTextLangID())
 				tci = new TextCommandInput2();
 			tci.currentLang=LanguageModes.GetTextLangID();
 			tci.ParseCommand(inputText,out hint);

@@ -288,6 +288,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default {
 			int[] answers								= _dialoguator.dialogue.GetVisibleAnswers ();
 			if (answers != null) {
 				int sentID = answers [0];
+				_dialoguator.ResetTime ();
 				_dialoguator.dialogue.SelectSentence (_dialoguator.dialogue.GetCurrentSentence ().answers [sentID].LINK);
 			}
 
@@ -323,8 +324,10 @@ namespace PelveTec.AdventureEngine.ViewModes.Default {
 		private void HideInputText()
 		{
 			GUIDialogueTextCommandInput input			=	Adventure.current.ui.GetGUIDialogueTextCommandInput () as GUIDialogueTextCommandInput;
-			if (input != null)
+			if (input != null) {
 				input.Hide ();
+				input.OnInput -= hOnInputText;
+			}
 			_inputTextShow = false;
 		}
 		protected void UpdateGUI() 
