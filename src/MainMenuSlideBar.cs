@@ -58,8 +58,8 @@ public class MainMenuSlideBar : MainMenuActiveElement3D
 			return;
 
 		Bounds bar = collider.bounds;
-		float left = Camera.main.WorldToScreenPoint(bar.min).x;
-		float right = Camera.main.WorldToScreenPoint(bar.min + bar.size).x;
+		float left = Camera.main.WorldToScreenPoint(new Vector3(bar.min.x, bar.center.y, bar.center.z)).x;
+		float right = Camera.main.WorldToScreenPoint(new Vector3(bar.min.x + bar.size.x, bar.center.y, bar.center.z)).x;
 		logic.floatvalue = Mathf.Clamp01((input.Position.x - left) / (right - left));
 		UpdateContents();
 

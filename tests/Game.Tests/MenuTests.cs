@@ -104,7 +104,7 @@ public class MenuTests : MenuPlay
 		ClickOn("Dubbing_dia");
 		ClickOn("Dislessia");
 		ClickOn("InGameMusic", 0.25f);
-		ClickOn("Sfx");
+		ClickOn("Sfx", 0.1f);
 
 		Assert.Equal("ita", LanguageModes.GetTextLangID());
 		Assert.Equal(ResourcesManager.Self.GetText("ita", "Back"), Element("Back").transform.FindChild("MainText").GetComponent<TextMesh>().text);
@@ -112,7 +112,7 @@ public class MenuTests : MenuPlay
 		Assert.Equal("ita", LanguageModes.currentDubbing.GetLangID());
 		Assert.Equal(1, MainMenuOptions.Self.GamePlay_Dislessia.selected);
 		Assert.Equal(0.25f, ResourcesManager.Self.musicVolume, 0.02f);
-		Assert.Equal(0.5f, ResourcesManager.Self.sfxVolume, 0.02f);
+		Assert.Equal(0.1f, ResourcesManager.Self.sfxVolume, 0.02f);
 
 		Restart();
 		Assert.Equal("ita", LanguageModes.GetTextLangID());
@@ -120,7 +120,7 @@ public class MenuTests : MenuPlay
 		Assert.Equal("ita", LanguageModes.currentDubbing.GetLangID());
 		Assert.Equal(1, MainMenuOptions.Self.GamePlay_Dislessia.selected);
 		Assert.Equal(0.25f, ResourcesManager.Self.musicVolume, 0.02f);
-		Assert.Equal(0.5f, ResourcesManager.Self.sfxVolume, 0.02f);
+		Assert.Equal(0.1f, ResourcesManager.Self.sfxVolume, 0.02f);
 	}
 
 	[Fact]
