@@ -19,6 +19,9 @@ public class SaveLoadTests : Play
 		Element("ITEM_AMCARC01_Chiave").ChangeState("IN_INVENTORY");
 		Element("ITEM_AMCARC01_Chiave").variables.SetString("Looked", "yes");
 		Element("USER").variables.SetFloat("Points", 3);
+		Element("ITEM_AMCARC01_Quadro").ChangeState("SEEN");
+		Element("ITEM_Door_AMCARC05").ChangeState("OPEN");
+		Element("CHARACTER_Guardia").ChangeState("TALKED");
 		Adventure.current.Save(2);
 
 		Adventure.current.New();
@@ -32,5 +35,11 @@ public class SaveLoadTests : Play
 		Assert.Equal("yes", key.variables.GetString("Looked", string.Empty));
 		Assert.Equal(3f, Element("USER").variables.GetFloat("Points"));
 		Assert.True(key.Def.ByID.ContainsKey("USED"));
+		// a loaded state gives its actions back
+		Frames(2);
+		Assert.NotNull(Element("ITEM_AMCARC01_Quadro").actions.GetActionByID("OBSERVE"));
+		Assert.NotNull(Element("ITEM_Door_AMCARC05").actions.GetActionByID("GO"));
+		Assert.NotNull(Element("CHARACTER_Guardia").actions.GetActionByID("TALK"));
+		Assert.Equal("DIALOGUE_GuardiaWatchword", Element("CHARACTER_Guardia").variables.GetString("DialogueID"));
 	}
 }
