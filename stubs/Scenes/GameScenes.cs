@@ -43,7 +43,7 @@ public static partial class SceneObjects
 		{ "AMCARC08_SFI02", Trapdoor },
 		{ "AMCARC10_SFI01", () => Row("AMCARC10-SFI01_Notes/Note01 AMCARC10-SFI01_Notes/Note02 AMCARC10-SFI01_Notes/Note03 paper MainCameraIntroTarget") },
 		{ "AMCARC11_SFI01", null },
-		{ "AMCARC12_SFI01", () => Row("PartiScoia Ghianda1 OcchioChiuso Occhio1_1", typeof(MeshRenderer)) },
+		{ "AMCARC12_SFI01", Burrow },
 		{ "AMCARC12_SFI02", () => Row("Luce ambiente_back GhiandaDoppia OcchioDx OcchioSx", typeof(MeshRenderer)) },
 		{ "AMVILL01_SFI01", Body },
 	};
@@ -224,6 +224,17 @@ public static partial class SceneObjects
 		Row("Particle1 Particle2 Particle3", typeof(ParticleSystem));
 		Row("incrostazione Coltello Triangolo1 Esagono1 Sbarra1_1 Barra1 SbarraContainer", typeof(MeshRenderer), typeof(BoxCollider));
 		Row("ColtelloPos Botola TestaSbarra BarraGoal TestaSbarraGoal SbarraContainerGoal BotolaGoal");
+	}
+
+	// The burrow: the acorn and the stone before the camera; the squirrel's insides and eyes, and
+	// the falling stone, the stick and the squirrel that the stone's push animates.
+	static void Burrow()
+	{
+		Facing("AMCARC12_SFI01");
+		Place("Ghianda", -2, 0, 0);
+		Place("Pietra1", 2, 0, 0);
+		Row("PartiScoia Ghianda1 OcchioChiuso Occhio1_1", typeof(MeshRenderer));
+		Row("Pietra Bastone scoiattolo_model", typeof(Animation));
 	}
 
 	static void Body()

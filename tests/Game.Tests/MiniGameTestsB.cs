@@ -5,6 +5,7 @@
  * to its success and the way back to the last scene (or, without success, its exit).
  */
 using PelveTec.AdventureEngine;
+using PelveTec.AdventureEngine.UIs.PC;
 using PelveTec.AdventureEngine.ViewModes.Default;
 using UnityEngine;
 using Xunit;
@@ -161,9 +162,13 @@ public class MiniGameTestsB : Play
 	}
 
 	[Fact]
-	public void AMCARC12_SFI01_TakingTheAcornSucceeds()
+	public void AMCARC12_SFI01_PushingTheStoneIsAnsweredTakingTheAcornSucceeds()
 	{
 		AdventureElementLogic minigame = Run("AMCARC12_SFI01");
+		Fire("Pietra1", "PUSH");
+		Seconds(1);
+		Assert.Equal("Your sufferings are over.", GUITalk.current._textLabels[0].text);
+		Seconds(3);
 		Fire("Ghianda", "TAKE");
 		Assert.True(AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild("ITEM_CMP01_GhiandaDoppia"));
 		Seconds(3.5f);
