@@ -5,7 +5,8 @@
  * .prefab an inactive template GameObject, anything else a TextAsset. Loaded assets are cached.
  * A .prefab is a plain text file with one line per object: "<path>: <ComponentType>, <ComponentType>";
  * the first line names the root, "#" starts a comment line; "<path> [<tag>]" tags the object. A component may carry the values of its
- * serialized fields, as a Unity prefab does: "<ComponentType>(field=value; field=a|b|c)"; a value of
+ * serialized fields, as a Unity prefab does: "<ComponentType>(field=value; field=a|b|c)"; a Vector3 is
+ * "x y z" (Transform(m_LocalPosition=x y z) places the object); a value of
  * a GameObject, Transform or component field is the path of an object of the prefab ("" the root),
  * one of an asset field is loaded from Resources, a blank placeholder where the art is missing.
  */
@@ -224,6 +225,11 @@ namespace UnityEngine
 			if (type == typeof(string)) return value;
 			if (type.IsEnum) return Enum.Parse(type, value);
 			if (type.IsPrimitive) return Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+			if (type == typeof(Vector3))
+			{
+				float[] xyz = Array.ConvertAll(value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture));
+				return new Vector3(xyz[0], xyz[1], xyz[2]);
+			}
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject go;

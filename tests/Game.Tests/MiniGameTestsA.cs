@@ -302,6 +302,13 @@ public class MiniGameTestsA : Play
 		foreach (int page in new[] { 1, 2, 4, 5, 6, 7 })
 		{
 			Assert.Equal(page, book.CurrentPage);
+			if (page == 2)
+			{
+				// the page turned to brings its details, on the page: one clicked says its line
+				Vector3 detail = Camera.main.WorldToScreenPoint(GameObject.Find("PageDetail_texture2a_0").transform.position);
+				Assert.Contains("[audio] narrative_info_1452", Printed(() => { Click(detail.x, detail.y); Seconds(1); }));
+				EndTalk();
+			}
 			ClickOn("Pages_Right");
 			// the character pulls the page for a second while it turns
 			Seconds(1.5f);
