@@ -83,7 +83,8 @@ public static partial class SceneObjects
 	//--The scenes of the adventure--------------------------------------------------
 
 	// The cell, before the camera: the painting, the key, the chest and the door in a row, the
-	// character below left, the way in from the courtyard below right.
+	// character below left, the way in from the courtyard below right, the arrival from the map
+	// below the middle.
 	static void Cell()
 	{
 		Place("AMCARC01/_PlaceHolder_ITEM_AMCARC01_Quadro", -2, 1, 6);
@@ -93,10 +94,11 @@ public static partial class SceneObjects
 		Place("AMCARC01/_PlaceHolder_EYMERICH", -4, -2, 6);
 		Place("AMCARC01/_PlaceHolderFrom_SCENE_AMCARC05", 4, -2, 6);
 		Place("AMCARC01/_PlaceHolderFrom_SCENE_AMCARC05/_DestinationPoint", 3, -2, 6);
+		Place("AMCARC01/_PlaceHolderFrom_AMCARC_MAP", 0, -2, 6);
 	}
 
 	// The courtyard: the guard, the second character, the door, the den (a view of the scene's
-	// own) and the way in from the cell; the dialogues' view.
+	// own), the way in from the cell and the arrival from the map; the dialogues' view.
 	static void Courtyard()
 	{
 		Place("AMCARC05/_PlaceHolder_CHARACTER_Guardia", -2, 1, 6);
@@ -105,6 +107,7 @@ public static partial class SceneObjects
 		Place("AMCARC05/_ViewOf_ITEM_AMCARC05_Tana", 2, 1, 6).AddComponent<SphereCollider>();
 		Place("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01", -4, -2, 6);
 		Place("AMCARC05/_PlaceHolderFrom_SCENE_AMCARC01/_DestinationPoint", -3, -2, 6);
+		Place("AMCARC05/_PlaceHolderFrom_AMCARC_MAP", 0, -2, 6);
 		Objects("AMCARC05/Dialogues", typeof(DialogueView));
 	}
 

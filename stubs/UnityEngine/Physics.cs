@@ -1,7 +1,8 @@
 /*
  * Unity engine stand-in: colliders and ray tests. Rays hit active, enabled SphereColliders and
- * BoxColliders (world bounds from the transform's position and scale) and the triangles of
- * MeshColliders (whose hits give the texture coordinate); other colliders are holders.
+ * BoxColliders (world bounds from the transform's position and scale) that don't hold the ray's
+ * start, and the triangles of MeshColliders (whose hits give the texture coordinate); other
+ * colliders are holders.
  */
 using System;
 
@@ -43,7 +44,7 @@ namespace UnityEngine
 		{
 			return new Bounds(transform.TransformPoint(center), Renderer.Abs(Vector3.Scale(size, transform.lossyScale)));
 		}
-		internal override bool Intersect(Ray ray, out float distance) { return WorldBounds().IntersectRay(ray, out distance); }
+		internal override bool Intersect(Ray ray, out float distance) { return WorldBounds().IntersectRay(ray, out distance) && distance > 0; }
 	}
 
 	public sealed class SphereCollider : Collider
@@ -57,7 +58,7 @@ namespace UnityEngine
 			Vector3 oc = ray.origin - transform.TransformPoint(center);
 			float r = WorldRadius, b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - r * r;
 			distance = 0;
-			if (c <= 0) return true;
+			if (c <= 0) return false;
 			float disc = b * b - c;
 			if (b > 0 || disc < 0) return false;
 			distance = -b - (float)Math.Sqrt(disc);

@@ -7,7 +7,8 @@
  * the first line names the root, "#" starts a comment line; "<path> [<tag>]" tags the object. A component may carry the values of its
  * serialized fields, as a Unity prefab does: "<ComponentType>(field=value; field=a|b|c)"; a value of
  * a GameObject, Transform or component field is the path of an object of the prefab ("" the root),
- * one of an asset field is loaded from Resources, a blank placeholder where the art is missing.
+ * a Vector3 "x y z" (Transform(m_LocalPosition=0 0 10) places the object), one of an asset field
+ * is loaded from Resources, a blank placeholder where the art is missing.
  */
 using System;
 using System.Collections.Generic;
@@ -224,6 +225,11 @@ namespace UnityEngine
 			if (type == typeof(string)) return value;
 			if (type.IsEnum) return Enum.Parse(type, value);
 			if (type.IsPrimitive) return Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+			if (type == typeof(Vector3))
+			{
+				float[] xyz = Array.ConvertAll(value.Split(' '), n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture));
+				return new Vector3(xyz[0], xyz[1], xyz[2]);
+			}
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject go;

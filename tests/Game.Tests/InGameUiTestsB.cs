@@ -5,6 +5,7 @@
  * cooldown, loading tips), accessibility by keys, the camera modes.
  */
 using System.Collections.Generic;
+using System.Reflection;
 using PelveTec.Accessibiliy;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.UIs.PC;
@@ -100,7 +101,7 @@ public class InGameUiTestsB : Play
 	}
 
 	// The map icon opens the map; its back icon (minigame layer) and the button of each visited
-	// scene take the focus by keys; the button travels there.
+	// scene take the focus by keys; the button travels there, onto the arrival from the map.
 	[Fact]
 	public void MapTravelsToAVisitedSceneByKeys()
 	{
@@ -118,6 +119,7 @@ public class InGameUiTestsB : Play
 		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
 		Assert.Equal("SCENE_AMCARC05", Scene);
 		Assert.Equal("AMCARC05", Application.loadedLevelName);
+		Assert.Equal(GameObject.Find("_PlaceHolderFrom_AMCARC_MAP").transform.position, GameObject.Find("Eymerich").transform.position);
 	}
 
 	// The back icon leaves the map (not in its first half second) and gives the scene camera back;
@@ -134,6 +136,23 @@ public class InGameUiTestsB : Play
 		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
 		Assert.Equal(Camera.main, CameraManager.Self.currentCamera);
 		Assert.True(CameraManager.Self.enabled);
+	}
+
+	// A click hits the button under it, empty space none; the scene the player stands in is out of
+	// reach: the character says so and the screen fades back in.
+	[Fact]
+	public void MapClickHitsTheButtonUnderItAndAnUnreachableSceneFadesBackIn()
+	{
+		NewGame();
+		ClickOn("mapIcon");
+		Seconds(1);
+		Click(512, 384);
+		Seconds(2);
+		Assert.IsType<AdventureView_Default_State_MapAMCARC>(ViewState);
+		Vector3 cell = Camera.main.WorldToScreenPoint(GameObject.Find("_ViewOf_btAMCARC01").transform.position);
+		Assert.Contains("[audio] 1348", Printed(() => { Click(cell.x, cell.y); Seconds(3); }));
+		Assert.Equal(0f, typeof(FadeScript).GetField("_alpha", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(FadeScript.Self));
+		Assert.Equal("SCENE_AMCARC01", Scene);
 	}
 
 	[Fact]

@@ -36,7 +36,7 @@ public class MiniGameTestsA : Play
 		GameObject go = GameObject.Find(name) ?? GameObject.Find(AdventureViewNames.PLACE_HOLDER_PREFIX + name);
 		Vector3 position = go.transform.position;
 		Transform cam = Camera.main.transform;
-		go.transform.position = cam.position + cam.forward;
+		go.transform.position = cam.position + cam.forward * 2;
 		Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
 		EnginePlayer.MoveMouse(screen.x + 1, screen.y + 1);
 		Frames(1);

@@ -288,6 +288,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
             else
             {
                 Debug.Log(currentSceneID + "->" + sceneID + "---NO REACHABLE");
+                FadeScript.Self.FadeIn();
                 Easing.easeFloat(0, 1, .5f, EasingType.Linear).setOnEasingComplete(() =>
                 {
                     AdventureLogicUtils.Self.currentCharacterElement.Talk("1348", "1348");
