@@ -232,7 +232,8 @@ public class InGameUiTestsB : Play
 	}
 
 	// Tab and the arrows move the focus over the scene's elements and the game bar, Return acts on
-	// the focused element; '4' reads the open sub-goals; in the audio game Ctrl describes the scene.
+	// the focused element; '4' reads the open sub-goals and the completion; in the audio game Ctrl
+	// describes the scene.
 	[Fact]
 	public void AccessibilityByKeys()
 	{
@@ -252,7 +253,7 @@ public class InGameUiTestsB : Play
 		Assert.IsType<AdventureView_Default_State_Pause>(ViewState);
 		ClickOn("GUIPauseContainerButtonResume");
 
-		Assert.Contains("[audio] subgoal_01", Printed(() => { Type("4"); Frames(2); }));
+		Assert.Matches(@"(?s)\[audio\] subgoal_01.*\[audio\] complet.*\[audio\] percent", Printed(() => { Type("4"); Seconds(3); }));
 
 		AdventureConfig.Self.modes.Add(AdventureConfig.MODE_ACCESSIBILITY);
 		Assert.Contains("[audio] 1100", Printed(() => { Keys(KeyCode.LeftControl); Frames(5); }));
