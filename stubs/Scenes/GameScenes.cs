@@ -24,7 +24,7 @@ public static partial class SceneObjects
 		{ "FMV_AMVILL_END", Movie },
 		{ "AMDREAM02_SFI0x", () => Facing("AMDREAM02_SFI0x").AddComponent<AMDREAM02_InitMinigame>() },
 		{ "AMDREAM06_SFI0x", () => Facing("AMDREAM06_SFI0x").AddComponent<AMDREAM06_InitMinigame>() },
-		{ "AMCARC02_SFI01", null },
+		{ "AMCARC02_SFI01", PageHandles },
 		{ "AMCARC02_SFI02", () => { Apart("EyemerichOnWindowPlane WindowBG"); Apart("finalPhrase", typeof(MeshRenderer)); } },
 		{ "AMCARC02_SFI03", Roots },
 		{ "AMCARC04_SFI01", Statues },
@@ -137,7 +137,7 @@ public static partial class SceneObjects
 		Objects("AMCARC_MAP/CHARACTER_Guardia_0", typeof(MeshRenderer)).renderer.enabled = false;
 	}
 
-	// The info book: its bookmarks, page handles and page texts, before the camera.
+	// The info book: its bookmarks, pages, page handles and page texts, before the camera.
 	static void InfoBook()
 	{
 		Facing("AMCARC_INFO");
@@ -146,8 +146,20 @@ public static partial class SceneObjects
 		Objects("AMCARC_INFO/PageTextTitle0", typeof(MeshRenderer), typeof(TextMesh));
 		Objects("AMCARC_INFO/PageTextContainer0");
 		Objects("AMCARC_INFO/PageTextContainer1");
+		Place("AMCARC_INFO/_SEGNALIBRO_0", 3, 2, 0);
 		Objects("AMCARC_INFO/_SEGNALIBRO_1").transform.position = Vector3.right * 3;
 		Objects("AMCARC_INFO/_INFO_PageRight").transform.position = new Vector3(1, -2, 0);
+		Place("AMCARC_INFO/_INFO_PageLeft", -1, -2, 0);
+		Place("AMCARC_INFO/Pages_Right", 5, 0, 0);
+		Place("AMCARC_INFO/Pages_Left", -5, 0, 0);
+	}
+
+	// The book of the chapel: a page handle each side above the page details, before the book's
+	// camera (366 away).
+	static void PageHandles()
+	{
+		Place("AMCARC02_SFI01/Pages_Right", 130, 60, 0).transform.localScale = Vector3.one * 40;
+		Place("AMCARC02_SFI01/Pages_Left", -130, 60, 0).transform.localScale = Vector3.one * 40;
 	}
 
 	static void Movie()

@@ -150,6 +150,9 @@ public class InGameUiTestsB : Play
 		Seconds(2);
 		Assert.IsType<AdventureView_Default_State_MapAMCARC>(ViewState);
 		Vector3 cell = Camera.main.WorldToScreenPoint(GameObject.Find("_ViewOf_btAMCARC01").transform.position);
+		EnginePlayer.MoveMouse(cell.x, cell.y);
+		Frames(2);
+		Assert.Equal("Cell", ((EvilGuiLabel)EvilGui.instance().getComponent("SELECTEDLABEL")).text);
 		Assert.Contains("[audio] 1348", Printed(() => { Click(cell.x, cell.y); Seconds(3); }));
 		Assert.Equal(0f, typeof(FadeScript).GetField("_alpha", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(FadeScript.Self));
 		Assert.Equal("SCENE_AMCARC01", Scene);
@@ -272,10 +275,13 @@ public class InGameUiTestsB : Play
 		Assert.IsType<AdventureView_Default_State_Pause>(ViewState);
 		ClickOn("GUIPauseContainerButtonResume");
 
-		Assert.Matches(@"(?s)\[audio\] subgoal_01.*\[audio\] complet.*\[audio\] percent", Printed(() => { Type("4"); Seconds(3); }));
+		Assert.Matches(@"(?s)\[audio\] subgoal_01.*\[audio\] complet\n\[audio\] number_0\n\[audio\] percent", Printed(() => { Type("4"); Seconds(6); }));
 
 		AdventureConfig.Self.modes.Add(AdventureConfig.MODE_ACCESSIBILITY);
 		Assert.Contains("[audio] 1100", Printed(() => { Keys(KeyCode.LeftControl); Frames(5); }));
+		Type("o");   // opens the typed-command input
+		Seconds(1);
+		Assert.Contains("[audio] alfabeto_B", Printed(() => { Type("ob"); Frames(5); }));
 	}
 
 	// Scroll mode pans the camera after the character within the scene's bounds; the arrows follow

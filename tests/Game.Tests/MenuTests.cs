@@ -239,7 +239,10 @@ public class MenuTests : MenuPlay
 		Gesture(1);   // Load
 		Gesture(2);
 		Gesture(1);
-		Gesture(1);   // newest first: the game saved on continuing, then slots 2 and 1
+		// newest first: the game saved on continuing, then slots 2 and 1; a slot speaks its date,
+		// time and completion
+		Seconds(1.5f);   // the list's hint
+		Assert.Matches(@"\[audio\] saving\n\[audio\] month_\d+\n(\[audio\] number_\d+\n)+\[audio\] hours\n(\[audio\] number_\d+\n)+\[audio\] [ap]m\n\[audio\] complet\n\[audio\] number_\d+\n\[audio\] percent", Printed(() => { Gesture(1); Seconds(10); }));
 		Gesture(2);
 		Gesture(2);   // confirmed
 		Seconds(3);
@@ -251,6 +254,7 @@ public class MenuTests : MenuPlay
 	public void TheAudioMenusModalsAndIntroGoBackAndExitQuits()
 	{
 		StartAudioMenu();
+		Assert.Contains("[audio] alfabeto_Q", Printed(() => Type("q")));
 		Gesture(1);
 		Gesture(1);   // Exit (no saved games: no Continue, no Load)
 		Gesture(2);

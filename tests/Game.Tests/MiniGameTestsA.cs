@@ -37,13 +37,19 @@ public class MiniGameTestsA : Play
 		Vector3 position = go.transform.position;
 		Transform cam = Camera.main.transform;
 		go.transform.position = cam.position + cam.forward * 2;
-		Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
+		ClickAt(go.transform.position);
+		go.transform.position = position;
+	}
+
+	// The pointer comes onto the point, then clicks.
+	static void ClickAt(Vector3 world)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(world);
 		EnginePlayer.MoveMouse(screen.x + 1, screen.y + 1);
 		Frames(1);
 		EnginePlayer.MoveMouse(screen.x, screen.y);
 		Frames(1);
 		Click(screen.x, screen.y);
-		go.transform.position = position;
 	}
 
 	// The line being spoken ends (the player skips it once it can be skipped).
@@ -308,8 +314,15 @@ public class MiniGameTestsA : Play
 				Vector3 detail = Camera.main.WorldToScreenPoint(GameObject.Find("PageDetail_texture2a_0").transform.position);
 				Assert.Contains("[audio] narrative_info_1452", Printed(() => { Click(detail.x, detail.y); Seconds(1); }));
 				EndTalk();
+				// the left page turns back: the page sound, and the first page's details answer again
+				Assert.Contains("[audio] AMCARC02_SFI01_SND01", Printed(() => { ClickAt(GameObject.Find("Pages_Left").transform.position); Seconds(1.5f); }));
+				Assert.Equal(1, book.CurrentPage);
+				Assert.Contains("[audio] narrative_info_1450", Printed(() => { ClickAt(GameObject.Find("PageDetail_texture1a_0").transform.position); Seconds(1); }));
+				EndTalk();
+				ClickAt(GameObject.Find("Pages_Right").transform.position);
+				Seconds(1.5f);
 			}
-			ClickOn("Pages_Right");
+			ClickAt(GameObject.Find("Pages_Right").transform.position);
 			// the character pulls the page for a second while it turns
 			Seconds(1.5f);
 		}
@@ -335,7 +348,7 @@ public class MiniGameTestsA : Play
 		for (int page = 1; page < book.MaxPage; page++)
 		{
 			Assert.Equal("ACTIVE", minigame.CurrentStateID);
-			ClickOn("Pages_Right");
+			ClickAt(GameObject.Find("Pages_Right").transform.position);
 			Seconds(1.5f);
 		}
 		Assert.Equal(book.MaxPage, book.CurrentPage);

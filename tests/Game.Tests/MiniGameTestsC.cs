@@ -111,6 +111,21 @@ public class MiniGameTestsC : Play
 		ClickOn("_INFO_PageRight");
 		Seconds(1);
 		Assert.StartsWith("The chest in my cell was locked", GuiText("GUITalkContainer"));
+		Seconds(1.5f);
+		Keys(KeyCode.Space);
+		Frames(5);
+		// the left page observes its own page (none written before the first); once the character
+		// is done, the page handles turn forward and back; the first bookmark shows the sub-goals
+		Assert.Contains("PI=-1", Printed(() => { ClickOn("_INFO_PageLeft"); Frames(2); }));
+		Seconds(1.5f);
+		ClickOn("Pages_Right");
+		Seconds(1.5f);
+		Assert.Equal(2, ((AMCARC_INFO)MiniGame.current).book.CurrentPage);
+		Assert.Contains("[audio] AMCARC02_SFI01_SND01", Printed(() => { ClickOn("Pages_Left"); Seconds(1.5f); }));
+		Assert.Equal(1, ((AMCARC_INFO)MiniGame.current).book.CurrentPage);
+		ClickOn("_SEGNALIBRO_0");
+		Seconds(2);
+		Assert.True(GameObject.Find("PageTextTitle0").renderer.enabled);
 
 		ClickGui("backIcon");
 		Seconds(3);
