@@ -222,6 +222,7 @@ using MiniGames.AMCARC02SFI02;
 			}
 			string slotN = pezzuolaGO.name.Replace("Pezzuola", string.Empty);			
 			_pezzuole_slot[pezzuolaGO.name] = _hardcodedSlots[slotN];			
+			_lockedSlots.Add(_hardcodedSlots[slotN]);
 			
 			
 			
