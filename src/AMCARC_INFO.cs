@@ -248,7 +248,11 @@ public class AMCARC_INFO : InteractiveBackGround
         string id = GetElementIDOfPage(index);
         AdventureElementLogic aeLogic = GetElementOfPage(index);
 
-        if (aeLogic == null) return;
+        if (aeLogic == null)
+        {
+            if (endCallback != null) endCallback();
+            return;
+        }
 
         if (!aeLogic.IsState("ON"))
         {
@@ -290,7 +294,7 @@ public class AMCARC_INFO : InteractiveBackGround
 
         Easing.easeFloat(0, 1f, 1.0f, EasingType.Linear).setOnEasingProgressFloat((es, val) => { return; }).setOnEasingComplete(() =>
         {
-            if (book.CurrentPage == -1)
+            if (book != null && book.CurrentPage == -1)
             {
                 ShowSubGoals();
             }
@@ -349,7 +353,7 @@ public class AMCARC_INFO : InteractiveBackGround
 
 
         }
-        if (ael.childs.Count == 0)
+        if (count == 0)
         {
             AddSubGoalText(currentPageContainer, 0, 0, ResourcesManager.Self.GetText(langID, "SUBGOAL_EMPTY"));
 

@@ -132,6 +132,14 @@ public class MiniGameTestsC : Play
 		Assert.Equal("SCENE_AMCARC01", Place);
 		Assert.Null(MiniGame.current);
 		Assert.Null(Element("_SEGNALIBRO_0"));
+
+		// in the audio mode a turn reads the spread aloud, the first one too, which has no left page
+		AdventureConfig.Self.modes.Add(AdventureConfig.MODE_ACCESSIBILITY);
+		ClickGui("infoIcon");
+		Seconds(3);
+		for (int i = 0; i < 4 && ((MonoBehaviour)PelveTec.Accessibiliy.AccessibilityManager.Self.GetFocus())?.name != "Pages_Left"; i++)
+			Keys(KeyCode.Tab);
+		Assert.Contains("[audio] 2269", Printed(() => { Keys(KeyCode.Return); Seconds(3); }));
 	}
 
 	[Fact]
