@@ -34,7 +34,7 @@ public class AMDREAM01EyeScript : MonoBehaviour
 				logic = transform.parent.GetComponent<AdventureElementViewBehaviour>().logic;
 			}
 
-			if (logic.CurrentStateID == "TAKEN")
+			if (logic != null && logic.CurrentStateID == "TAKEN")
 			{
 				transform.parent.position = Vector3.zero;
 			}
