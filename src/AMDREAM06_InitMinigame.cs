@@ -5,6 +5,7 @@ public class AMDREAM06_InitMinigame : MonoBehaviour {
 
 	GameObject layers;
     GameObject eymGlow;
+    float glowFreq;
 
     private void Awake() {
         if (AdventureConfig.Self.IsSteam() && AdventureLogicUtils.Self.currentSceneElement.Def.ID != "MINIGAME_AMDREAM06_SFI07") {
@@ -16,6 +17,7 @@ public class AMDREAM06_InitMinigame : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         string thisMGid = AdventureLogicUtils.Self.currentSceneElement.Def.ID;
+        glowFreq = Random.Range(1f, 2.5f);
 
         if (AdventureConfig.Self.IsSteam() || AdventureConfig.Self.IsParentalLevel1()) {
             try {
@@ -57,6 +59,6 @@ public class AMDREAM06_InitMinigame : MonoBehaviour {
 	void Update () {
         if (eymGlow == null) eymGlow = GameObject.Find("eymGlow");
         if (eymGlow == null) return;
-        eymGlow.transform.renderer.material.SetColor("_TintColor", new Color(0.5f,0.5f,0.5f, 0.5f + (Mathf.Cos(Time.time / 2f * Random.Range(1f, 2.5f)) + 1f) / 4f));
+        eymGlow.transform.renderer.material.SetColor("_TintColor", new Color(0.5f,0.5f,0.5f, 0.5f + (Mathf.Cos(Time.time / 2f * glowFreq) + 1f) / 4f));
 	}
 }
