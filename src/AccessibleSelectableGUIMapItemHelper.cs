@@ -51,8 +51,8 @@ public class AccessibleSelectableGUIMapItemHelper : MonoBehaviour {
 
 			guiComponent.x = (int)screenBottomLeft.x;
 			guiComponent.y = (int)screenBottomLeft.y;
-			guiComponent.w = (int)screenTopRight.x;
-			guiComponent.h = (int)screenTopRight.y;
+			guiComponent.w = (int)(screenTopRight.x - screenBottomLeft.x);
+			guiComponent.h = (int)(screenTopRight.y - screenBottomLeft.y);
 
 			guiComponent.registerDelegate("onMouseEnter", hEnter);
 		}
