@@ -207,6 +207,7 @@ public class AdventureElementViewBehaviour : MonoBehaviour, IAdventureElementVie
 		{
 			_currentPosition = transform.position; 
 
+			_currentRotation = transform.rotation.eulerAngles;
 			if(IsTransformChanged())
 			{
 				if(!disablePositionSync)
