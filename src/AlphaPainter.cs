@@ -99,9 +99,9 @@ public class AlphaPainter : MonoBehaviour {
             diff_color[i].r *= (2 - b_color[i].a) * colorPaint.r;
             diff_color[i].g *= (2 - b_color[i].a) * colorPaint.g;
             diff_color[i].b *= (2 - b_color[i].a) * colorPaint.b;
-			Mathf.Clamp01(diff_color[i].r);
-			Mathf.Clamp01(diff_color[i].g);
-			Mathf.Clamp01(diff_color[i].b);
+			diff_color[i].r = Mathf.Clamp01(diff_color[i].r);
+			diff_color[i].g = Mathf.Clamp01(diff_color[i].g);
+			diff_color[i].b = Mathf.Clamp01(diff_color[i].b);
 		}
 	}
 	void RGBAdd() {
@@ -111,10 +111,10 @@ public class AlphaPainter : MonoBehaviour {
             diff_color[i].g += (1 - b_color[i].a) * colorPaint.g;
             diff_color[i].b += (1 - b_color[i].a) * colorPaint.b;
             diff_color[i].a += (1 - b_color[i].a) * colorPaint.a;
-			Mathf.Clamp01(diff_color[i].r);
-			Mathf.Clamp01(diff_color[i].g);
-			Mathf.Clamp01(diff_color[i].b);
-			Mathf.Clamp01(diff_color[i].a);
+			diff_color[i].r = Mathf.Clamp01(diff_color[i].r);
+			diff_color[i].g = Mathf.Clamp01(diff_color[i].g);
+			diff_color[i].b = Mathf.Clamp01(diff_color[i].b);
+			diff_color[i].a = Mathf.Clamp01(diff_color[i].a);
 		}
 	}
 	
@@ -135,7 +135,7 @@ public class AlphaPainter : MonoBehaviour {
 			if(hitInfo.textureCoord.x < uv_bound.y){
 			if(hitInfo.textureCoord.y > uv_bound.z){
 			if(hitInfo.textureCoord.y < uv_bound.w) {
-				_pixelColor = alphatex.GetPixel((int)b_pos.x, (int)b_pos.y);
+				_pixelColor = alphatex.GetPixel((int)(hitInfo.textureCoord.x * alphatex.width), (int)(hitInfo.textureCoord.y * alphatex.height));
 				_brushPos = hitInfo.point;
 				_painting = true;
 				
