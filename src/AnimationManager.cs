@@ -22,7 +22,9 @@ public class AnimationManager : MonoBehaviour {
 	void ResetWasPlaying(){
 	    for(int i = 0; i < animations.Length; i++){
 			for(int j = 0; j < animations[i].anims.Count; j++){
-				animations[i].anims[j]._wasPlaying = false;
+				GameObject _myGameObject = GameObject.Find(animations[i].anims[j].obj);
+				if(_myGameObject == null || _myGameObject.animation == null || !_myGameObject.animation.IsPlaying(animations[i].anims[j].objectAnimation))
+					animations[i].anims[j]._wasPlaying = false;
 			}
 		}
 	}
