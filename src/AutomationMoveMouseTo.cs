@@ -26,7 +26,7 @@ public class AutomationMoveMouseTo : AutomationCommand
 		}
 		else
 		{
-			_current = _target;
+			_target = _start;
 		}
 
 		Initialize();
