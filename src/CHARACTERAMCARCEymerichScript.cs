@@ -44,7 +44,9 @@ public class CHARACTERAMCARCEymerichScript : MonoBehaviour
 			if (_trascinaGuardiaGameObject != null)
 			{
 				GameObject.Destroy(_trascinaGuardiaGameObject);
+				_trascinaGuardiaGameObject = null;
 			}
+			_trascinaGuardiaAnimScriptInitialized = false;
 		}
 	}
 
@@ -55,7 +57,7 @@ public class CHARACTERAMCARCEymerichScript : MonoBehaviour
 		
 		_logicElement = Adventure.current.logic.GetElementByID(logicID);
 		
-		if (_logicElement == null) return;
+		if (_logicElement == null) { ready = false; return; }
 		
 		ready = true;
 	}

@@ -320,6 +320,7 @@ public class MiniGameTestsC : Play
 
 		Element("ITEM_AMCARC01_Baule").ChangeState("OPEN");
 		Element("ITEM_PezzuolaEE").variables.SetFloat("nPixels", 1);
+		string guardPlace = Element("CHARACTER_Guardia").parent.Def.ID;
 		((AdventureLogic)Adventure.current.logic).SetParentOf("CHARACTER_Guardia", "EYMERICH");
 		Seconds(1);
 		Assert.True(RenderSettings.ambientLight.r > 0.99f);
@@ -327,5 +328,12 @@ public class MiniGameTestsC : Play
 		Assert.Equal("ITEM_PezzuolaEE_1", GameObject.Find("Pezzuola").renderer.material.mainTexture.name);
 		Assert.NotNull(GameObject.Find("Eymerich/guardianuda(Clone)"));
 		Assert.Equal("crouch", Element("EYMERICH").variables.GetString("IdleAnimation", string.Empty));
+		// let go and dragged again, the guard comes back
+		((AdventureLogic)Adventure.current.logic).SetParentOf("CHARACTER_Guardia", guardPlace);
+		Frames(2);
+		Assert.Null(GameObject.Find("Eymerich/guardianuda(Clone)"));
+		((AdventureLogic)Adventure.current.logic).SetParentOf("CHARACTER_Guardia", "EYMERICH");
+		Frames(2);
+		Assert.NotNull(GameObject.Find("Eymerich/guardianuda(Clone)"));
 	}
 }
