@@ -128,6 +128,7 @@ public class CRetopology : MonoBehaviour {
 							}
 						}
 							
+						if (end.x == -10000 && end.y == -10000 && end.z == -10000) end = start;
 						Vector3 result = Vector3.Lerp(start, end, 1.0f / Mathf.Abs(maxCol - minCol));
 						m_newVertexList[r,c] = result;
 					}	
