@@ -68,7 +68,7 @@ public class CharacterViewManager : MonoBehaviour {
 		_xmldoc.XmlResolver = null;
 		_xmldoc.LoadXml(_myxml.text);
 		
-		System.Xml.XmlNode _root = _xmldoc.FirstChild;
+		System.Xml.XmlNode _root = _xmldoc.DocumentElement;
 
 		namecharacter = _root.Attributes["name"].Value;
 		nameprefab = _root.Attributes["prefab"].Value;
@@ -90,7 +90,7 @@ public class CharacterViewManager : MonoBehaviour {
 				w	= new float[_idcount];
 				for(int j=0; j < _idcount; j++)
 				{
-					w[j] = (float)System.Convert.ToDouble(_root.ChildNodes[0].ChildNodes[i].ChildNodes[j].Attributes["w"].Value);
+					w[j] = (float)System.Convert.ToDouble(_root.ChildNodes[0].ChildNodes[i].ChildNodes[j].Attributes["w"].Value, System.Globalization.CultureInfo.InvariantCulture);
 				}
 				if(SMMM!=null)
 					SMMM.AddMorphExpression(_nameexpr,w);
