@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -202,6 +203,7 @@ public class CommonUtils
         foreach (string kvpStr in keyValuePairSplit)
         {
             string[] kvp = kvpStr.Trim().Split('=');
+            if (kvp.Length < 2) continue;
             keyValue[kvp[0]] = kvp[1];
         }
         return keyValue;
@@ -234,10 +236,10 @@ public class CommonUtils
     public static Color GetColorFromCSV(string colorString)
     {
         string[] rgbaArray = colorString.Split(',');
-        return new Color(float.Parse(rgbaArray[0]) / 255,
-                         float.Parse(rgbaArray[1]) / 255,
-                         float.Parse(rgbaArray[2]) / 255,
-                         float.Parse(rgbaArray[3]) / 255);
+        return new Color(float.Parse(rgbaArray[0], CultureInfo.InvariantCulture) / 255,
+                         float.Parse(rgbaArray[1], CultureInfo.InvariantCulture) / 255,
+                         float.Parse(rgbaArray[2], CultureInfo.InvariantCulture) / 255,
+                         float.Parse(rgbaArray[3], CultureInfo.InvariantCulture) / 255);
     }
 
     /*
@@ -246,7 +248,7 @@ public class CommonUtils
     public static Vector3 GetVector3FromCSV(string vectorString)
     {
         string[] xyzArray = vectorString.Split(',');
-        return new Vector3(float.Parse(xyzArray[0]), float.Parse(xyzArray[1]), float.Parse(xyzArray[2]));
+        return new Vector3(float.Parse(xyzArray[0], CultureInfo.InvariantCulture), float.Parse(xyzArray[1], CultureInfo.InvariantCulture), float.Parse(xyzArray[2], CultureInfo.InvariantCulture));
     }
 
     public static string[] GetStringArrayFromCSV(string csvString)
@@ -260,10 +262,10 @@ public class CommonUtils
     public static Rect GetRectFromCSV(string rectString)
     {
         string[] xywhArray = rectString.Split(',');
-        return new Rect(float.Parse(xywhArray[0]),
-                        float.Parse(xywhArray[1]),
-                        float.Parse(xywhArray[2]),
-                        float.Parse(xywhArray[3]));
+        return new Rect(float.Parse(xywhArray[0], CultureInfo.InvariantCulture),
+                        float.Parse(xywhArray[1], CultureInfo.InvariantCulture),
+                        float.Parse(xywhArray[2], CultureInfo.InvariantCulture),
+                        float.Parse(xywhArray[3], CultureInfo.InvariantCulture));
     }
 
     /*
@@ -271,7 +273,7 @@ public class CommonUtils
      */
     public static string GetCSVFromRect(Rect rect)
     {
-        return rect.x + "," + rect.y + "," + rect.width + "," + rect.height;
+        return rect.x.ToString(CultureInfo.InvariantCulture) + "," + rect.y.ToString(CultureInfo.InvariantCulture) + "," + rect.width.ToString(CultureInfo.InvariantCulture) + "," + rect.height.ToString(CultureInfo.InvariantCulture);
     }
 
     #endregion // Key-Value pairs
