@@ -500,13 +500,13 @@ public class Dialogue
 				c.fixedPos = false;
 			
 			c.prefab_spawn = root.ChildNodes[0].ChildNodes[i].Attributes["spawn_prefab"].Value;
-			c.init_pos.x = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["px"].Value);
-			c.init_pos.y = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["py"].Value);
-			c.init_pos.z = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["pz"].Value);
-			c.init_rot.x = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["rx"].Value);
-			c.init_rot.y = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["ry"].Value);
-			c.init_rot.z = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["rz"].Value);
-			c.init_rot.w = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["rw"].Value);
+			c.init_pos.x = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["px"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			c.init_pos.y = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["py"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			c.init_pos.z = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["pz"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			c.init_rot.x = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["rx"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			c.init_rot.y = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["ry"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			c.init_rot.z = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["rz"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			c.init_rot.w = (float)System.Convert.ToDouble(root.ChildNodes[0].ChildNodes[i].Attributes["rw"].Value, System.Globalization.CultureInfo.InvariantCulture);
 
 			characters.Add(c);
 		}
@@ -561,10 +561,10 @@ public class Dialogue
 			}
 
 			sentence.eventActivated = root.ChildNodes[1].ChildNodes[i].Attributes["eventActivated"].Value;
-			sentence.t_initTalk = (float)System.Convert.ToDouble(root.ChildNodes[1].ChildNodes[i].Attributes["t_init_talk"].Value);
-			sentence.timeout = (float)System.Convert.ToDouble(root.ChildNodes[1].ChildNodes[i].Attributes["timeout"].Value);
-			sentence.timeblendLabial = (float)System.Convert.ToDouble(root.ChildNodes[1].ChildNodes[i].Attributes["timeblendLabial"].Value);
-			sentence.labialIntensity = (float)System.Convert.ToDouble(root.ChildNodes[1].ChildNodes[i].Attributes["labialIntensity"].Value);
+			sentence.t_initTalk = (float)System.Convert.ToDouble(root.ChildNodes[1].ChildNodes[i].Attributes["t_init_talk"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			sentence.timeout = (float)System.Convert.ToDouble(root.ChildNodes[1].ChildNodes[i].Attributes["timeout"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			sentence.timeblendLabial = (float)System.Convert.ToDouble(root.ChildNodes[1].ChildNodes[i].Attributes["timeblendLabial"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			sentence.labialIntensity = (float)System.Convert.ToDouble(root.ChildNodes[1].ChildNodes[i].Attributes["labialIntensity"].Value, System.Globalization.CultureInfo.InvariantCulture);
 
 			for (int j = 0; j < root.ChildNodes[1].ChildNodes[i].ChildNodes[0].ChildNodes.Count; j++)
 			{
@@ -660,6 +660,9 @@ public class Dialogue
 			}
 		}
 
+		if (idEs == -1)
+			return false;
+
 		language = lang;
 
 		reuslt = UpdateLocalizedTimeline(idEs);
@@ -689,7 +692,7 @@ public class Dialogue
 		}
 		
 		// load timelines
-		for (int i = 0; i < root.ChildNodes.Count; i++)
+		for (int i = 0; i < root.ChildNodes.Count && i < sentences.Count; i++)
 		{
 			if (index_sentence != -1)
 			{
@@ -714,10 +717,10 @@ public class Dialogue
 				Debug.LogWarning("Timeline file not correct! (different num characters)");
 			}
 
-			sentences[i].timeout = System.Convert.ToSingle(root.ChildNodes[i].Attributes["timeout"].Value);
+			sentences[i].timeout = System.Convert.ToSingle(root.ChildNodes[i].Attributes["timeout"].Value, System.Globalization.CultureInfo.InvariantCulture);
 			
 			// load all characters
-			for (int j = 0; j < num_chars; j++)
+			for (int j = 0; j < num_chars && j < characters.Count && j < sentences[i].timeline.chars_timeline.Count; j++)
 			{
 				DialogueTimeline.CharacterTimeline character_timeline = new DialogueTimeline.CharacterTimeline();
 				string namechar = stimeline.ChildNodes[j].Attributes["namechar"].Value;
@@ -736,9 +739,9 @@ public class Dialogue
 					DialogueTimeline.TimelineAction timeline_action = new DialogueTimeline.TimelineAction();
 					
 					timeline_action.name = scharacter.ChildNodes[k].Attributes["name"].Value;
-					timeline_action.time = System.Convert.ToSingle(scharacter.ChildNodes[k].Attributes["time"].Value);
-					timeline_action.timeblend = System.Convert.ToSingle(scharacter.ChildNodes[k].Attributes["timeblend"].Value);
-					timeline_action.speed = System.Convert.ToSingle(scharacter.ChildNodes[k].Attributes["speed"].Value);
+					timeline_action.time = System.Convert.ToSingle(scharacter.ChildNodes[k].Attributes["time"].Value, System.Globalization.CultureInfo.InvariantCulture);
+					timeline_action.timeblend = System.Convert.ToSingle(scharacter.ChildNodes[k].Attributes["timeblend"].Value, System.Globalization.CultureInfo.InvariantCulture);
+					timeline_action.speed = System.Convert.ToSingle(scharacter.ChildNodes[k].Attributes["speed"].Value, System.Globalization.CultureInfo.InvariantCulture);
 					character_timeline.morphs.Add(timeline_action);
 				}
 
@@ -749,9 +752,9 @@ public class Dialogue
 					DialogueTimeline.TimelineAction timeline_action = new DialogueTimeline.TimelineAction();
 					
 					timeline_action.name = sanims.ChildNodes[k].Attributes["name"].Value;
-					timeline_action.time = System.Convert.ToSingle(sanims.ChildNodes[k].Attributes["time"].Value);
-					timeline_action.timeblend = System.Convert.ToSingle(sanims.ChildNodes[k].Attributes["timeblend"].Value);
-					timeline_action.speed = System.Convert.ToSingle(sanims.ChildNodes[k].Attributes["speed"].Value);
+					timeline_action.time = System.Convert.ToSingle(sanims.ChildNodes[k].Attributes["time"].Value, System.Globalization.CultureInfo.InvariantCulture);
+					timeline_action.timeblend = System.Convert.ToSingle(sanims.ChildNodes[k].Attributes["timeblend"].Value, System.Globalization.CultureInfo.InvariantCulture);
+					timeline_action.speed = System.Convert.ToSingle(sanims.ChildNodes[k].Attributes["speed"].Value, System.Globalization.CultureInfo.InvariantCulture);
 					character_timeline.skanim.Add(timeline_action);
 				}
 
@@ -766,8 +769,8 @@ public class Dialogue
 				DialogueTimeline.TimelineAction timeline_action = new DialogueTimeline.TimelineAction();
 				
 				timeline_action.name = anim_timelines.ChildNodes[j].Attributes["name"].Value;
-				timeline_action.time = System.Convert.ToSingle(anim_timelines.ChildNodes[j].Attributes["time"].Value);
-				timeline_action.speed = System.Convert.ToSingle(anim_timelines.ChildNodes[j].Attributes["speed"].Value);
+				timeline_action.time = System.Convert.ToSingle(anim_timelines.ChildNodes[j].Attributes["time"].Value, System.Globalization.CultureInfo.InvariantCulture);
+				timeline_action.speed = System.Convert.ToSingle(anim_timelines.ChildNodes[j].Attributes["speed"].Value, System.Globalization.CultureInfo.InvariantCulture);
 				sentences[i].timeline.anims_timeline.Add(timeline_action);
 			}
 		}
@@ -811,23 +814,23 @@ public class Dialogue
 						if (root.ChildNodes[i].ChildNodes[o].Attributes["changePos"].Value == "1")
 							dsob.changePosition = true;
 
-						dsob.position.x = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posX"].Value);
-						dsob.position.y = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posY"].Value);
-						dsob.position.z = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posZ"].Value);
+						dsob.position.x = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posX"].Value, System.Globalization.CultureInfo.InvariantCulture);
+						dsob.position.y = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posY"].Value, System.Globalization.CultureInfo.InvariantCulture);
+						dsob.position.z = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posZ"].Value, System.Globalization.CultureInfo.InvariantCulture);
 
-						dsob.rotation.x = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotX"].Value);
-						dsob.rotation.y = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotY"].Value);
-						dsob.rotation.z = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotZ"].Value);
+						dsob.rotation.x = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotX"].Value, System.Globalization.CultureInfo.InvariantCulture);
+						dsob.rotation.y = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotY"].Value, System.Globalization.CultureInfo.InvariantCulture);
+						dsob.rotation.z = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotZ"].Value, System.Globalization.CultureInfo.InvariantCulture);
 
 						dsob.nameLink = root.ChildNodes[i].ChildNodes[o].Attributes["nameLink"].Value;
 
-						dsob.linkPosition.x = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posXLink"].Value);
-						dsob.linkPosition.y = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posYLink"].Value);
-						dsob.linkPosition.z = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posZLink"].Value);
+						dsob.linkPosition.x = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posXLink"].Value, System.Globalization.CultureInfo.InvariantCulture);
+						dsob.linkPosition.y = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posYLink"].Value, System.Globalization.CultureInfo.InvariantCulture);
+						dsob.linkPosition.z = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["posZLink"].Value, System.Globalization.CultureInfo.InvariantCulture);
 						
-						dsob.linkRotation.x = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotXLink"].Value);
-						dsob.linkRotation.y = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotYLink"].Value);
-						dsob.linkRotation.z = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotZLink"].Value);
+						dsob.linkRotation.x = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotXLink"].Value, System.Globalization.CultureInfo.InvariantCulture);
+						dsob.linkRotation.y = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotYLink"].Value, System.Globalization.CultureInfo.InvariantCulture);
+						dsob.linkRotation.z = System.Convert.ToSingle(root.ChildNodes[i].ChildNodes[o].Attributes["rotZLink"].Value, System.Globalization.CultureInfo.InvariantCulture);
 
 						dsob.visible = false;
 						dsob.resetObj = false;
@@ -841,7 +844,7 @@ public class Dialogue
 						{
 							dsob.startPosition = GameObject.Find(dsob.nameObject).transform.position;
 							dsob.startRotation = GameObject.Find(dsob.nameObject).transform.rotation.eulerAngles;
-							dsob.startVisibility = GameObject.Find(dsob.nameObject).transform.renderer.enabled;
+							dsob.startVisibility = GameObject.Find(dsob.nameObject).transform.renderer != null && GameObject.Find(dsob.nameObject).transform.renderer.enabled;
 						}
 
 						sentences[j].sceneObjs.Add(dsob);
@@ -1008,25 +1011,31 @@ public class Dialogue
 					current_sentence = sentences[i];
 					found = true;
 
-					// restart events
-					if (sentences[i].resetDialogueEvents)
-					{
-						events.Clear();
-					}
 
-					// new event
-					if (sentences[i].eventActivated != string.Empty)
-						events.Add(sentences[i].eventActivated);
+
+
 					
-					// confidence
-					if (sentences[i].bonusConfidence != 0)
-						current_confidence += sentences[i].bonusConfidence;
+
 				}
 			}
 		}
 		
 		if (found)
 		{
+			// restart events
+			if (current_sentence.resetDialogueEvents)
+			{
+				events.Clear();
+			}
+
+			// new event
+			if (current_sentence.eventActivated != string.Empty)
+				events.Add(current_sentence.eventActivated);
+
+			// confidence
+			if (current_sentence.bonusConfidence != 0)
+				current_confidence += current_sentence.bonusConfidence;
+
 			UpdateSceneObjStatus();
 			return current_sentence;
 		}
