@@ -212,10 +212,10 @@ public class DialogueView : MonoBehaviour
             {
                 DestroyImmediate(characters[i]);
             }
+            characters.Clear();
         }
 
 
-        characters.Clear();
        
         for (int i = 0; i < dialogue.characters.Count; i++)
         {
@@ -241,7 +241,11 @@ public class DialogueView : MonoBehaviour
                 GameObject _obj = GameObject.Find(dialogue.characters[i].prefab_name);
                 if (_obj == null)
                 {
-                    _obj = (GameObject)Instantiate(Resources.Load("Prefabs/Characters/" + dialogue.characters[i].prefab_name));
+                    UnityEngine.Object _res = Resources.Load("Prefabs/Characters/" + dialogue.characters[i].prefab_name);
+                    if (_res == null)
+                        return false;
+
+                    _obj = (GameObject)Instantiate(_res);
                     if (_obj == null)
                         return false;
 
@@ -598,7 +602,7 @@ public class DialogueView : MonoBehaviour
                 }
                            
 			}
-			else
+			else if (!_pauseDialogue || _globalTime != _lastTime)
 			{
 				// Perform this tick's events on all characters
                 float time_event = 0.0f;
