@@ -10,6 +10,7 @@ public class DownloadObbExample : MonoBehaviour
     string expPath;
 	string logtxt;
 	bool alreadyLogged=false;
+	bool fetchStarted=false;
     string nextScene ="IntroVideo";
 	int version = 1;
 	
@@ -100,7 +101,11 @@ public class DownloadObbExample : MonoBehaviour
 				
                 state = DOBBStates.UNZIP;
                 Update();
-                StartCoroutine(loadLevel());
+                if (!fetchStarted)
+                {
+                    fetchStarted=true;
+                    StartCoroutine(loadLevel());
+                }
             }
 		}
     }
