@@ -64,18 +64,22 @@ public class EvilGui : MonoBehaviour {
 		return null;
 	}
 	
+	private string scanKey(EvilGuiComponent _cmp) {
+		return _cmp.guiID + "\n" + _cmp.name;
+	}
+	
 	public void addScannable(EvilGuiComponent _cmp) {
 		if(scannable == null) {
 			scannable = new Dictionary<string, EvilGuiComponent>();
 		}
-		scannable[_cmp.name] = _cmp;
+		scannable[scanKey(_cmp)] = _cmp;
 	}
 	
 	public void removeScannable(EvilGuiComponent _cmp) {
 		if(scannable == null)
 			return;
-		if(scannable.ContainsKey(_cmp.name)) {
-			scannable.Remove(_cmp.name);
+		if(scannable.ContainsKey(scanKey(_cmp))) {
+			scannable.Remove(scanKey(_cmp));
 		}
 	}
 	
@@ -120,8 +124,8 @@ public class EvilGui : MonoBehaviour {
 							lst.RemoveAt(0);
 							if(_cmp.name != null) {
 								components.Remove(_cmp.name);
-								if(scannable!=null && scannable.ContainsKey(_cmp.name))
-									scannable.Remove(_cmp.name);
+								if(scannable!=null && scannable.ContainsKey(scanKey(_cmp)))
+									scannable.Remove(scanKey(_cmp));
 							}
 							if(_cmp.gameObject != null) {
 								GameObject.Destroy(_cmp.gameObject);
@@ -160,8 +164,8 @@ public class EvilGui : MonoBehaviour {
 		if(_cmp != null) {
 			GameObject.Destroy(_cmp.gameObject);
 			components.Remove(_cmp.name);
-			if(scannable!=null && scannable.ContainsKey(_cmp.name))
-				scannable.Remove(_cmp.name);
+			if(scannable!=null && scannable.ContainsKey(scanKey(_cmp)))
+				scannable.Remove(scanKey(_cmp));
 		}
 	}
 
