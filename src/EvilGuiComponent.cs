@@ -524,6 +524,7 @@ public class EvilGuiComponent : MonoBehaviour {
 	/// <param name="coords">Coords.</param>
 	public bool inside(Vector3 coords) {
 		if(masterComponent != null) return masterComponent.inside(coords);
+		if(skin == null) return new Rect(rx, ry, w, h).Contains(coords);
 		return new Rect(rx + skin.rectXoffset, ry + skin.rectYOffset, w - skin.rectXoffset * 2, h - skin.rectYOffset * 2).Contains(coords);
 	}
 	
