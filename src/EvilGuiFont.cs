@@ -23,6 +23,7 @@ public class EvilGuiFont {
 	public string fontName;
 	public TextAsset fontDescriptionFile;
 	public Texture2D fontTexture;
+	[NonSerialized]
 	public bool loaded;
 	
 	protected int baseSize;
@@ -46,7 +47,7 @@ public class EvilGuiFont {
 		
 		//info
 		string[] fir = lines [0].Split (new char[]{ ' ' });
-		baseSize = Convert.ToInt32 (fir [2].Split (new char[]{ '=' }).GetValue (1));
+		baseSize = Convert.ToInt32 (Array.Find (fir, s => s.StartsWith ("size=")).Split (new char[]{ '=' }).GetValue (1));
 		
 		//common
 		string[] sec = lines [1].Split (new char[]{ ' ' });
