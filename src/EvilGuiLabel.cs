@@ -164,6 +164,7 @@ public class EvilGuiLabel : EvilGuiComponent {
 		int cursor_x = 0;
 		int cursor_y = 0;
 		int hmax=0;
+		w = 0;
 		
 		sfactor = fontSize / font.getBaseSize();
 		
@@ -187,7 +188,7 @@ public class EvilGuiLabel : EvilGuiComponent {
 					cursor_x += Mathf.RoundToInt(ch.width * sfactor) + skin.textKerning;
 					}
 			hmax = Mathf.Max(new int[]{hmax,Mathf.RoundToInt(ch.height * sfactor) + Mathf.RoundToInt(ch.yoffset * sfactor), fontSize});
-			w = Mathf.Max(cursor_x,Mathf.RoundToInt(ch.width * sfactor) + skin.textKerning);
+			w = Mathf.Max(w, Mathf.Max(cursor_x,Mathf.RoundToInt(ch.width * sfactor) + skin.textKerning));
 			}
 			h = Mathf.RoundToInt(font.getBaseSize() * sfactor * nlines) + skin.textLineSpacing * nlines;
 		mesh.vertices = vertex;
