@@ -19,6 +19,7 @@ public class EvilLib{
     public float Math_Sin360(float _in)
     {
         _in %= 360.0f;
+        if (_in < 0.0f) _in = (_in + 360.0f) % 360.0f;
         int floor = (int)System.Math.Truncate(_in*10.0f);
         return sin360[floor];
     }
