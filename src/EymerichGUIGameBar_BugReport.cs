@@ -7,9 +7,11 @@ public class EymerichGUIGameBar_BugReport : EymerichGUIGameBar_Button
 
     protected string GUIID = "InfoIcon";
 
+    private GameObject updGo;
+
     public EymerichGUIGameBar_BugReport()
     {
-        GameObject updGo = new GameObject("zzBUGICON");
+        updGo = new GameObject("zzBUGICON");
         UpdaterScript upd = updGo.AddComponent<UpdaterScript>();
         upd.OnUpdate += Update;
         
@@ -29,6 +31,11 @@ public class EymerichGUIGameBar_BugReport : EymerichGUIGameBar_Button
             EvilGui.instance().destroyGuiComponent(GUIID, icon.name);
         }
         icon = null;
+        if (updGo != null)
+        {
+            Object.Destroy(updGo);
+            updGo = null;
+        }
     }
 
     public void CreateIcon()
