@@ -16,6 +16,8 @@ public class EymerichGUIGameBar_Button : IGUI {
     protected bool _hidden = false;
     // Showed stust
     protected bool _showed = false;
+    // Latest started show/hide easing
+    private int _easeId = 0;
     
     protected int SIZEFIX {
         get {
@@ -153,15 +155,21 @@ public class EymerichGUIGameBar_Button : IGUI {
             return;
         }
             
+        int easeId = ++_easeId;
         Easing.easeFloat(icon.y, 0, .50f, EasingType.InOutCubic).setOnEasingProgressFloat((Easing es, float val) => {
             
-            if (icon != null)
+            if (icon != null && easeId == _easeId)
             {
                 icon.y = (int)val;
             }
             
             }).setOnEasingComplete(()=>{
             
+                if (easeId != _easeId)
+                {
+                    return;
+                }
+
                 Showed();
 
                 _showed = true;
@@ -186,9 +194,10 @@ public class EymerichGUIGameBar_Button : IGUI {
             return;
         }
 
+        int easeId = ++_easeId;
         Easing.easeFloat(icon.y, -300, .50f, EasingType.InOutCubic).setOnEasingProgressFloat((Easing es, float val) => {
             
-            if (icon != null)
+            if (icon != null && easeId == _easeId)
             {
                 icon.y = (int)val;
             }
