@@ -13,6 +13,9 @@ public class EymerichGUIGameBar_CharacterChanger : EymerichGUIGameBar_Button
     // Element that catchs events
     protected AdventureElementLogic itemElement;
 
+    // Helper object that drives Update
+    private GameObject updater;
+
     public Vector2 position {
         get {
             return _position;
@@ -31,6 +34,7 @@ public class EymerichGUIGameBar_CharacterChanger : EymerichGUIGameBar_Button
 
         GameObject upd = new GameObject ("zzTEMPCHARACTERCHANGER");
         upd.AddComponent<UpdaterScript> ().OnUpdate += Update;
+        updater = upd;
     }
 
     public override string GetLabel()
@@ -51,6 +55,11 @@ public class EymerichGUIGameBar_CharacterChanger : EymerichGUIGameBar_Button
             EvilGui.instance().destroyGuiComponent(GUIID, "characterChangerIcon"); 
         }
         icon = null;
+        if (updater != null)
+        {
+            GameObject.Destroy(updater);
+            updater = null;
+        }
     }
 
     public void CreateIcon()
