@@ -21,12 +21,13 @@ public class EymerichGUIGameBar_MapIcon : EymerichGUIGameBar_Button {
 
 
     private GameObject _pointsLeafDownWaitFxGO;
+    private GameObject _updater;
     
     
     public EymerichGUIGameBar_MapIcon ()
     {
-        GameObject upd = new GameObject ("zzMAPICON");
-        upd.AddComponent<UpdaterScript> ().OnUpdate += Update;
+        _updater = new GameObject ("zzMAPICON");
+        _updater.AddComponent<UpdaterScript> ().OnUpdate += Update;
 
         // Listen map and fx states
         itemElement = Adventure.current.logic.GetElementByID ("ITEM_AMCARC_MAP");
@@ -60,9 +61,11 @@ public class EymerichGUIGameBar_MapIcon : EymerichGUIGameBar_Button {
         if (icon != null)
         {
             EvilGui.instance().destroyGuiComponent(GUIID, icon.name);
-            GameObject.Destroy (GameObject.Find ("zzMAPICON"));
+            GameObject.Destroy (_updater);
             icon = null;
         }
+
+        itemElement.OnStateChange -= hMapElementChangedState;
 
         instance = null;
     }
