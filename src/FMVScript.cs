@@ -14,6 +14,7 @@ public class FMVScript : MonoBehaviour
 	
 	private float accessibileAudioLen = 0f;
 	private float accessibleTime = 0f;
+	private bool stopped = false;
 		
 	//*************************************************
 	// EVENT
@@ -77,7 +78,7 @@ public class FMVScript : MonoBehaviour
 			if(accessibileAudioIDAsVideoReplace != string.Empty)
 			{
 				accessibleTime += Time.deltaTime;
-				if(accessibleTime > accessibileAudioLen)
+				if(!stopped && accessibleTime > accessibileAudioLen)
 				{
 					Stop();
 				}
@@ -91,6 +92,8 @@ public class FMVScript : MonoBehaviour
 	
 	private void Stop()
 	{
+		stopped = true;
+		
 		GameObject o = GameObject.Find ("GuiCamera");
 		if (o != null)
 		{
