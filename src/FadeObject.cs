@@ -36,6 +36,7 @@ public class FadeObject : MonoBehaviour
 	{
 		_fadeIn = false;
 		_fadeOut = true;
+		_fadeCompletedDel = OnFadeCompleted;
 		_tempColor = gameObject.renderer.material.color;
 		
 		if (time > 0f)
@@ -54,6 +55,7 @@ public class FadeObject : MonoBehaviour
 	{
 		_fadeIn = true;
 		_fadeOut = false;
+		_fadeCompletedDel = OnFadeCompleted;
 		
 		if (time > 0f)
 		{
@@ -72,7 +74,7 @@ public class FadeObject : MonoBehaviour
 	{
 		_fadeIn = false;
 		_fadeOut = true;
-		_fadeCompletedDel += del;
+		_fadeCompletedDel = new onFadeCompletedDelegate(OnFadeCompleted) + del;
 		
 		_tempColor = gameObject.renderer.material.color;
 		if (time > 0f)
@@ -91,7 +93,7 @@ public class FadeObject : MonoBehaviour
 	{
 		_fadeIn = true;
 		_fadeOut = false;
-		_fadeCompletedDel += del;
+		_fadeCompletedDel = new onFadeCompletedDelegate(OnFadeCompleted) + del;
 		
 		if (time > 0f)
 		{
