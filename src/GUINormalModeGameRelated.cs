@@ -15,8 +15,8 @@ public class EymerichGUIMiniGameBar_BackIcon : EymerichGUIGameBar_Button
 	// Constructor(s)
 	public EymerichGUIMiniGameBar_BackIcon():base()
 	{
-		GameObject goTemp = new GameObject("zzTEMPBACK");
-		goTemp.AddComponent<UpdaterScript>().OnUpdate += this.Update;
+		_goTempBack = new GameObject("zzTEMPBACK");
+		_goTempBack.AddComponent<UpdaterScript>().OnUpdate += this.Update;
 
 		CreateIcon();
 		EnableIcon();
@@ -27,6 +27,7 @@ public class EymerichGUIMiniGameBar_BackIcon : EymerichGUIGameBar_Button
 	//	
 	protected AdventureElementLogic itemElement;
 	protected string GUIID = "MGBackIcon";
+	private GameObject _goTempBack;
 	
 	// ------ GENERAL
 	public override string GetLabel()
@@ -63,7 +64,7 @@ public class EymerichGUIMiniGameBar_BackIcon : EymerichGUIGameBar_Button
 		if (icon != null)
 		{
 			EvilGui.instance().destroyGuiComponent(GUIID, icon.name);
-			GameObject.Destroy(GameObject.Find("zzTEMPBACK"));
+			GameObject.Destroy(_goTempBack);
 			icon = null;
 		}
 	}
