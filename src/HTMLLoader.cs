@@ -7,11 +7,17 @@ public class HTMLLoader : IService, IDataLoader
 	{
 		T data;
 		System.IO.FileStream file = new System.IO.FileStream(filePath, System.IO.FileMode.Open);
-		System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
-		System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(file);
-		reader.XmlResolver = null;
-		data = (T)serializer.Deserialize(reader);
-		file.Close();
+		try
+		{
+			System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+			System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(file);
+			reader.XmlResolver = null;
+			data = (T)serializer.Deserialize(reader);
+		}
+		finally
+		{
+			file.Close();
+		}
 		return data;
 	}
 }
