@@ -52,7 +52,8 @@ public class ITEMAMCARC02ragnoScript : AdventureElementViewBehaviour
 
 
         float moveX = (_oldPos - transform.position).magnitude;
-        moveX += (_oldRot - transform.rotation.eulerAngles).magnitude / 2600;
+        Vector3 curRot = transform.rotation.eulerAngles;
+        moveX += new Vector3(Mathf.DeltaAngle(_oldRot.x, curRot.x), Mathf.DeltaAngle(_oldRot.y, curRot.y), Mathf.DeltaAngle(_oldRot.z, curRot.z)).magnitude / 2600;
         if (moveX < 0.001f)
         {
             _spider.animation.Play("idle");

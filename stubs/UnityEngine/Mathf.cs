@@ -31,6 +31,12 @@ namespace UnityEngine
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float DeltaAngle(float current, float target)
+		{
+			float d = (float)((target - current) % 360.0);
+			if (d < 0f) d += 360f;
+			return d > 180f ? d - 360f : d;
+		}
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static int Max(params int[] values)
