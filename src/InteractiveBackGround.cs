@@ -43,7 +43,7 @@ public class InteractiveBackGround : MiniGame
 
         if (AdventureConfig.AccessibilityToggle)
         {
-            if (Input.GetKey(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 Exit();
             }
