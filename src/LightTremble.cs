@@ -119,12 +119,12 @@ public class LightTremble : MonoBehaviour {
 			float _g;
 			float _b;
 			
-			// Each target channel is startColor plus a random fraction of the absolute
+			// Each target channel is startColor plus a random fraction of the signed
 			// start-to-end difference, clamped to 0..1; with start r 0.2, end r 0.8 and fraction
 			// 0.5, r becomes 0.5. Alpha is left at 1.
-			_r = Mathf.Abs(endColor.r - startColor.r) * fraction;
-			_g = Mathf.Abs(endColor.g - startColor.g) * fraction;
-			_b = Mathf.Abs(endColor.b - startColor.b) * fraction;
+			_r = (endColor.r - startColor.r) * fraction;
+			_g = (endColor.g - startColor.g) * fraction;
+			_b = (endColor.b - startColor.b) * fraction;
 			
 			_r = Mathf.Clamp(startColor.r + _r, 0, 1);
 			_g = Mathf.Clamp(startColor.g + _g, 0, 1);

@@ -355,6 +355,7 @@ public class ComponentTests : Play
 		Assert.NotEqual(Vector3.zero, shake);
 		Assert.All(new[] { shake.x, shake.y, shake.z }, d => Assert.InRange(d, -0.55f, 0.55f));
 		Assert.InRange(torch.light.intensity, 0f, 2.6f);
+		Assert.NotEqual(Color.white, torch.light.color);
 		float t = (Time.frameCount - 1) / 30f;
 		Assert.Equal(Mathf.Cos(t / 15 + Mathf.Tan(t / 20) - 2), spot.light.intensity, 3);
 		Assert.InRange(rim.renderer.materials[0].GetFloat("_RimSize"), 0.21f, 0.5f);
