@@ -28,7 +28,7 @@ public class LogAnalyzer : MonoBehaviour {
 		}
 		XmlDocument doc = new XmlDocument();
 		doc.XmlResolver = null;
-		doc.Load(relativePath);
+		doc.Load(completePath);
 
 		// leggo la root
 		XmlNode root = doc.FirstChild;
