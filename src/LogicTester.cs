@@ -24,6 +24,11 @@ public class LogicTester : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        if (current != null)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
 
         MainMenu.instance.InitializeView();
 
