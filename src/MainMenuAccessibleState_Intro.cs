@@ -32,6 +32,10 @@ public class MainMenuAccessibleState_Intro : MainMenuAccessibleState
 		{
 			_accessibilityTriggerTime += Time.deltaTime;
 		}
+		else
+		{
+			_accessibilityTriggerTime = 0;
+		}
 		
 		if(_accessibilityTriggerTime >= 1f)
 		{
