@@ -221,6 +221,7 @@ public class MainMenuActiveElementManager {
     protected void MoveNext() {
         // Sorting each time keeps tab order matched to current screen positions; with three
         // elements the index wraps from 2 back to 0.
+        if (_activeElementsList.Count == 0) return;
         _activeElementsList.Sort(ComparisonByPos);
         _currentIndex++;
         if (_currentIndex >= _activeElementsList.Count) {
@@ -374,12 +375,13 @@ public class MainMenuActiveElementManager {
         float distA = Mathf.Pow(a.ScreenCoordinates.x - _selected.ScreenCoordinates.x, 2) + Mathf.Pow(a.ScreenCoordinates.y - _selected.ScreenCoordinates.y, 2);
         // Squared distances sort the same way as real distances: from a selection at (0, 0), an
         // element at (3, 4) scores 25 and one at (6, 0) scores 36, so the first sorts ahead; equal
-        // scores return 1.
+        // scores return 0.
         float distB = Mathf.Pow(b.ScreenCoordinates.x - _selected.ScreenCoordinates.x, 2) + Mathf.Pow(b.ScreenCoordinates.y - _selected.ScreenCoordinates.y, 2);
 
 
-        if (distA >= distB) return 1;
-        return -1;
+        if (distA > distB) return 1;
+        if (distA < distB) return -1;
+        return 0;
     }
 
     /// <summary>
@@ -387,9 +389,10 @@ public class MainMenuActiveElementManager {
     /// </summary>
     public void SetCurrentToFirst() {
         // The start is the first value in dictionary enumeration order, not the first in tab
-        // order; index 0 is read directly, so at least one element must be registered.
+        // order; with no element registered nothing is selected.
         IMainMenuActiveElement[] elementsToMove = new MainMenuActiveElement3D[_activeElements.Values.Count];
         _activeElements.Values.CopyTo(elementsToMove, 0);
+        if (elementsToMove.Length == 0) return;
 
         Select(elementsToMove[0], false);
     }
@@ -413,6 +416,7 @@ public class MainMenuActiveElementManager {
         // The sort key is y * 100 - x, largest first, so top rows come first and, within a row,
         // left comes before right. At y 300, x 50 gives 29950 and x 200 gives 29800; at y 100, x
         // 10 gives 9990, so it follows both.
+        if ((-a.ScreenCoordinates.x + (a.ScreenCoordinates.y * 100)) == (-b.ScreenCoordinates.x + b.ScreenCoordinates.y * 100)) return 0;
         bool val = ((-a.ScreenCoordinates.x + (a.ScreenCoordinates.y * 100)) > (-b.ScreenCoordinates.x + b.ScreenCoordinates.y * 100 )) ;
         if (val) return -1;
 
