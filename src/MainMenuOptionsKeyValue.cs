@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Serialization;
 
 /// <summary>
@@ -24,7 +25,7 @@ public class MainMenuOptionsKeyValue : IMenuKeyValue
 
 	[XmlIgnore]
 	public float floatValue {
-		get { return float.Parse(ValueString); }
-		set { ValueString = string.Empty + value; }
+		get { return float.Parse(ValueString.Replace(',', '.'), CultureInfo.InvariantCulture); }
+		set { ValueString = value.ToString(CultureInfo.InvariantCulture); }
 	}
 }

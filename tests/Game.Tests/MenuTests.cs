@@ -4,6 +4,7 @@
  * A restart keeps the PlayerPrefs file and starts the game's statics and the engine anew, as a
  * new process.
  */
+using System.Globalization;
 using PelveTec.AdventureEngine;
 using PelveTec.XMLScript;
 using UnityEngine;
@@ -114,6 +115,9 @@ public class MenuTests : MenuPlay
 		Assert.Equal(0.25f, ResourcesManager.Self.musicVolume, 0.02f);
 		Assert.Equal(0.1f, ResourcesManager.Self.sfxVolume, 0.02f);
 
+		// restarted with the system's numbers now written with a decimal comma (1.234,5)
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("") { NumberFormat = { NumberDecimalSeparator = ",", NumberGroupSeparator = "." } };
 		Restart();
 		Assert.Equal("ita", LanguageModes.GetTextLangID());
 		Assert.False(LanguageModes.isTextOn);
@@ -121,6 +125,7 @@ public class MenuTests : MenuPlay
 		Assert.Equal(1, MainMenuOptions.Self.GamePlay_Dislessia.selected);
 		Assert.Equal(0.25f, ResourcesManager.Self.musicVolume, 0.02f);
 		Assert.Equal(0.1f, ResourcesManager.Self.sfxVolume, 0.02f);
+		CultureInfo.CurrentCulture = culture;
 	}
 
 	[Fact]
