@@ -38,7 +38,7 @@ public class MainMenuState_Extra : MainMenuState
 
 			GameObject page = GameObject.Find("Opera_" + i);
 			 
-			page.transform.localRotation = Quaternion.Euler(90, i * (360/nOpere), 0);
+			page.transform.localRotation = Quaternion.Euler(90, i * (360f/nOpere), 0);
 			this.opere.Add(page);
 
 
@@ -134,8 +134,8 @@ public class MainMenuState_Extra : MainMenuState
 			MainMenuState_Extra.selectedIndex = (int)x;
 			
 			if (MainMenuState_Extra.selectedIndex < 0) {
-				MainMenuState_Extra.selectedIndex = nOpere;
-				MainMenuState_Extra.offsetX = Screen.width;
+				MainMenuState_Extra.selectedIndex = nOpere - 1;
+				MainMenuState_Extra.offsetX = Screen.width - 1F / this.nOpere * Screen.width;
 			}
 			
 			int i = 0;
@@ -215,7 +215,7 @@ public class MainMenuState_Extra : MainMenuState
 			}
 
 
-			this.opereContainer.transform.localRotation = Quaternion.Slerp(this.opereContainer.transform.localRotation, Quaternion.Euler(0, -MainMenuState_Extra.selectedIndex * (360/nOpere)- 90, 0), 10 * Time.deltaTime );
+			this.opereContainer.transform.localRotation = Quaternion.Slerp(this.opereContainer.transform.localRotation, Quaternion.Euler(0, -MainMenuState_Extra.selectedIndex * (360f/nOpere)- 90, 0), 10 * Time.deltaTime );
 
 		}
 
