@@ -195,7 +195,7 @@ public class MainMenuState_MainMenuV4 : MainMenuState {
 
 		if ( delta.y < - desiredDeltaSwipe.y ) {
 			if (delta.x > desiredDeltaSwipe.x ) hClickOnPlay(null);
-			if (delta.x < desiredDeltaSwipe.x && delta.x > -desiredDeltaSwipe.x) hClickOnContinue(null);
+			if (delta.x < desiredDeltaSwipe.x && delta.x > -desiredDeltaSwipe.x && PlayerPrefs.HasKey (ResourcesManager.SAVESYSTEMKEYS_LASTGAMEINDEX)) hClickOnContinue(null);
 			if (delta.x < - desiredDeltaSwipe.x ) hClickOnLoad(null);
 		}
 		
