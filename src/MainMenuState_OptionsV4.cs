@@ -79,6 +79,11 @@ public class MainMenuState_OptionsV4 : MainMenuState {
 		_previewDescriptionContainer.SetActiveRecursively (true);
 		_previewDialoguesContainer.SetActiveRecursively (true);
 
+		if ( _audioSource != null ) {
+			GameObject.Destroy( _audioSource );
+			_audioSource = null;
+		}
+
 		base.Destroy();
 		
 	}
