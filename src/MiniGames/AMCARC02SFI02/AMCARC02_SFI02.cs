@@ -47,7 +47,7 @@ namespace MiniGames.AMCARC02SFI02{
 				_alreadyExit = true;
 				return;
 			}
-			_autoSolutionStates ++;			if(_autoSolutionStates == AMCARC02_SFI02_AUTOSOLUTION.OFF){				_autoSolutionStates = AMCARC02_SFI02_AUTOSOLUTION.WAIT;			}		}
+			if(_autoSolutionStates != AMCARC02_SFI02_AUTOSOLUTION.WAIT) _autoSolutionStates ++;			if(_autoSolutionStates == AMCARC02_SFI02_AUTOSOLUTION.OFF){				_autoSolutionStates = AMCARC02_SFI02_AUTOSOLUTION.WAIT;			}		}
 		private bool AreAllPezzuoleInInventoryOrOnWindow(){
 			for(int i = 1; i < 8; i++){
 				if(!IsPezzuolaInInventoryOrOnWindow("ITEM_Pezzuola"+i)){					UnityEngine.Debug.Log("ITEM_Pezzuola"+i+" NOT TAKEN");
