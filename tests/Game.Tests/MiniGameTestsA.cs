@@ -228,6 +228,31 @@ public class MiniGameTestsA : Play
 		Assert.Equal("SERVE_CHIAVE", Element("ITEM_AMCARC04_Serratura").CurrentStateID);
 	}
 
+	// The left foot pressed first (the right wings raised): the god's help presses the right
+	// foot, then the big brick.
+	[Fact]
+	public void AMCARC04_SFI01_TheGodsHelpGoesOnAfterTheLeftFootFirst()
+	{
+		Run("MINIGAME_AMCARC04_SFI01", "AMCARC04_SFI01", "AMCARC04_SFI01");
+		EndTalk();
+		ClickOn("statuaC_buttonC");
+		EndTalk();
+		foreach (string part in "statua0_arm statua0_head mdx_horizo mdx_dxbt dxBottom_slider statua1_sword mdx_sxbt sxBottom sxBottom_bar statua3_bookA statua3_brickC statua3_brick2".Split(' '))
+		{
+			ClickOn(part);
+			Frames(10);
+		}
+		GameObject.Find("wingsDx").transform.localRotation = Quaternion.Euler(340, 0, 0);
+		ClickOn("footSxCollider");
+		for (int i = 0; i < 2; i++)
+		{
+			Seconds(2);
+			GodsHelp();
+			Seconds(2);
+		}
+		Assert.IsType<MiniGames.AMCARC04SFI01.AMCARC04_SFI01_State16>(MiniGame.current.StateManager.Current);
+	}
+
 	// Seventeen stones pressed turn the cross round; pulling the cross then succeeds.
 	[Fact]
 	public void AMCARC04_SFI02_SeventeenStonesThenTheCross()

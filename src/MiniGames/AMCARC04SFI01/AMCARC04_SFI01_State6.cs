@@ -460,7 +460,14 @@ namespace MiniGames.AMCARC04SFI01
             base.OnNextSolutionStep();
             if (_time > 1)
             {
-                MiniGamesUtils.AutomationClickOnViewElementAction(_parent.statua3footSx_IO, 0);
+                if (_parent.nFoot >= 2)
+                {
+                    MiniGamesUtils.AutomationClickOnViewElementAction(_parent.statua3brickVDx_IO, 0);
+                }
+                else
+                {
+                    MiniGamesUtils.AutomationClickOnViewElementAction(_parent.statua3footSx_IO, 0);
+                }
             }
         }
     }
@@ -519,7 +526,14 @@ namespace MiniGames.AMCARC04SFI01
             base.OnNextSolutionStep();
             if (_time > 1)
             {
-                MiniGamesUtils.AutomationClickOnViewElementAction(_parent.statua3brickVDx_IO, 0);
+                if (_parent.nFoot >= 2)
+                {
+                    MiniGamesUtils.AutomationClickOnViewElementAction(_parent.statua3brickVDx_IO, 0);
+                }
+                else
+                {
+                    MiniGamesUtils.AutomationClickOnViewElementAction(_parent.statua3footDx_IO, 0);
+                }
             }
         }
     }
