@@ -649,7 +649,7 @@ namespace MiniGames.AMCARC10SFI01
                     // The name must be "wBook_" followed by an integer; int.Parse throws for any
                     // other "w" name.
                     j = int.Parse(child.name.Replace("wBook_", string.Empty));
-                    int o = UnityEngine.Random.Range(0, (currenList.Count - 1));
+                    int o = UnityEngine.Random.Range(0, currenList.Count);
                     MiniGames.AMCARC07SFI01.BiblioBookDef currentBook = currenList[o];
                     UnityEngine.Debug.Log("---->" + j);
                     RandomTitleList[j] = currentBook;
