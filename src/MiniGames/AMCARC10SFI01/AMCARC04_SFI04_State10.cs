@@ -45,7 +45,7 @@ namespace MiniGames.AMCARC10SFI01
                 _strutturaLegnoPos.transform.position = move;
 
                 RaycastHit _hit;
-                Physics.Raycast(new Vector3(0, 0, -10), Camera.mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 21)), out _hit);
+                Physics.Raycast(new Vector3(0, 0, -10), Camera.mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 21)) - new Vector3(0, 0, -10), out _hit);
                 Drawing.DrawRay(new Vector3(0, 0, -10), Camera.mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 21)), new Color());
 
                 if (Input.GetMouseButtonUp(0) || Input.GetMouseButtonDown(0))
@@ -79,6 +79,7 @@ namespace MiniGames.AMCARC10SFI01
 
         public override void OnNextSolutionStep()
         {
+            isDraggin = false;
             _strutturaLegnoPos.transform.position = _strutturaLegnoGoal.transform.position;
             _parent.PlaySound("Complete", "AMCARC04_SFI02");
             _parent.Talk("1886", "1886", () =>
