@@ -36,7 +36,7 @@ public class AMCARC05_SFI02 : InteractiveBackGround
         Vector3 offsetDirection = (_camTargetPosition - _camOriginalPosition).normalized;
         float y = (Screen.height - Input.mousePosition.y) / Screen.height;
         float x = (Screen.width - Input.mousePosition.x) / Screen.width;
-        Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, _camTargetPosition - offsetDirection * y / 100 - Vector3.left * x / 100, 4);
+        Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, _camTargetPosition - offsetDirection * y / 100 - Vector3.left * x / 100, 4 * Time.deltaTime);
         Camera.main.transform.position = new Vector3(Mathf.Clamp(Camera.main.transform.position.x, -0.009543203f, 0.02945537f), Mathf.Clamp(Camera.main.transform.position.y, 0, 0.164f), Camera.main.transform.position.z);
 
         if (Adventure.current.logic.GetElementByID("ITEM_BaphometOnPanni").IsState("AVVELENANDO"))
