@@ -179,13 +179,16 @@ namespace MiniGames.AMCARC10SFI01 {
 				
 				tempTex.filterMode = FilterMode.Point;
 				
-				colori = tex.GetPixels(1024 + (int)(uvWallHit.x * tex.width), (int)(uvWallHit.y * tex.height), 40, 40);
+				int px = Mathf.Clamp(1024 + (int)(uvWallHit.x * tex.width), 0, tex.width - 40);
+				int py = Mathf.Clamp((int)(uvWallHit.y * tex.height), 0, tex.height - 40);
 				
-				tempTex.SetPixels(1024 + (int)(uvWallHit.x * tex.width), (int)(uvWallHit.y * tex.height), 40, 40, colori);
+				colori = tex.GetPixels(px, py, 40, 40);
+				
+				tempTex.SetPixels(px, py, 40, 40, colori);
 				
 				tempTex.Apply();
 				
-				int dt_clamp = (int) Mathf.Clamp((int)Time.deltaTime * 60 ,1,50);
+				int dt_clamp = (int) Mathf.Clamp(Time.deltaTime * 60 ,1,50);
 				
 				counter_temporizzazione += dt_clamp * 60 * Time.deltaTime;
 				
