@@ -122,6 +122,7 @@ public class MobileGesturesListener : MonoBehaviour {
 					gestureState = GESTURE_STATE.SWIPEFROMBORDER;
 				} else {
 					gestureState = GESTURE_STATE.INSIDESCREENSGESTURES;
+					cross_timer = 0;
 				}
 			} 
             break;
