@@ -20,7 +20,7 @@ public class MobileSortScript : MonoBehaviour
 	
 	void SetQueue (Renderer render) 
 	{
-		if (render.gameObject.name.Contains("_Fader") || render.gameObject.name.Contains("SkyPlane"))
+		if (render == null || render.gameObject.name.Contains("_Fader") || render.gameObject.name.Contains("SkyPlane"))
 			return;
 		
 		if (render != null) 
