@@ -159,7 +159,7 @@ public class PageFlipDynamicScript : PageFlipBaseScript
 		for (int y = 0; y < ROWS; y++)
 		{
 			float yPos = y * pageWidth;
-			float c = (y / 20) * (1.5f - Mathf.Abs(pageAngle - 1.5f));
+			float c = ((float)y / 20.0f) * (1.5f - Mathf.Abs(pageAngle - 1.5f));
 			float calc = 0f + yPos * Mathf.Sin(pageAngle + c);
 			float spread = yPos * Mathf.Cos(pageAngle + c);
 			float yHeight = (ROWS * pageHeight) / 2;
@@ -255,6 +255,7 @@ public class PageFlipDynamicScript : PageFlipBaseScript
 		if (Input.GetMouseButtonDown(0))
 		{
 			mx = Input.mousePosition.x;
+			my = Input.mousePosition.y;
 		}
 		if (Input.GetMouseButton(0))
 		{
