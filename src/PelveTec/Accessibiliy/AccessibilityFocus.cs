@@ -396,10 +396,7 @@ namespace PelveTec.Accessibiliy
 			float distanceA = Mathf.Pow(a.ScreenCoordinates.x - CurrentElement.ScreenCoordinates.x, 2) + Mathf.Pow(a.ScreenCoordinates.y - CurrentElement.ScreenCoordinates.y, 2); 			
 			float distanceB = Mathf.Pow(b.ScreenCoordinates.x - CurrentElement.ScreenCoordinates.x, 2) + Mathf.Pow(b.ScreenCoordinates.y - CurrentElement.ScreenCoordinates.y, 2); 			
 
-			if (distanceA < distanceB)
-				return -1;
-			else
-				return 1;
+			return distanceA.CompareTo(distanceB);
 
 		}
 
@@ -418,6 +415,7 @@ namespace PelveTec.Accessibiliy
 			if (a == null) return 1;
 			if (b == null) return -1;
 			{
+				if (-a.ScreenCoordinates.x + a.ScreenCoordinates.y * 100 == -b.ScreenCoordinates.x + b.ScreenCoordinates.y * 100) return 0;
 				bool aGreater = -a.ScreenCoordinates.x + a.ScreenCoordinates.y * 100 > -b.ScreenCoordinates.x + b.ScreenCoordinates.y * 100;
 				
 				return aGreater ? -1 : 1;
