@@ -44,7 +44,7 @@ namespace PelveTec.AdventureEngine {
 	
 	internal class XMLBlock {
 		static Regex VARIABLES_BLOCK_REGEX = new Regex("(Variables|Variabili|Attributi|Parametri|Statistiche)",RegexOptions.IgnoreCase);
-		static Regex STATES_BLOCK_REGEX = new Regex("(Stati|Logica|Logic)",RegexOptions.IgnoreCase);
+		static Regex STATES_BLOCK_REGEX = new Regex(@"\b(Stati|Logica|Logic)\b",RegexOptions.IgnoreCase);
 		
 		public string[] variables;
 		public string[] states;
