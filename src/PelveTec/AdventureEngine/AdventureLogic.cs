@@ -129,7 +129,8 @@ namespace PelveTec.AdventureEngine{
 					InitializeElementsTree(childLogicElement);
 				}
 			}catch(Exception e){
-				Debug.LogError("ERRORE ====== " + elementLogic);
+				Debug.LogError("ERRORE ====== " + elementLogic + " " + e);
+				throw;
 			}
 			changed = true;
 		}
