@@ -80,6 +80,7 @@ namespace PelveTec.AdventureEngine
 			int extracharas = 3;
 			int num = rowHoverride;
 
+			if (time <= 0f) time = list2.Count * 5;
 			float step = time/(float)list2.Count;
 			float deltaY = (float)num/step;
 
@@ -162,6 +163,7 @@ namespace PelveTec.AdventureEngine
 			float speed = 11f;
 			if (time <= 0){
 				time = texts.Count * 5;
+				waitTime = time - texts.Count/num - maxRows;
 				speed = 16;
 			}
 			
