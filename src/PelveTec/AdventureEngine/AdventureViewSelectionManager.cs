@@ -53,6 +53,8 @@ namespace PelveTec.AdventureEngine
 				Adventure.current.ui.GetGUISelectedElement().SetSelectedAction((ActionLogic)objToSelect);
 			else if(objToSelect is IGUI)
 				Adventure.current.ui.GetGUISelectedElement().SetSelectedGUI((IGUI)objToSelect);
+			if(OnChange != null)
+				OnChange();
 		}
 		/// <summary>
 		/// Only the display is cleared; _currentSelected and lastSelectedElement keep their values.
