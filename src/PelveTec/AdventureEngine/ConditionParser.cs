@@ -15,7 +15,7 @@ namespace PelveTec.AdventureEngine {
 		
 		private static Regex REGEX_ONEVENT_STATE_START = new Regex(@"(?<state_start>(inizio|partenza|begin|start|prima))");
 		
-		private static Regex REGEX_START_WITH_CONDITIONAL = new Regex(@"^(se|quando).*");
+		private static Regex REGEX_START_WITH_CONDITIONAL = new Regex(@"^(se|quando).*", RegexOptions.IgnoreCase);
 		
 		public static string Match(string inString) {
 			
