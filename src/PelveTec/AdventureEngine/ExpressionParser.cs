@@ -16,7 +16,7 @@ namespace PelveTec.AdventureEngine
 		private static string GO_PATTERN = @"\b(passa.*|attravers.*|va|andato|GO)\b";
 		
 		
-		private static string ACTIONS_SOURCE_PATTERN = @"(?<sourceID>'+[a-zA-Z]+')";
+		private static string ACTIONS_SOURCE_PATTERN = @"(?<sourceID>'+[a-zA-Z0-9_]+')";
 		private static string ACTIONS_END_PATTERN = @"(?<endTag>(fine|termine|finito|end|finisce|smette))";
 		private static string ACTIONS_BEGIN_PATTERN = @"(?<beginTag>(inizio|partenza|begin))";
 		
