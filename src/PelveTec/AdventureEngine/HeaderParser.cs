@@ -13,8 +13,8 @@ namespace PelveTec.AdventureEngine
 		private static string ITEMS = "item|oggetto|porta";
 		private static string CHARACTERS = "character|persona|personaggio|protagonista";
 		private static string SCENES = "scene|scena|ambiente|stanza";	
-		private static string FIRST_STATE_PREFIX = "state|primo|stato|inizio|inziale|parte";
-		private static string FIRST_STATE_MATCH = "'+[A-Z]+'";
+		private static string FIRST_STATE_PREFIX = "state|primo|stato|inizio|iniziale|inziale|parte";
+		private static string FIRST_STATE_MATCH = "'+[A-Z0-9_]+'";
 		
 		private static string ITEMS_REGEX_PATTERN = "(?<typeItem>(" + ITEMS + "))";
 		private static string CHARACTERS_REGEX_PATTERN = "(?<typeCharacter>(" + CHARACTERS + "))";
