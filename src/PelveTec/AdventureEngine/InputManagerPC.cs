@@ -117,6 +117,7 @@ namespace PelveTec.AdventureEngine{
 				// check if the element has been destroyed
 				if (((MonoBehaviour)element).gameObject == null) {
 					AccessibilityManager.currentFocusManager.RemoveElement(element);
+					return;
 				}
 			} catch (System.Exception) {
 				return;
@@ -169,7 +170,7 @@ namespace PelveTec.AdventureEngine{
 				this._keyMode = false;	
 				
 				
-				if (Camera.main == null) return;
+				if (Camera.main != null) {
 				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 				
 				
@@ -191,9 +192,10 @@ namespace PelveTec.AdventureEngine{
 				else {
 						MousePointerOut();
 					}
+				}
 			}
-			this._isMouseUp = Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1) || Input.GetMouseButton(2);
-			this._isMouseDown = Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1) || Input.GetMouseButton(2);
+			this._isMouseUp = Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1) || Input.GetMouseButtonUp(2);
+			this._isMouseDown = Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(2);
 
 
 			
