@@ -572,7 +572,7 @@ public class LocalizationManager {
 		
 		// rimuovi voce nell'indice
 		while (!success && fileNode != null) {
-			if (fileNode.InnerText == file) {
+			if (fileNode.InnerText.ToLower() == file) {
 				success = true;
 				indexFileNode.RemoveChild(fileNode);
 				
@@ -720,7 +720,7 @@ public class TextDBTable {
     {
         get {
             if (!Loaded) Load();	
-            return root.ChildNodes.Count;
+            return root == null ? 0 : root.ChildNodes.Count;
         }
     }
     
@@ -733,6 +733,7 @@ public class TextDBTable {
 		
         doc = xmlLoader.LoadXmlDocument(resourcePath);
 
+		if (doc == null) return;
 		root = doc.FirstChild;
 		
 		root = doc.SelectSingleNode("/textdb");
