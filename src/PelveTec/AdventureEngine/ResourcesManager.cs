@@ -191,19 +191,20 @@ namespace PelveTec.AdventureEngine
 		
 		public AdventureElementDef LoadAdventureElementDef(string typeName,string fileName)
 		{
-			typeName+=ADVENTUREELEMENTCLASS_DEFPOSTFIX;
 			Type type;
             if (string.IsNullOrEmpty(typeName))
             {
-                type = typeof(AdventureElementLogic);
+                type = typeof(AdventureElementDef);
             }
             else
             {
+                typeName+=ADVENTUREELEMENTCLASS_DEFPOSTFIX;
                 type = Self.GetTypeOfMyAssembly(typeName);
             }
             if (type == null)
             {
                 Debug.LogError(typeName + " is not a valid type for " + fileName);
+                return null;
             }
 
             if (string.IsNullOrEmpty(fileName))
@@ -378,9 +379,14 @@ namespace PelveTec.AdventureEngine
 		#region SoundTracks
 		public GameObject PlaySoundTrack(string musicName)
 		{
-			StopSoundTrack();
-			
 			GameObject music=Resources.Load(MUSIC_SUBFOLDER+FOLDER_SEPARATOR+musicName,typeof(GameObject)) as GameObject;
+			if (music==null)
+			{
+				Debug.LogError(musicName+" NOT FOUND");
+				return null;
+			}
+			
+			StopSoundTrack();
 			
 				
 			GameObject m=(GameObject) GameObject.Instantiate(music);
