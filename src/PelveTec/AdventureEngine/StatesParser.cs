@@ -114,7 +114,7 @@ namespace PelveTec.AdventureEngine
 				} 
 			
 			
-			return string.Empty + matchVerySpacesBefore.Index;
+			return outString;
 		}	
 	}
 }
