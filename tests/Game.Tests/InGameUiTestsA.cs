@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using PelveTec.AdventureEngine;
 using PelveTec.AdventureEngine.UIs.PC;
@@ -144,6 +145,24 @@ public class InGameUiTestsA : Play
 		Hover(Camera.main.WorldToScreenPoint(new Vector3(1, -1, 6)));
 		Seconds(0.5f);
 		Assert.Equal(0f, Alpha("MousePointerOver"));
+	}
+
+	// a ring opened again while the closed one still eases out: the old ring goes, the new one
+	// keeps its buttons
+	[Fact]
+	public void ARingOpenedAgainWhileTheClosedOneEasesOutKeepsItsButtons()
+	{
+		NewGame();
+		ClickOn("ITEM_Door_AMCARC05");
+		Seconds(0.5f);
+		Vector3 door = ScreenOf("ITEM_Door_AMCARC05");
+		Keys(KeyCode.Escape);
+		Frames(4);
+		Click(door.x, door.y);
+		Seconds(1);
+		Func<string, int> live = name => UnityEngine.Object.FindObjectsOfType(typeof(EvilGuiComponent)).Count(c => ((EvilGuiComponent)c).name == name);
+		Assert.Equal(1, live("Panel"));
+		Assert.Equal(1, live("ActionButton_GO"));
 	}
 
 	[Fact]

@@ -108,6 +108,8 @@ namespace PelveTec.AdventureEngine.UIs.PC
 		}
 		public void Destroy()
 		{
+			if (this.logicElement != null)
+			{ logicElement.OnStateChange -= new AdventureElementLogic.AdventureElementLogicEvent(hLogicElementStateChange); }
 			foreach (GUIActionButton button in this._actionsButtons)
 			{
 				button.EaseOut();
@@ -127,15 +129,20 @@ namespace PelveTec.AdventureEngine.UIs.PC
 
 		public void DestroyImmediate()
 		{
-			if (thisNInstance != nInstance)
-			{ return; }
+			if (this.logicElement != null)
+			{ logicElement.OnStateChange -= new AdventureElementLogic.AdventureElementLogicEvent(hLogicElementStateChange); }
 
-			foreach (GUIActionButton button in this._actionsButtons)
+			// button GUIIDs are shared by index with a newer menu; this panel's destroy takes its own buttons
+			if (thisNInstance == nInstance)
 			{
-				button.Destroy();
+				foreach (GUIActionButton button in this._actionsButtons)
+				{
+					button.Destroy();
+				}
 			}
 			EvilGui.instance().destroyGui(this.GUIID);
-			_lastGUIActions = null;
+			if (thisNInstance == nInstance)
+			{ _lastGUIActions = null; }
 		}
 		protected override void UpdatePosition()
 		{
