@@ -66,6 +66,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
             {
                 _lastGUIInventory.Destroy();
                 _lastGUIInventory = null;
+                _hide = true;
             }
         }
         
