@@ -14,6 +14,7 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(Text(message)); }
 		public static void LogWarning(object message) { Console.WriteLine("[warning] " + Text(message)); }
 		public static void LogError(object message) { Console.WriteLine("[error] " + Text(message)); }
+		public static void LogException(Exception exception) { Console.WriteLine("[error] " + exception); }
 	}
 
 	public static class StackTraceUtility

@@ -250,6 +250,8 @@ namespace PelveTec.AdventureEngine.UIs.PC
 			if(!logicItem.HasChilds())
 				return;
 			
+			if(_prefab != null)
+				GameObject.Destroy(_prefab);
 			_prefab = ResourcesManager.Self.GetItemGameObjectFromPrefab(logicItem.Def.ID);
 			if(_prefab == null)
 				return;
@@ -287,13 +289,15 @@ namespace PelveTec.AdventureEngine.UIs.PC
 			{
 				CreateChilds();
 			}
-			catch(Exception)
+			catch(Exception e)
 			{				
+				Debug.LogException(e);
 			}
 		}
 		
 		private bool _drawTextureToggle;
 		private float _drawTextureCount;
+		private Texture2D _childsTexture;
 		private void DrawTextureOfChilds()
 		{
 			RenderTexture tex = ResourcesManager.Self.LoadGUIInventoryItemTexture(logicItem.Def.ID) as RenderTexture;
@@ -309,6 +313,9 @@ namespace PelveTec.AdventureEngine.UIs.PC
 				return;
 			
 			_imageButton.imageScript.setImage(tex2d);
+			if(_childsTexture != null)
+				UnityEngine.Object.Destroy(_childsTexture);
+			_childsTexture = tex2d;
 			_imageButton.imageScript.drawComponent(true);
 			_imageButton.imageScript.renderer.enabled = true;
 			#if TESTERCONSOLE
