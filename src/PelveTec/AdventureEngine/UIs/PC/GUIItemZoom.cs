@@ -109,7 +109,11 @@ namespace PelveTec.AdventureEngine.UIs.PC
 				
 				Easing.easeFloat(0, 1, 5f, EasingType.Linear).setOnEasingComplete(
 					delegate() {
-						FadeOut();
+						if(!_faded)
+						{
+							FadeOut();
+						}
+						_faded = true;
 					}
 				);				
 				
