@@ -145,7 +145,7 @@ namespace PelveTec.AdventureEngine.UIs.PC{
 		public void UnLock(){
 			_locked=false;
 			_image.setColor(Color.white);
-			_imageOver.setColor(Color.white);
+			_imageOver.setColor(_overColor);
 			_imageThink.setColor(_hideColor);				
 		}
 		
