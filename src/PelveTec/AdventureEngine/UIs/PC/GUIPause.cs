@@ -19,6 +19,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
         protected GUIPauseButton btBack;
         protected GUIPauseButton btConfirm;
         public int selectedSaveSlot = -1;
+        private bool _saveConfirmed = false;
 
         #region re-sync functions
         public static IGUIPause Create() 
@@ -134,7 +135,8 @@ namespace PelveTec.AdventureEngine.UIs.PC
 					}
 				}).setOnEasingComplete(() =>
 				{
-					if (blurFx != null)
+					var currentPause = _lastGUIPause as GUIPause;
+					if (blurFx != null && (currentPause == null || currentPause.blurFx != blurFx))
 					{
 						UnityEngine.Object.Destroy(blurFx);
 					}
@@ -230,6 +232,10 @@ namespace PelveTec.AdventureEngine.UIs.PC
 
         public void hSaveConfirm()
         {
+            if (_saveConfirmed)
+            {
+                return;
+            }
             if (selectedSaveSlot < 0)
             {
                 return;
@@ -243,6 +249,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
                 return;
             }
 
+            _saveConfirmed = true;
             _saveButtonList[selectedSaveSlot].SaveNameToPlayerPrefs();
             Adventure.current.Save(selectedSaveSlot);
             
