@@ -247,6 +247,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
             {
                 Debug.Log(_inputText.name);
                 EvilGui.instance().destroyGuiComponent(GUIID, _inputText.name);
+                _inputText = null;
 
                 if (button && button.labelScript)
                 {
