@@ -88,7 +88,7 @@ namespace PelveTec.AdventureEngine.UIs.PC {
 					GUIMousePointer.Self.SetMultipleActionIcon(false);
 				}
 				if(elementActions == 1) {
-					GUIMousePointer.Self.SetActionIcon(elementLogic.actions.GetAllActions()[0].actionID);
+					GUIMousePointer.Self.SetActionIcon(elementLogic.actions.GetAllActionForSourceWithoutHidden(AdventureLogicUtils.Self.currentCharacterElement.Def.ID)[0].actionID);
 				}
 				if(elementActions > 1) {
 					GUIMousePointer.Self.SetMultipleActionIcon(true);
@@ -97,7 +97,7 @@ namespace PelveTec.AdventureEngine.UIs.PC {
 			if(elementLogic.Def.ID != _lastElementIdAudioPlayed) {
 				float silenceDelay =  AdventureAccessibility.PlayElementAudio(elementLogic);
 				// Check if exist more than a single action for element.
-				if(elementLogic.actions.GetAllActions().Count > 1 && silenceDelay > 0) {
+				if(elementLogic.actions.GetAllActionForSourceWithoutHidden(AdventureLogicUtils.Self.currentCharacterElement.Def.ID).Count > 1 && silenceDelay > 0) {
 					Easing.easeFloat(0,1,silenceDelay/5,EasingType.Linear).setOnEasingComplete(	() => {
 						AdventureAccessibility.PlayMultiActions();
 					});
