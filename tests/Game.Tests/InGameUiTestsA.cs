@@ -183,6 +183,18 @@ public class InGameUiTestsA : Play
 		Assert.Null(GUITalk.current);
 	}
 
+	// with the dialogue text off, the subtitles still show
+	[Fact]
+	public void ALineWithTheTextOffStillShowsItsSubtitles()
+	{
+		PlayerPrefs.SetInt("MainMenuOptions.Localization_SubTitles", 2);
+		PlayerPrefs.SetInt("MainMenuOptions.Localization_ToggleDialogueText", 1);
+		NewGame();
+		ClickOn("ITEM_AMCARC01_Quadro");
+		WaitFor<AdventureView_Default_State_Talk>(8);
+		Assert.Equal("Un ritratto del vescovo. Qualcuno gli ha graffiato gli occhi.", GUITalk.current._textSubtitles[0].text);
+	}
+
 	static Vector3 Center(EvilGuiComponent c)
 	{
 		return new Vector3(c.rx + c.w / 2, c.ry + c.h / 2);

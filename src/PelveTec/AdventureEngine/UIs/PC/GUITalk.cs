@@ -61,17 +61,19 @@ namespace PelveTec.AdventureEngine.UIs.PC {
 		}
 		public void Destroy() {
 				Easing.easeFloat(Screen.height - 256,Screen.height + 256, 0.5f, EasingType.OutElasticTiny).setOnEasingProgressFloat((es,val) =>  { 
-						if(_container != null) {
+						if(_container != null && (_lastGUITalk == null || _lastGUITalk == this)) {
 							_container.y = (int)val; 
 						}
 				});
 				Easing.easeFloat(1,0,0.5f,EasingType.Linear).setOnEasingProgressFloat((es,val) =>  { 
-						if(_container != null) {
+						if(_container != null && (_lastGUITalk == null || _lastGUITalk == this)) {
 							_container.renderer.material.color = new Color(1,1,1,val);
 						}
 				}).setOnEasingComplete(() => {
 						EvilGui.instance().destroyGui(GUIID);
-						_container =null;
+						if(_lastGUITalk == null || _lastGUITalk == this) {
+							_container =null;
+						}
 				});
 			
 			AdventureUIUtils.StandardTextFadeOut(_textLabels,GUIID);
@@ -110,7 +112,7 @@ namespace PelveTec.AdventureEngine.UIs.PC {
 				string sts = idInt > 0 ? ResourcesManager.Self.GetText(LanguageModes.currentSubtitles.GetLangID(), idInt) : ResourcesManager.Self.GetText(LanguageModes.currentSubtitles.GetLangID(), textID); 
 			
 				if(!string.IsNullOrEmpty(sts)&& sts.ToLower() != AdventureViewNames.EMPTYSENTENCE) {
-					_textSubtitles = AdventureUIUtils.StandardFullWidthLabelMultilineTop(GUIID,new Vector3(0,-Screen.height/2+48,_container.zorder+1),sts, _time);
+					_textSubtitles = AdventureUIUtils.StandardFullWidthLabelMultilineTop(GUIID,new Vector3(0,-Screen.height/2+48,(_container != null ? _container.zorder : 1)+1),sts, _time);
 				}
 			}
 		}
@@ -122,6 +124,7 @@ namespace PelveTec.AdventureEngine.UIs.PC {
 			});
 		}
 		public void Hide() {
+			if(_container == null) { return; }
 			Easing.easeFloat(_container.y,-164,1.5f,EasingType.OutElasticSmall).setOnEasingProgressFloat((es,val) =>  { 
 					if(_container != null) {
 						_container.y = (int)val;
