@@ -148,7 +148,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
                 _lastInputString = inputString;
                 _inputText.onSkinChange();
                 _inputText.refresh();
-                PreProcessInputText(inputString, GUITextCommandInput.touchScreenKeyboard.done);
+                PreProcessInputText(inputString, false);
 
                 if (!string.IsNullOrEmpty(hint))
                 {
@@ -162,10 +162,12 @@ namespace PelveTec.AdventureEngine.UIs.PC
             }
 
 
-            if (GUITextCommandInput.touchScreenKeyboard.done)
+            bool keyboardDone = GUITextCommandInput.touchScreenKeyboard.done;
+            if (keyboardDone && !_lastKeyboardDone)
             {
                 hPressEnter(Vector3.zero, null);
             }
+            _lastKeyboardDone = keyboardDone;
            
 			
 		}
@@ -291,6 +293,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
 
 		string inputString = string.Empty;
 		string _lastInputString = string.Empty;
+		bool _lastKeyboardDone = false;
 
 
 
