@@ -11,9 +11,9 @@ namespace PelveTec.AdventureEngine
 		
 		public static string MODE1_REGEX_PATTERN = @".*(?<varName>'+[a-zA-Z]+').*(?<varValue>'+.+').*";
 		public static string MODE2_REGEX_PATTERN = @".*(?<varName>'+[a-zA-Z]+').*(?<varValue>[ |+|-](?:\d+\.?\d*|\d*\.?\d+)).*";
-		public static string MODE3_REGEX_PATTERN = @".*(?<varName>\b.\w*\b).*(?<varValue>[ |+|-](?:\d+\.?\d*|\d*\.?\d+)).*";
-		public static string MODE4_REGEX_PATTERN = @".*(?<varName>\b.\w*\b).*(?<varValue>\b.\w*\b).*";
-		public static string MODE5_REGEX_PATTERN = @".*(?<varName>\b.\w*\b).*(=|:|uguale a|Ã¨|a).*(?<varValue>[ |+|-](?:\d+\.?\d*|\d*\.?\d+)).*";
+		public static string MODE3_REGEX_PATTERN = @".*?(?<varName>\b\w+\b).*?(?<varValue>[ |+|-](?:\d+\.?\d*|\d*\.?\d+)).*";
+		public static string MODE4_REGEX_PATTERN = @".*?(?<varName>\b\w+\b).*?(?<varValue>\b\w+\b).*";
+		public static string MODE5_REGEX_PATTERN = @".*?(?<varName>\b\w+\b).*?(=|:|uguale a|Ã¨|a).*(?<varValue>[ |+|-](?:\d+\.?\d*|\d*\.?\d+)).*";
 
 		public static Regex[] ALL_REGEX = new Regex[] {
 			
@@ -63,7 +63,7 @@ namespace PelveTec.AdventureEngine
 						type = "Float";	
 					}
 					
-					outString = "<Variable ID=\"" + varName + "\" Type=\"" + type + "\">" + varValue + "</Variable>";
+					outString = "<Variable ID=\"" + varName + "\" Type=\"" + type + "\">" + System.Security.SecurityElement.Escape(varValue) + "</Variable>";
 					
 					
 					return outString;
