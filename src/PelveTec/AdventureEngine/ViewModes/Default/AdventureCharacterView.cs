@@ -59,7 +59,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 			this._idleAnim = logic.variables.GetVariable("IdleAnimation");
 			string currentIdleAnim = logic.variables.GetString("IdleAnimation", "idle");
 			float currentIdleAnimSpeed = logic.variables.GetFloat("IdleAnimationSpeed", 1);
-			SkeletalAnimationManager skeletalAnimationManager = this.gameObject.GetComponent<SkeletalAnimationManager>();
+			SkeletalAnimationManager skeletalAnimationManager = this.gameObject != null ? this.gameObject.GetComponent<SkeletalAnimationManager>() : null;
 			if(skeletalAnimationManager != null) {
 				
 				// When StartWithPauseAnim is true, no idle animation is applied and the character
@@ -119,6 +119,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 					}				
 					
 					GameObjectUtils.ToggleRendererGameObjectRecursive(this.gameObject.transform, true);
+					GameObjectUtils.ToggleSkinnedCloth(this.gameObject.transform, true);
 				}
 			});
 			
@@ -258,6 +259,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 					// Reached only when at least one other character was added, so a character
 					// with no targets does not subscribe.
 					this._lookAtVar = logic.variables.GetVariable("LookAtMode");
+					this._lookAtVar.OnValueChange -= new VariableLogic.VariableEvent(this.hLookAtVarChange);
 					this._lookAtVar.OnValueChange += new VariableLogic.VariableEvent(this.hLookAtVarChange);
                 }
 			}
@@ -401,11 +403,11 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 		
 		/// <summary>
 		/// The delay is a string parsed with float.Parse, which throws on text that is not a number
-		/// in the current culture. After the delay, the animation plays with zero blend.
+		/// in the invariant culture. After the delay, the animation plays with zero blend.
 		/// </summary>
 		public void PlayAnimation (string animName, string delay)
 		{
-			Easing.easeFloat(0,1,float.Parse(delay),EasingType.Linear).setOnEasingComplete(delegate ()
+			Easing.easeFloat(0,1,float.Parse(delay, System.Globalization.CultureInfo.InvariantCulture),EasingType.Linear).setOnEasingComplete(delegate ()
 			{
 				if(this.gameObject != null)
 				{
