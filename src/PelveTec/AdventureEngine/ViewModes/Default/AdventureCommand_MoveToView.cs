@@ -296,6 +296,8 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 
                 if (_gameObjectSource.transform.position == _lastPosition)
                     _moonWalkCount += Time.deltaTime;
+                else
+                    _moonWalkCount = 0;
                 if (_moonWalkCount > 2 && _gameObjectSource.active)
                 {
                     Debug.LogError(_gameObjectSource + " MoonWalk");
