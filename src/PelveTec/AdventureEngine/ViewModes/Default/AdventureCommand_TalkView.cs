@@ -281,6 +281,9 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 			// An empty TargetID has fallen back to the current character, so in that case the
 			// events go to the current character's state.
 			AdventureElementLogic targetAdvLogicEl = Adventure.current.logic.GetElementByID(TargetID);
+			if(targetAdvLogicEl == null || targetAdvLogicEl.StateManager.Current == null) {
+				return;
+			}
 			
 			// WriteEVent generic and specific
 			_eventManager.WriteEvent(targetAdvLogicEl.StateManager.Current, genericEventString);
