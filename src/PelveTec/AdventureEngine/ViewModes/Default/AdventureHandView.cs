@@ -95,7 +95,9 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
             else
             {
                 GameObject elementGO = (((AdventureElementView)Adventure.current.view.GetElementByID(newChild.Def.ID)).gameObject);
+                _childs.Remove((AdventureElementView)Adventure.current.view.GetElementByID(newChild.Def.ID));
                 elementGO.SetActiveRecursively(false);
+                elementGO.transform.parent = null;
 
                 //Reassign previous object position and rotation
                 GameObject oldClPh = GameObject.Find(AdventureViewNames.PLACE_HOLDER_PREFIX + newChild.Def.ID);
@@ -125,6 +127,11 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
                 }
             }
 			
+			if (childView == null)
+			{
+				return;
+			}
+
 			if(childView != null && !(childView.gameObject.active)) {
 				
 				childView.gameObject.SetActiveRecursively(true);
