@@ -210,10 +210,12 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 				// Looks within 3 units of the hit (area mask 1) for the nearest point on the
 				// navigation mesh, so the move target lies on walkable ground rather than on the
 				// clicked surface.
-				NavMesh.SamplePosition(hitPos, out navMeshHit, 3F,1);
-				Vector3 cPos = navMeshHit.position;
-				
-				AdventureCommandManagerView.AddMoveToPoint (AdventureLogicUtils.Self.currentCharacterElement, cPos);
+				if(NavMesh.SamplePosition(hitPos, out navMeshHit, 3F,1))
+				{
+					Vector3 cPos = navMeshHit.position;
+					
+					AdventureCommandManagerView.AddMoveToPoint (AdventureLogicUtils.Self.currentCharacterElement, cPos);
+				}
 			}
 			
 			// The view returns to navigation whether or not the ray hit anything.
@@ -345,7 +347,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 			// float.TryParse leaves 0 when the string does not parse, so a bad delay plays the
 			// sound after a zero-length wait. "1.5" waits 1.5 seconds.
 			float time = 0;
-			float.TryParse(delayString, out time);
+			float.TryParse(delayString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out time);
 
 			// The 0-to-1 ease serves only as a timer for the delayed call.
 			Easing.easeFloat(0,1,time,EasingType.Linear).setOnEasingComplete
