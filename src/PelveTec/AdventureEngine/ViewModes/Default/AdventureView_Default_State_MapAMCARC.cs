@@ -265,6 +265,8 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 			if (sceneID == AdventureLogicUtils.Self.currentSceneElement.variables.GetString("LastSceneName", string.Empty)) 
       		{
 				AdventureLogicUtils.Self.currentCharacterElement.dontPutOnPlaceHolderFrom=true;
+				clicked = false;
+				FadeScript.Self.FadeIn();
 				return;
 			}
 				
@@ -288,6 +290,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
             else
             {
                 Debug.Log(currentSceneID + "->" + sceneID + "---NO REACHABLE");
+                clicked = false;
                 FadeScript.Self.FadeIn();
                 Easing.easeFloat(0, 1, .5f, EasingType.Linear).setOnEasingComplete(() =>
                 {
