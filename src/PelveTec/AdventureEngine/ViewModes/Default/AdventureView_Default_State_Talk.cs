@@ -49,8 +49,14 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 					}
 				}
 
-				duractionMax = clipTmp.length - 0.1f;
-				_skinnedMeshComponent.Talk(clipTmp);
+				if (clipTmp != null)
+				{
+					duractionMax = clipTmp.length - 0.1f;
+					if (_skinnedMeshComponent != null)
+					{
+						_skinnedMeshComponent.Talk(clipTmp);
+					}
+				}
 			}
 			else
 			{
