@@ -194,6 +194,9 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 
 		public void UpdateRotateTarget (Vector3 _targetPosition) 
 		{
+			if (currentCamera == null)
+				return;
+
 			Vector3 camPos = Camera.main.camera.transform.position;
 			Vector3 camUp = Camera.main.camera.transform.up;
 			camUp.Normalize();
