@@ -19,6 +19,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default
 		public override void Initialize()
 		{
 			base.Initialize ();
+			_lastMousePos = Input.mousePosition;
 		}
 
 		public override void Update ()
