@@ -39,6 +39,13 @@ namespace PelveTec.AdventureEngine.ViewModes.Default.View
 			RestartAnimation();
 		}
 		
+		public override void hLogicAbort (AdventureCommandLogic cmdlogic)
+		{	
+			base.hLogicAbort (cmdlogic);
+			_restarted = true;
+			RestartAnimation();
+		}
+		
 
 		private void StopAnimation()
 		{
