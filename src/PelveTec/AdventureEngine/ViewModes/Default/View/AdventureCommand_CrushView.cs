@@ -51,8 +51,11 @@ namespace PelveTec.AdventureEngine.ViewModes.Default.View
 		{
 			base.hLogicUpdate (cmdlogic);
 			
-			Quaternion rot = AdventureViewUtils.Self.GetQuaternionBetweenTheViewsOfTwoLogicElementByID(sourceID, targetID);
-			sourceElementView.gameObject.transform.rotation = Quaternion.Lerp(sourceElementView.gameObject.transform.rotation, rot, 10.0f*UnityEngine.Time.deltaTime);
+			if(sourceElementView!=null)
+			{
+				Quaternion rot = AdventureViewUtils.Self.GetQuaternionBetweenTheViewsOfTwoLogicElementByID(sourceID, targetID);
+				sourceElementView.gameObject.transform.rotation = Quaternion.Lerp(sourceElementView.gameObject.transform.rotation, rot, 10.0f*UnityEngine.Time.deltaTime);
+			}
 			
 			if(_sourceGameObject==null)
 			{
