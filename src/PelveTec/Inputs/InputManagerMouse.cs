@@ -175,13 +175,9 @@ namespace PelveTec.Inputs
                 _lastMousePosition = Input.mousePosition;
             }
 
-            // Without a main camera the frame ends here, so hover, press flags and speed keep
-            // their previous values.
-            if (Camera.main == null)
+            // Without a main camera the hit is not tested, so hover keeps its previous value.
+            if (Camera.main != null)
             {
-                return;
-            }
-
             Ray testRay = Camera.main.ScreenPointToRay(Position);
             Physics.Raycast(testRay, out _hit);
 
@@ -189,11 +185,13 @@ namespace PelveTec.Inputs
             if (_ref2HitTransform != null)
             {
                 _ref2HitGameObject = _ref2HitTransform.gameObject;
+                _ref2HitTransformParentGameObject = null;
 
                 if (_ref2HitTransform.parent != null)
                 {
                     _ref2HitTransformParentGameObject = _ref2HitTransform.parent.gameObject;
                 }
+            }
             }
 
             _isMouseUp = Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1) || Input.GetMouseButtonUp(2);
