@@ -62,7 +62,7 @@ namespace PelveTec.Pools
 			T[] releaseList = _used.ToArray();
 			foreach(T poolableItem in releaseList)
 			{
-				poolableItem.Release();
+				this.ReleaseOne(poolableItem);
 			}
 		}
 	}
