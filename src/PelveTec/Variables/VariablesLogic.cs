@@ -328,7 +328,7 @@ namespace PelveTec.Variables
         {
             if (type == "Float")
             {
-                _originalFloatValue = float.Parse(def.valueString);
+                _originalFloatValue = ScriptUtils.float_Parse(def.valueString);
                 floatValue = _originalFloatValue;
             }
 
@@ -445,14 +445,14 @@ namespace PelveTec.Variables
         {
             // The default text is parsed even when the variable exists, so it must be numeric; a
             // missing Gold with default "3" gives "3".
-            return "" + GetFloat(attributeName, float.Parse(defaultString));
+            return "" + GetFloat(attributeName, ScriptUtils.float_Parse(defaultString));
         }
 
         public void SetStringAsFloat(string attributeName, string val)
         {
             // Underscores stand for the decimal point, so "2_5" sets 2.5.
             val = val.Replace("_", ".");
-            GetVariable(attributeName).floatValue = float.Parse(val);
+            GetVariable(attributeName).floatValue = ScriptUtils.float_Parse(val);
         }
 
         public void AddToString(string attributeName, string elementString)
@@ -548,7 +548,7 @@ namespace PelveTec.Variables
 
             if (def.attributeArray == null)
             {
-                def.attributeArray = new VariableDef[1];
+                def.attributeArray = new VariableDef[0];
 
             }
 
@@ -700,7 +700,7 @@ namespace PelveTec.Variables
             Dictionary<string, string> parsed = CommonUtils.GetKeyValueFromCSV(str);
             foreach (string key in parsed.Keys)
             {
-                GetVariable(key).floatValue = float.Parse(parsed[key]);
+                GetVariable(key).floatValue = ScriptUtils.float_Parse(parsed[key]);
             }
         }
 
