@@ -96,6 +96,8 @@ namespace PelveTec.XMLScript
             foreach (string objectName in objectStack)
             {
                 object newObj = GetObject(objectName, t);
+                if (newObj == null || newObj is ObjectNotFoundException)
+                    return newObj;
                 t = newObj;
             }
 
