@@ -29,7 +29,7 @@ namespace PelveTec.XMLScript
 			ObjectStackAndMethodNameString = methodString.Substring(0,indexOpen);
 			ParamsString = methodString.Substring(indexOpen+1, indexClose-indexOpen-1);
 			int methodNameIndex = ObjectStackAndMethodNameString.LastIndexOf(OBJECT_SEPARATOR);
-			ObjectStackString = ObjectStackAndMethodNameString.Substring(0, methodNameIndex);			
+			ObjectStackString = methodNameIndex >= 0 ? ObjectStackAndMethodNameString.Substring(0, methodNameIndex) : string.Empty;
 			MethodNameString = ObjectStackAndMethodNameString.Substring(methodNameIndex+1,ObjectStackAndMethodNameString.Length-(methodNameIndex+1));
 			
 			ObjectStack = ObjectStackString.Split(OBJECT_SEPARATOR);
