@@ -48,8 +48,8 @@ public class PlaneMeshH
 				int i = x + y * _nVertexX;
 				_vertexPosition[i] = new Vector3((x * 1), (y * 1), 0.0f);
 				_vertexUVcoords[i] = new Vector2(x * tileSize.x, y * tileSize.y);
-				_vertexNormal[i] = Vector3.up;
-				_vertexTangent[i] = new Vector4(0.0f, 0.0f, 1.0f, 0.0f);
+				_vertexNormal[i] = Vector3.back;
+				_vertexTangent[i] = new Vector4(1.0f, 0.0f, 0.0f, -1.0f);
 			}
 		}
 	}
