@@ -131,6 +131,7 @@ public class SentenceReader : MonoBehaviour
 				_currentSubAudio = 0;
 				
 				audio.clip = sentenceElements[0].audio;
+				timeLen = sentenceElements[0].len;
 				
 				if (audio.clip != null)
 					audio.Play();
@@ -244,12 +245,17 @@ public class SentenceReader : MonoBehaviour
 				
 				var fascia = false;
 				var oretemp = h;
-				// Only hours above 12 are shifted and marked pm; every other hour keeps its value
-				// and gets "_am".
-				if (h > 12)
+				// Hours from 12 up are marked pm and those above 12 are shifted; hour 0 is spoken
+				// as 12 and, like other hours below 12, gets "_am".
+				if (h >= 12)
 				{
-					oretemp = h-12;
+					if (h > 12)
+						oretemp = h-12;
 					fascia = true;					
+				}
+				else if (h == 0)
+				{
+					oretemp = 12;
 				}
 				PlayNumber(lang, oretemp);
 				PlayNumber(lang, m, true);
@@ -493,11 +499,11 @@ public class SentenceReader : MonoBehaviour
 	/// <summary>
 	/// Replaces the queue with a full save summary and starts it. It queues "_saving", then, for
 	/// "ita" and "eng", the date, the time, "_complet", the percent number and "_percent". Other
-	/// languages get only "_saving". The list must already exist, because it is cleared without
-	/// calling Init.
+	/// languages get only "_saving". Init runs first, so the list exists before it is cleared.
 	/// </summary>
 	public void PlaySaving(string lang, int day, int month, int h, int m, int percent)
 	{
+		Init();
 		sentenceElements.Clear();
 		
 		var saving = PelveTec.AdventureEngine.ResourcesManager.Self.GetAudioFromTextID(lang, "_saving");
@@ -562,6 +568,7 @@ public class SentenceReader : MonoBehaviour
 			_currentSubAudio = 0;
 			
 			audio.clip = sentenceElements[0].audio;
+			timeLen = sentenceElements[0].len;
 			
 			if (audio.clip != null)
 				audio.Play();
@@ -618,14 +625,13 @@ public class SentenceReader : MonoBehaviour
 	}
 
     /// <summary>
-    /// Appends an element with no clip; Update moves past it on the next frame because the source
-    /// is idle.
+    /// Appends an element with no clip; Update moves past it once its len has counted down.
     /// </summary>
     public void PlayEmpty(float len)
     {
         var el = new SentenceReaderElement();
         el.audio = null;
-        if (el.audio != null)
+        if (len > 0)
             el.len = len;
 
         sentenceElements.Add(el);
@@ -662,14 +668,14 @@ public class SentenceReader : MonoBehaviour
 	// Update is called once per frame
 	private void Update()
 	{
-		// Advances when the source has stopped, either because the clip ended or because the
-		// element had no clip. With three elements the index goes 0, 1, 2; on reaching 3 playback
+		// Advances when the clip has ended, or when the element had no clip and its countdown
+		// ran out. With three elements the index goes 0, 1, 2; on reaching 3 playback
 		// ends and the index resets to 0.
 		if (_playSentence)
 		{
 			timeLen -= Time.deltaTime;
 			
-			if (!audio.isPlaying || (audio.clip == null && timeLen <=0))
+			if ((!audio.isPlaying && audio.clip != null) || (audio.clip == null && timeLen <=0))
 			{
 				_currentSubAudio++;
 				if (_currentSubAudio >= sentenceElements.Count)
@@ -726,7 +732,7 @@ public class SentenceReader : MonoBehaviour
 
 /// <summary>
 /// One queued piece: the clip to play, or null when none was found, and its length in seconds,
-/// which stays zero without a clip.
+/// which stays zero without a clip unless PlayEmpty sets a pause length.
 /// </summary>
 public class SentenceReaderElement
 {

@@ -275,7 +275,10 @@ public class InGameUiTestsB : Play
 		Assert.IsType<AdventureView_Default_State_Pause>(ViewState);
 		ClickOn("GUIPauseContainerButtonResume");
 
-		Assert.Matches(@"(?s)\[audio\] subgoal_01.*\[audio\] complet\n\[audio\] number_0\n\[audio\] percent", Printed(() => { Type("4"); Seconds(6); }));
+		string said = Printed(() => { Type("4"); Seconds(6); });
+		Assert.Contains("[audio] subgoal_01", said);
+		Assert.DoesNotContain("[audio] complet", said);   // the 10-second pause after the sub-goals
+		Assert.Matches(@"\[audio\] complet\n\[audio\] number_0\n\[audio\] percent", Printed(() => Seconds(10)));
 
 		AdventureConfig.Self.modes.Add(AdventureConfig.MODE_ACCESSIBILITY);
 		Assert.Contains("[audio] 1100", Printed(() => { Keys(KeyCode.LeftControl); Frames(5); }));
