@@ -322,7 +322,7 @@ public class SkeletalAnimationManager: MonoBehaviour
 						Ray ray = new Ray(neck_skeleton.transform.position, Vector3.Cross(dirChar, Vector3.up));
 						if(pauseAnimations[i].dirCollision == PauseAnim.DIR_COLLISION.DIR_LEFT)
 						{
-							if(Physics.Raycast(ray, pauseAnimations[i].distCollision, LayerMask.NameToLayer("ControlledCharacter")))
+							if(Physics.Raycast(ray, pauseAnimations[i].distCollision, 1 << LayerMask.NameToLayer("ControlledCharacter")))
 							{
 								_nextPauseAnim = pauseAnimations[i].nameAnim;
 								PlayAnimation(pauseAnimations[i].nameAnim, pauseAnimations[i].timeBlend, pauseAnimations[i].animSpeed);
@@ -334,7 +334,7 @@ public class SkeletalAnimationManager: MonoBehaviour
 						ray = new Ray(neck_skeleton.transform.position, Vector3.Cross(dirChar, -Vector3.up));
 						if(pauseAnimations[i].dirCollision == PauseAnim.DIR_COLLISION.DIR_RIGHT)
 						{
-							if(Physics.Raycast(ray, pauseAnimations[i].distCollision, LayerMask.NameToLayer("ControlledCharacter")))
+							if(Physics.Raycast(ray, pauseAnimations[i].distCollision, 1 << LayerMask.NameToLayer("ControlledCharacter")))
 							{
 								_nextPauseAnim = pauseAnimations[i].nameAnim;
 								PlayAnimation(pauseAnimations[i].nameAnim, pauseAnimations[i].timeBlend, pauseAnimations[i].animSpeed);
@@ -346,7 +346,7 @@ public class SkeletalAnimationManager: MonoBehaviour
 						ray = new Ray(neck_skeleton.transform.position, dirChar);
 						if(pauseAnimations[i].dirCollision == PauseAnim.DIR_COLLISION.DIR_FRONT)
 						{
-							if(Physics.Raycast(ray, pauseAnimations[i].distCollision, LayerMask.NameToLayer("ControlledCharacter")))
+							if(Physics.Raycast(ray, pauseAnimations[i].distCollision, 1 << LayerMask.NameToLayer("ControlledCharacter")))
 							{
 								_nextPauseAnim = pauseAnimations[i].nameAnim;
 								PlayAnimation(pauseAnimations[i].nameAnim, pauseAnimations[i].timeBlend, pauseAnimations[i].animSpeed);
@@ -358,7 +358,7 @@ public class SkeletalAnimationManager: MonoBehaviour
 						ray = new Ray(neck_skeleton.transform.position,-dirChar);
 						if(pauseAnimations[i].dirCollision == PauseAnim.DIR_COLLISION.DIR_BEHIND)
 						{
-							if(Physics.Raycast(ray, pauseAnimations[i].distCollision, LayerMask.NameToLayer("ControlledCharacter")))
+							if(Physics.Raycast(ray, pauseAnimations[i].distCollision, 1 << LayerMask.NameToLayer("ControlledCharacter")))
 							{
 								_nextPauseAnim = pauseAnimations[i].nameAnim;
 								PlayAnimation(pauseAnimations[i].nameAnim, pauseAnimations[i].timeBlend, pauseAnimations[i].animSpeed);
@@ -373,7 +373,7 @@ public class SkeletalAnimationManager: MonoBehaviour
 			if(_nextPauseAnim == string.Empty)
 			{
 				int count = pauseAnimations.Length;
-				int i = UnityEngine.Random.Range(0, count-1);
+				int i = UnityEngine.Random.Range(0, count);
 				if(i < count)
 				{
 					if(pauseAnimations[i].dirCollision == PauseAnim.DIR_COLLISION.DIR_NONE)
@@ -550,6 +550,7 @@ public class SkeletalAnimationManager: MonoBehaviour
 				if(nameanim == manualAnims[i].nameanim)
 				{
 					manualAnims[i].startTime = t_start;//start change to last match
+					anim._ID = manualAnims[i]._ID;
 				}else
 				{
 					if(i > 0)
@@ -557,6 +558,9 @@ public class SkeletalAnimationManager: MonoBehaviour
 						if(manualAnims[(i-1)].nameanim != nameanim)
 						{
 							manualAnims.Insert(i, anim);
+						}else
+						{
+							anim._ID = manualAnims[(i-1)]._ID;
 						}
 					}else
 					{
@@ -575,6 +579,9 @@ public class SkeletalAnimationManager: MonoBehaviour
 				if(manualAnims[(manualAnims.Count-1)].nameanim != nameanim)
 				{
 					manualAnims.Add(anim);
+				}else
+				{
+					anim._ID = manualAnims[(manualAnims.Count-1)]._ID;
 				}
 			}else
 			{
@@ -720,6 +727,7 @@ public class SkeletalAnimationManager: MonoBehaviour
 				{
 					animation[IdleAnim].speed = speedIdle;
 					CrossFade(IdleAnim, blendTimeIdle, PlayMode.StopAll);
+					EnableLookAt = _lookAtEnable;
 					_currentAnim = IdleAnim;
 				}
 				
@@ -886,7 +894,7 @@ public class SkeletalAnimationManager: MonoBehaviour
 					difVector = (autolookGameObjects[i].position - transform.position);
 					testHypotenuse = Vector3.SqrMagnitude(difVector);
 					
-					if(minHypotenuse > testHypotenuse)
+					if(minHypotenuse > testHypotenuse && testHypotenuse < maxDistance && testHypotenuse > minDistance)
 					{
 						minHypotenuse = testHypotenuse;
 						
@@ -1000,7 +1008,11 @@ public class SkeletalAnimationManager: MonoBehaviour
 			}
 		}else
 		{
-			target = GameObject.Find(nameObj).transform;
+			GameObject obj = GameObject.Find(nameObj);
+			if(obj != null)
+			{
+				target = obj.transform;
+			}
 		}
 		
 		if(target != null)
