@@ -31,8 +31,8 @@ public class SkinnedClothModifier : MonoBehaviour
 			return;	
 		}
 		
-		float range = maxX/2;
-		// The acceleration centres on minX + maxX/2 and swings by up to maxX/2, with the swing
+		float range = (maxX - minX)/2;
+		// The acceleration centres midway between minX and maxX and swings by up to half their difference, with the swing
 		// further scaled by cos(time).
 		cloth.externalAcceleration = new Vector3( minX + range + (Mathf.Sin(Time.time * speed) * range) * Mathf.Cos(Time.time),0,0);
 	}
