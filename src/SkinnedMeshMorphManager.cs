@@ -188,10 +188,11 @@ public class SkinnedMeshMorphManager : MonoBehaviour {
         expressions = new List<MorphExpression>();
         this.ClearMorphExpressions();
 
-        if(this.LoadBlendShapeBin() && this.LoadPrecalculatedBS) 
+        if(this.LoadPrecalculatedBS && this.LoadBlendShapeBin()) 
         { 
             return; 
         }
+        this.LoadBlendShape();
     }
 
     private MorphExpression GetExpressionByName(string name)
@@ -420,7 +421,7 @@ public class SkinnedMeshMorphManager : MonoBehaviour {
 
     public bool AddMorphExpression(string name, float[] attributeWeights)
     {
-        if (attributeMeshes.Length < attributeWeights.Length)
+        if (attributeMeshes.Length != attributeWeights.Length)
         {
             Debug.LogError("ERROR Morph Expression " + name + ": different number of attributes!");
             return false;
