@@ -8,6 +8,6 @@ public class SpotTremble : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		light.intensity = Mathf.Cos(Time.time/15 + Mathf.Tan(Time.time/20) - UnityEngine.Random.Range(2,3));
+		light.intensity = Mathf.Cos(Time.time/15 + Mathf.Tan(Time.time/20) - UnityEngine.Random.Range(2f,3f));
 	}
 }

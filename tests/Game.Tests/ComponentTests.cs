@@ -357,7 +357,9 @@ public class ComponentTests : Play
 		Assert.InRange(torch.light.intensity, 0f, 2.6f);
 		Assert.NotEqual(Color.white, torch.light.color);
 		float t = (Time.frameCount - 1) / 30f;
-		Assert.Equal(Mathf.Cos(t / 15 + Mathf.Tan(t / 20) - 2), spot.light.intensity, 3);
+		float[] spotRange = Enumerable.Range(0, 101).Select(k => Mathf.Cos(t / 15 + Mathf.Tan(t / 20) - 2 - k / 100f)).ToArray();
+		Assert.InRange(spot.light.intensity, spotRange.Min() - 0.001f, spotRange.Max() + 0.001f);
+		Assert.NotEqual(spotRange[0], spot.light.intensity, 3);
 		Assert.InRange(rim.renderer.materials[0].GetFloat("_RimSize"), 0.21f, 0.5f);
 		Assert.False(rim.renderer.materials[1].HasProperty("_RimSize"));
 		Assert.InRange(halo.transform.localScale.x, 1f, 1.2f);
