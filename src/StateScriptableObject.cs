@@ -63,19 +63,19 @@ public class StateScriptableObject : Stateable {
 	public void ChangeState(object id) {
 		IEventManager evtManager = (ApplicationManager.current.Services.Get<IEventManager>() as IEventManager);
 		
-		if(StateManager.Current != null) {
-			StateManager.Current.Destroy();
-		}
-		
 		string stateID = "" + id;//hack para convertir a string
-        
-        // Set before the lookup, so IsState reports the requested ID even when the definition
-        // lacks it.
-        CurrentStateID = stateID;
         
 		if(!Def.ByID.ContainsKey(stateID)) {
 			Debug.LogError("state '"+stateID+"' not found in "+Def.ID);
+			return;
 		}
+		
+		if(StateManager.Current != null) {
+			StateManager.Current.Destroy();
+		}
+        
+        // Set before the new state is built, so IsState reports the requested ID from then on.
+        CurrentStateID = stateID;
 
 		StateScriptableObjectStateDef stateDef = Def.ByID[stateID];
 		
