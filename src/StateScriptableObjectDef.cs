@@ -100,9 +100,9 @@ public class StateScriptableObjectDef
 		}
 		
 		if(!string.IsNullOrEmpty(state.Extends)) {
-			StateScriptableObjectStateDef stateBase = ByID[state.Extends];
+			StateScriptableObjectStateDef stateBase = ByID.ContainsKey(state.Extends) ? ByID[state.Extends] : null;
 		
-			if(ByID != null) {
+			if(stateBase != null) {
 				InheritState(stateBase);
 
 				// A state with no script of its own keeps none.
