@@ -48,13 +48,21 @@ public class TestLog
 
 	}
 
+	private string GetLogDir(){
+		string dir = "/../";
+		if(Application.platform == RuntimePlatform.OSXPlayer){
+			dir += "../";
+		}
+		return dir;
+	}
+
 	/// <summary>
 	/// Resets the log.
 	/// </summary>
 	public bool ResetLog(){
 		// faccio il reset del log.xml
 		logfile = "log_" + SecurityUtils.GetUserUniqueID();
-		string fullpath = Application.dataPath + "/../" + logfile + ".xml";
+		string fullpath = Application.dataPath + GetLogDir() + logfile + ".xml";
 		File.Delete(fullpath);
 		StartLog();
 		return true;
@@ -166,7 +174,7 @@ public class TestLog
 
 		logfile = "log_" + SecurityUtils.GetUserUniqueID();
 		string relativePath = string.Empty + logfile + ".xml";
-		string fullpath = Application.dataPath + "/../" + logfile + ".xml";
+		string fullpath = Application.dataPath + GetLogDir() + logfile + ".xml";
 		if (!System.IO.File.Exists(fullpath))
 		{
 			StartLog();
@@ -207,7 +215,7 @@ public class TestLog
 
 		logfile = "log_" + SecurityUtils.GetUserUniqueID();
 		string relativePath = string.Empty + logfile + ".xml";
-		string fullpath = Application.dataPath + "/../" + logfile + ".xml";
+		string fullpath = Application.dataPath + GetLogDir() + logfile + ".xml";
 		if (!System.IO.File.Exists(fullpath))
 		{
 			StartLog();
