@@ -338,8 +338,8 @@ public class TextCommandInput2 {
 		List<string> tmpActionDragList = new List<string>();
 		string[] tmpsplit = tmpD.Split(',');
 		for(int i = 0; i < tmpsplit.Length; ++i) {
-			if( tmpsplit[i] != string.Empty ) {
-				tmpActionDragList.Add(tmpsplit[i]);
+			if( tmpsplit[i].Trim() != string.Empty ) {
+				tmpActionDragList.Add(tmpsplit[i].Trim().ToLower());
 			}
 		}
 		
@@ -374,9 +374,16 @@ public class TextCommandInput2 {
 					if(IDaction == string.Empty) {
 
 						for (int j = 0; j < this.textcomActions.Count; ++ j) {
-							if ((tmpD1 == -1) || (tmpD1 == j) ) {
+							if (this.textcomActions[j].act_synonyms.Count > 0) {
 								for (int c = 0; c < this.textcomActions[j].act_synonyms.Count; ++ c) {
-									if( (tmpD2 == -1) || (tmpD2 == c) ) {
+									bool tmpPrefixEq = true;
+									for (int p = 0; p < i && p < this.textcomActions[j].act_synonyms[c].action_parts.Count; ++p) {
+										if (tmpCommParts[p] != this.textcomActions[j].act_synonyms[c].action_parts[p].ToLower()) {
+											tmpPrefixEq = false;
+											break;
+										}
+									}
+									if( tmpPrefixEq ) {
 
 										if( this.textcomActions[j].act_synonyms[c].action_parts.Count > i ) {
 											tmpCommPart = this.textcomActions[j].act_synonyms[c].action_parts[i];
@@ -458,7 +465,7 @@ public class TextCommandInput2 {
 					for( int lei = 0; lei < this.textcomLogEl.Count; ++lei ) {
 						if( Adventure.current.logic.GetElementByID(this.textcomLogEl[lei].ID).actions.GetActionByID( "DRAG" ) != null ) {
 							for ( int leis = 0; leis < this.textcomLogEl[lei].logel_synonyms.Count; ++leis ) {
-								if (tmpCommParts[i] == this.textcomLogEl[lei].logel_synonyms[leis]) {
+								if (tmpCommParts[i] == this.textcomLogEl[lei].logel_synonyms[leis].ToLower()) {
 									IDlogicelement = this.textcomLogEl[lei].ID;
 									tmpFound = true; 
 									break;
@@ -488,7 +495,7 @@ public class TextCommandInput2 {
 						for( int lei = 0; lei < this.textcomLogEl.Count; ++lei ) {
 							if( IDlogicelement != this.textcomLogEl[lei].ID ) {
 								for ( int leis = 0; leis < this.textcomLogEl[lei].logel_synonyms.Count; ++leis ) {
-									if (tmpCommParts[i] == this.textcomLogEl[lei].logel_synonyms[leis]) {
+									if (tmpCommParts[i] == this.textcomLogEl[lei].logel_synonyms[leis].ToLower()) {
 										IDlogicelementDest = this.textcomLogEl[lei].ID;
 										tmpFound = true; 
 										break;

@@ -389,6 +389,13 @@ public class InGameUiTestsA : Play
 		Seconds(2);
 		Assert.Equal("AMCARC01", Application.loadedLevelName);
 		Assert.IsType<AdventureView_Default_State_Navigation>(ViewState);
+
+		// two actions start with "go": "go to" the door, "go into" the burrow
+		Command("go to door");
+		Seconds(8);
+		Assert.Equal("AMCARC05", Application.loadedLevelName);
+		Command("go into burrow");
+		WaitFor<AdventureView_Default_State_MiniGame>(8);
 	}
 
 	[Fact]
