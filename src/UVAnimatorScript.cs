@@ -29,18 +29,20 @@ public class UVAnimatorScript : MonoBehaviour
     {
         if (_time >= frequency)
         {
-            offset += normalizedSize;
-            // With 0.25, x reaches 1 after four steps and wraps back to 0; if destroy is set, the
-            // object is removed there.
+            offset.x += normalizedSize.x;
+            // With 0.25, x reaches 1 after four steps and wraps back to 0 while y moves to the next
+            // row; if destroy is set, the object is removed once the last row has played.
             if (offset.x >= 1)
             {
                 offset.x = 0;
-                if (destroy)
+                offset.y += normalizedSize.y;
+                if (destroy && offset.y >= 1)
                 {
                     renderer.enabled = false;
                     DestroyObject(gameObject);
                     return;
                 }
+                if (offset.y >= 1) offset.y = 0;
             }
             renderer.material.mainTextureOffset = offset;
             _time = 0;
