@@ -29,6 +29,9 @@ public class VersionInfo : MonoBehaviour
         if( showFPS ){
 			str = "FPS:" + currentFPS.ToString() + " ";
 		}
+		if( showVERSION ){
+			str += version;
+		}
 		label.setText(str);
     }
 }
