@@ -28,7 +28,7 @@ namespace ZallaDex.InputManagemet {
 			if(_focus == "All")
 				return _value;
 			if(focus == null)
-				return default(T);
+				return _value;
 			if ( focus.Count == 0 || focus[focus.Count-1] == _focus) {
 				return _value;
 			}
