@@ -9,7 +9,7 @@ namespace ZallaDex.Timers {
 		public bool ExecuteEvery(int msec, float deltaTime, TimedDelegate toCall) {
 			elapsed += deltaTime;
 			if(elapsed*1000f >= msec) {
-				elapsed = msec/1000f - elapsed;
+				elapsed = elapsed - msec/1000f;
 				toCall();
 				return true;
 			}
@@ -19,7 +19,7 @@ namespace ZallaDex.Timers {
 		public bool ToggleEvery(int msec, float deltaTime, TimedDelegate toCallFirst, TimedDelegate toCallSecond) {
 			elapsed += deltaTime;
 			if(elapsed*1000f >= msec) {
-				elapsed = msec/1000f - elapsed;
+				elapsed = elapsed - msec/1000f;
 				if(pass % 2 == 0) {
 					toCallFirst();
 				} else {
