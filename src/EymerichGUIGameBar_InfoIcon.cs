@@ -18,11 +18,12 @@ public class EymerichGUIGameBar_InfoIcon : EymerichGUIGameBar_Button
     // Visibility
     private Color COLOR_HIDE = new Color (1, 1, 1, 0);
     private Color COLOR_SHOW = new Color (1, 1, 1, 1);
+    private GameObject _updater;
 
     public EymerichGUIGameBar_InfoIcon ()
     {                
-        GameObject upd = new GameObject ("zzINFOICON");
-        upd.AddComponent<UpdaterScript> ().OnUpdate += Update;
+        _updater = new GameObject ("zzINFOICON");
+        _updater.AddComponent<UpdaterScript> ().OnUpdate += Update;
 
         CreateIcon ();
 
@@ -50,7 +51,7 @@ public class EymerichGUIGameBar_InfoIcon : EymerichGUIGameBar_Button
         if (icon != null)
         {
             EvilGui.instance().destroyGuiComponent(GUIID, icon.name);
-            GameObject.Destroy (GameObject.Find ("zzINFOICON"));
+            GameObject.Destroy (_updater);
             icon = null;
         }
     }
