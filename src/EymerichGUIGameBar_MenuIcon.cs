@@ -9,11 +9,12 @@ public class EymerichGUIGameBar_MenuIcon : EymerichGUIGameBar_Button
     
     // Element that catchs events
     protected AdventureElementLogic itemElement;
+    private GameObject _updater;
 
     public EymerichGUIGameBar_MenuIcon ()
     {
-        GameObject upd = new GameObject ("zzTEMPMENU");
-        upd.AddComponent<UpdaterScript> ().OnUpdate += Update;
+        _updater = new GameObject ("zzTEMPMENU");
+        _updater.AddComponent<UpdaterScript> ().OnUpdate += Update;
 
         CreateIcon ();
         
@@ -42,7 +43,7 @@ public class EymerichGUIGameBar_MenuIcon : EymerichGUIGameBar_Button
         if (icon != null)
         {
             EvilGui.instance().destroyGuiComponent(GUIID, icon.name);
-            GameObject.Destroy (GameObject.Find ("zzTEMPMENU"));
+            GameObject.Destroy (_updater);
             icon = null;
         }
     }
