@@ -28,8 +28,7 @@ public class TempConsoleScript : MonoBehaviour
     public string text = string.Empty;
     protected string _elementID = string.Empty;
     /// <summary>
-    /// Seconds added while four or more touches are down; this class never resets it, so separate
-    /// holds add up, e.g. 2 s and then 1.5 s passes the 3 s threshold.
+    /// Seconds that four or more touches have been held down; it starts again when they lift.
     /// </summary>
     public float _mobileShowTime;
     // Use this for initialization
@@ -42,6 +41,8 @@ public class TempConsoleScript : MonoBehaviour
     {
         if (Input.touches.Length >= 4)
             _mobileShowTime += Time.deltaTime;
+        else
+            _mobileShowTime = 0;
 
         if(_mobileShowTime > 3)
         {
