@@ -15,8 +15,8 @@ public class AMCARC08_SFI01 : InteractiveBackGround
 {
     public IAdventureElementView serraturaIO;
     public IAdventureElementView cassettoIO;
-    public IAdventureElementView og24;
-    public IAdventureElementView og17;
+    public IAdventureElementView velenoIO;
+    public IAdventureElementView antidotoIO;
 
     public GameObject cassettoGameObjectRef;
 
@@ -104,9 +104,9 @@ public class AMCARC08_SFI01 : InteractiveBackGround
 
     public void setupCollectableItems()
     {
-        og24 = MiniGamesUtils.CreateNewActiveViewElementOnGameObject("ITEM_Veleno", "TAKE", UseActionItemCollected);
+        velenoIO = MiniGamesUtils.CreateNewActiveViewElementOnGameObject("ITEM_Veleno", "TAKE", UseActionItemCollected);
 
-        og17 = MiniGamesUtils.CreateNewActiveViewElementOnGameObject("ITEM_Antidoto", "TAKE", UseActionItemCollected);
+        antidotoIO = MiniGamesUtils.CreateNewActiveViewElementOnGameObject("ITEM_Antidoto", "TAKE", UseActionItemCollected);
 
     }
 

@@ -165,15 +165,15 @@ public class BookFlip : Stateable
 		StuckedGhostScript = StuckedGhost.AddComponent(typeof(PageFlipGhostScript)) as PageFlipGhostScript;
 		StuckedGhostScript.Side = DynamicPageScript.Side;
 
-		int bye = DynamicPageScript.Side > 0 ? DynamicPageScript.BackIndex : DynamicPageScript.FrontIndex;
-		int hello = DynamicPageScript.Side > 0 ? DynamicPageScript.FrontIndex : DynamicPageScript.BackIndex;
+		int ghostPageIndex = DynamicPageScript.Side > 0 ? DynamicPageScript.BackIndex : DynamicPageScript.FrontIndex;
+		int dynamicPageIndex = DynamicPageScript.Side > 0 ? DynamicPageScript.FrontIndex : DynamicPageScript.BackIndex;
 
-		StuckedGhostScript.SetFrontIndex(bye);
-		StuckedGhostScript.SetBackIndex(bye);
+		StuckedGhostScript.SetFrontIndex(ghostPageIndex);
+		StuckedGhostScript.SetBackIndex(ghostPageIndex);
 
-		DynamicPageScript.SetBackIndex(hello);
-		DynamicPageScript.SetFrontIndex(hello);
-        DynamicPageScript.SetShowedIndex(hello, string.Empty, false);
+		DynamicPageScript.SetBackIndex(dynamicPageIndex);
+		DynamicPageScript.SetFrontIndex(dynamicPageIndex);
+        DynamicPageScript.SetShowedIndex(dynamicPageIndex, string.Empty, false);
         if (DynamicPageScript.Side > 0)
             StuckedGhostScript.SetShowedIndex(StuckedGhostScript.FrontIndex, "a");
         else

@@ -103,9 +103,9 @@ public class ITEMAMCARC02ragnoScript : AdventureElementViewBehaviour
 				Debug.Log("BLEAHHh");
 				
 				
-				GameObject ggg = ResourcesManager.Self.GetGameObjectFromCommonPrefab("Fx/InsectFrag");
+				GameObject insectFrag = ResourcesManager.Self.GetGameObjectFromCommonPrefab("Fx/InsectFrag");
 				
-				ggg.transform.position = transform.position;
+				insectFrag.transform.position = transform.position;
 				
 				
 				

@@ -66,11 +66,11 @@ public class ITEMAMCARC12DianaScript : AdventureElementViewBehaviour {
        
         float dianaSteps = _oggettoCatalizzatoreLogic.variables.GetFloat("DIANA_STEPS", 0);
 
-        bool hackerato = _infocarc11.CurrentStateID == "ON";
+        bool infoCarc11On = _infocarc11.CurrentStateID == "ON";
 
-        bool boy = logic.CurrentStateID == "AWAY";
+        bool dianaAway = logic.CurrentStateID == "AWAY";
 
-        if (hackerato == true && boy == false)
+        if (infoCarc11On == true && dianaAway == false)
         {
             if (_collider.enabled == false )
             {

@@ -139,27 +139,27 @@ public class MainMenuState_Extra : MainMenuState
 			}
 			
 			int i = 0;
-			foreach (GameObject golem in this.opere) {
+			foreach (GameObject page in this.opere) {
 				
-				Quaternion q = golem.transform.localRotation;
+				Quaternion q = page.transform.localRotation;
 				
-				golem.transform.LookAt(Camera.main.transform.position);
-				golem.transform.Rotate(90, 0, 0);
-				Quaternion resultR = golem.transform.localRotation;
+				page.transform.LookAt(Camera.main.transform.position);
+				page.transform.Rotate(90, 0, 0);
+				Quaternion resultR = page.transform.localRotation;
 				
-				golem.transform.localRotation = q;
-				
-				
-				golem.transform.localRotation = Quaternion.Slerp(golem.transform.localRotation, resultR, 5 * Time.deltaTime);
+				page.transform.localRotation = q;
 				
 				
-				float d = Camera.main.WorldToViewportPoint(golem.transform.position).x - 0.5f;
+				page.transform.localRotation = Quaternion.Slerp(page.transform.localRotation, resultR, 5 * Time.deltaTime);
+				
+				
+				float d = Camera.main.WorldToViewportPoint(page.transform.position).x - 0.5f;
 				
 				
 				
 				d = Mathf.Abs(d);
 				
-				golem.transform.localScale = this.opereScale * (1 - d);
+				page.transform.localScale = this.opereScale * (1 - d);
 				
 				i++;
 			}
@@ -226,8 +226,8 @@ public class MainMenuState_Extra : MainMenuState
 	public override void Destroy() {
 		this._disabled = true;
 
-		foreach (GameObject golem in this.opere) {
-			golem.transform.localPosition = Vector3.zero;
+		foreach (GameObject page in this.opere) {
+			page.transform.localPosition = Vector3.zero;
 		}
 
 		Adventure.current.ui.DestroyGUITalk();

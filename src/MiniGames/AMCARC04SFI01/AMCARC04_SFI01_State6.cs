@@ -561,22 +561,22 @@ namespace MiniGames.AMCARC04SFI01
         public override void Update()
         {
             base.Update();
-            const float a = -0.03559634f;
-            if (_LegDX.transform.localPosition.y > a)
+            const float legRestY = -0.03559634f;
+            if (_LegDX.transform.localPosition.y > legRestY)
             {
                 _LegDX.transform.Translate(0, -12 * Time.deltaTime, 0);
             }
             else
             {
-                _LegDX.transform.localPosition = new Vector3(_LegDX.transform.localPosition.x, a, _LegDX.transform.localPosition.z);
+                _LegDX.transform.localPosition = new Vector3(_LegDX.transform.localPosition.x, legRestY, _LegDX.transform.localPosition.z);
             }
-            if (_LegSX.transform.localPosition.y > a)
+            if (_LegSX.transform.localPosition.y > legRestY)
             {
                 _LegSX.transform.Translate(0, -12 * Time.deltaTime, 0);
             }
             else
             {
-                _LegSX.transform.localPosition = new Vector3(_LegSX.transform.localPosition.x, a, _LegSX.transform.localPosition.z);
+                _LegSX.transform.localPosition = new Vector3(_LegSX.transform.localPosition.x, legRestY, _LegSX.transform.localPosition.z);
             }
         }
 

@@ -40,15 +40,15 @@ namespace MiniGames.AMCARC08SFI01
 				if (_opened == true)
 				{
 
-					if(!AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild(_parent.og24.logic.Def.ID))
+					if(!AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild(_parent.velenoIO.logic.Def.ID))
 					{
-						MiniGamesUtils.AutomationClickOnViewElementAction(_parent.og24, 0);
+						MiniGamesUtils.AutomationClickOnViewElementAction(_parent.velenoIO, 0);
 					}
 					else
 					{
-						if(!AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild(_parent.og17.logic.Def.ID))
+						if(!AdventureLogicUtils.Self.currentCharacterElement.inventory.HasChild(_parent.antidotoIO.logic.Def.ID))
 						{
-							MiniGamesUtils.AutomationClickOnViewElementAction(_parent.og17, 0);
+							MiniGamesUtils.AutomationClickOnViewElementAction(_parent.antidotoIO, 0);
 						}
 						else
 						{

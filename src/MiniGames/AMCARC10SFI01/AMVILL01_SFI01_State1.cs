@@ -184,10 +184,10 @@ namespace MiniGames.AMCARC10SFI01
 					_cadavereOsservato_7 == true
 					)
 				{		
-					GameObject Escuzione = GameObject.Find("OrecchioGrande");
+					GameObject orecchioGrande = GameObject.Find("OrecchioGrande");
 					
-					Escuzione.animation.Play();
-					Escuzione.renderer.enabled = true;
+					orecchioGrande.animation.Play();
+					orecchioGrande.renderer.enabled = true;
 					
 					_parent.Talk("1422", "1422", null);
 					

@@ -85,10 +85,10 @@ namespace PelveTec.AdventureEngine.UIs.PC {
 			int idInt = -1;
 			int.TryParse(textID,out idInt);
 			if(LanguageModes.isTextOn || forceTextOn) {
-				string aaa = idInt > 0 ? ResourcesManager.Self.GetText(LanguageModes.currentDialogueText.GetLangID(), idInt) : ResourcesManager.Self.GetText(LanguageModes.currentDialogueText.GetLangID(), textID); 
-				string tText =aaa;
-				if(!string.IsNullOrEmpty( aaa ) && aaa.ToLower() != AdventureViewNames.EMPTYSENTENCE) {
-					tText = aaa;
+				string localizedText = idInt > 0 ? ResourcesManager.Self.GetText(LanguageModes.currentDialogueText.GetLangID(), idInt) : ResourcesManager.Self.GetText(LanguageModes.currentDialogueText.GetLangID(), textID); 
+				string tText =localizedText;
+				if(!string.IsNullOrEmpty( localizedText ) && localizedText.ToLower() != AdventureViewNames.EMPTYSENTENCE) {
+					tText = localizedText;
 				}
 				else {
 					tText = textID; 
