@@ -44,7 +44,7 @@ public class AMCARC08_SFI01 : InteractiveBackGround
     {
         base.Initialize();
 
-        inventory = AdventureLogicUtils.Self.currentCharacterElement.inventory as AdventureInventoryLogic;
+        inventory = AdventureLogicUtils.Self.currentCharacterElement.inventory;
         inventory.OnItemAdd += SyncSceneWithInventory;
 			SyncSceneWithInventory(null, null);
 

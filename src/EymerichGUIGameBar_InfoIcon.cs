@@ -59,7 +59,7 @@ public class EymerichGUIGameBar_InfoIcon : EymerichGUIGameBar_Button
     public void CreateIcon()
     {
         Texture2D image = ResourcesManager.Self.LoadGUICustomTexture("infoIcon") as Texture2D;
-        icon = EvilGuiImageButton.create(GUIID + ".infoIcon", image, SIZEFIX + 4 - (int)OFFSETX, 0, SIZEFIX, SIZEFIX, SIZEFIX, SIZEFIX, null, EvilGuiComponent.Align.Bottom, EvilGuiComponent.Align.Right);
+        icon = EvilGuiImageButton.create(GUIID + ".infoIcon", image, SIZEFIX + 4 - OFFSETX, 0, SIZEFIX, SIZEFIX, SIZEFIX, SIZEFIX, null, EvilGuiComponent.Align.Bottom, EvilGuiComponent.Align.Right);
         icon.setSkin("EmptyImageButton");
         icon.zorder += 10;
 

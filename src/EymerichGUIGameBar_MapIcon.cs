@@ -73,7 +73,7 @@ public class EymerichGUIGameBar_MapIcon : EymerichGUIGameBar_Button {
     public void CreateMapIcon()
     {
         Texture2D image = ResourcesManager.Self.LoadGUICustomTexture("mapIcon") as Texture2D;
-        icon = EvilGuiImageButton.create(GUIID + ".mapIcon", image, 4 - (int)OFFSETX, 0, SIZEFIX, SIZEFIX, SIZEFIX, SIZEFIX, null, EvilGuiComponent.Align.Bottom, EvilGuiComponent.Align.Right);
+        icon = EvilGuiImageButton.create(GUIID + ".mapIcon", image, 4 - OFFSETX, 0, SIZEFIX, SIZEFIX, SIZEFIX, SIZEFIX, null, EvilGuiComponent.Align.Bottom, EvilGuiComponent.Align.Right);
         icon.setSkin("EmptyImageButton");
         
         SetIconRenderQueue();

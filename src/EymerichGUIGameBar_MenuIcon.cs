@@ -51,7 +51,7 @@ public class EymerichGUIGameBar_MenuIcon : EymerichGUIGameBar_Button
     public void CreateIcon()
     {
         Texture2D image = ResourcesManager.Self.LoadGUICustomTexture("menuIcon") as Texture2D;
-        icon = EvilGuiImageButton.create(GUIID + ".menuIcon", image, (int)OFFSETX + 4, 0, SIZEFIX, SIZEFIX, SIZEFIX, SIZEFIX, null, EvilGuiComponent.Align.Bottom, EvilGuiComponent.Align.Left);
+        icon = EvilGuiImageButton.create(GUIID + ".menuIcon", image, OFFSETX + 4, 0, SIZEFIX, SIZEFIX, SIZEFIX, SIZEFIX, null, EvilGuiComponent.Align.Bottom, EvilGuiComponent.Align.Left);
         icon.setSkin("EmptyImageButton");
 
         SetIconRenderQueue();

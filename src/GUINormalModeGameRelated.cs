@@ -80,19 +80,19 @@ public class EymerichGUIMiniGameBar_BackIcon : EymerichGUIGameBar_Button
 		if (AdventureMainState_Game.isInteractiveNovel)
 			xO = SIZEFIX + 4;
 		icon = EvilGuiImageButton.create(GUIID + ".backIcon", txt, xO - OFFSETX, 0, SIZEFIX, SIZEFIX, SIZEFIX, SIZEFIX, null, EvilGuiComponent.Align.Bottom, EvilGuiComponent.Align.Right);
-		((EvilGuiImageButton)icon).setSkin("EmptyImageButton");
+		icon.setSkin("EmptyImageButton");
 
 	}
 	
 	public void DisableIcon()
 	{
-		((EvilGuiImageButton)icon).deregisterAllDelegates();
+		icon.deregisterAllDelegates();
 
 		var accScript = icon.gameObject.GetComponent<AccessibleSelectableGUIComponent>();
 		if (accScript != null)
 			MonoBehaviour.Destroy(accScript);
 
-		GameObjectUtils.SetColorOfGameObjectRecursive(Color.white/2, ((EvilGuiImageButton)icon).gameObject.transform);
+		GameObjectUtils.SetColorOfGameObjectRecursive(Color.white/2, icon.gameObject.transform);
 		
 	}
 
@@ -101,9 +101,9 @@ public class EymerichGUIMiniGameBar_BackIcon : EymerichGUIGameBar_Button
 		if (icon == null)
 			CreateIcon();
 		
-		((EvilGuiImageButton)icon).registerDelegate("onMouseEnter", hIconOver);
-		((EvilGuiImageButton)icon).registerDelegate("onMouseExit", hIconOut);
-		((EvilGuiImageButton)icon).registerDelegate("onMouseUp", hClickUp);
+		icon.registerDelegate("onMouseEnter", hIconOver);
+		icon.registerDelegate("onMouseExit", hIconOut);
+		icon.registerDelegate("onMouseUp", hClickUp);
 
 		if (!AdventureConfig.AccessibilityToggle)
 		{
@@ -112,7 +112,7 @@ public class EymerichGUIMiniGameBar_BackIcon : EymerichGUIGameBar_Button
 			accScript.OnOk += hIconClick;
 		}
 		
-		GameObjectUtils.SetColorOfGameObjectRecursive(Color.white, ((EvilGuiImageButton)icon).gameObject.transform);
+		GameObjectUtils.SetColorOfGameObjectRecursive(Color.white, icon.gameObject.transform);
 		
 	}
 	
@@ -326,7 +326,7 @@ public class EymerichGUIPointsNotifier : EymerichGUIGameBar_Button
 		else
 			icon = EvilGuiImageButton.create(GUIID + ".croceDivina", txt, 4 - OFFSETX, 0, SIZEFIX, SIZEFIX, SIZEFIX, SIZEFIX * 2, null, EvilGuiComponent.Align.Bottom, EvilGuiComponent.Align.Right);
 		icon.setSkin("EmptyImageButton");
-		((EvilGuiImageButton)icon).imageScript.gameObject.renderer.enabled = false;
+		icon.imageScript.gameObject.renderer.enabled = false;
 		
 		icon.registerDelegate("onMouseEnter", hIconOver);
 		icon.registerDelegate("onMouseExit", hIconOut);
@@ -340,10 +340,10 @@ public class EymerichGUIPointsNotifier : EymerichGUIGameBar_Button
 		}
 
 		
-		((EvilGuiImageButton)icon).imageScript.gameObject.renderer.enabled = true;
-		((EvilGuiImageButton)icon).imageScript.gameObject.renderer.material.shader = shaderCooldown;
-		((EvilGuiImageButton)icon).imageScript.NoHoverEffect = true;
-		((EvilGuiImageButton)icon).NoHoverEffect = true;		
+		icon.imageScript.gameObject.renderer.enabled = true;
+		icon.imageScript.gameObject.renderer.material.shader = shaderCooldown;
+		icon.imageScript.NoHoverEffect = true;
+		icon.NoHoverEffect = true;		
 		GameObject.Find("croceDivina_label").gameObject.renderer.material.SetColor("_Color",Color.black);
 		
 		if (AdventureMainState_Game.IsNotGodHelpDecrementable() == false)
@@ -452,9 +452,9 @@ public class EymerichGUIPointsNotifier : EymerichGUIGameBar_Button
 		if(cdC <= AdventureMainState_Game.COOLDOWNMAX)
 		{
 			_sbrilluccicoCoolDown = true;
-			if(((EvilGuiImageButton)icon).imageScript.gameObject.renderer.material.shader != shaderCooldown )
+			if(icon.imageScript.gameObject.renderer.material.shader != shaderCooldown )
 			{
-				((EvilGuiImageButton)icon).imageScript.gameObject.renderer.material.shader = shaderCooldown;
+				icon.imageScript.gameObject.renderer.material.shader = shaderCooldown;
 			}
 		}
 		else
@@ -465,7 +465,7 @@ public class EymerichGUIPointsNotifier : EymerichGUIGameBar_Button
 			}
 			_sbrilluccicoCoolDown = false;
 		}
-		((EvilGuiImageButton)icon).imageScript.gameObject.renderer.material.SetFloat("_CoolDown", cd);
+		icon.imageScript.gameObject.renderer.material.SetFloat("_CoolDown", cd);
 	}
 	
 	
@@ -566,9 +566,9 @@ public class EymerichGUIPointsNotifier : EymerichGUIGameBar_Button
 			{
 				if(icon!=null)
 				{
-					if(!((EvilGuiImageButton)icon).imageScript.gameObject.renderer.enabled)
-						((EvilGuiImageButton)icon).imageScript.gameObject.renderer.enabled = true;
-					((EvilGuiImageButton)icon).imageScript.setColor(new Color(1, 1, 1, val));				
+					if(!icon.imageScript.gameObject.renderer.enabled)
+						icon.imageScript.gameObject.renderer.enabled = true;
+					icon.imageScript.setColor(new Color(1, 1, 1, val));				
 				}
 			}).setOnEasingComplete(() => 
 			{
@@ -588,8 +588,8 @@ public class EymerichGUIPointsNotifier : EymerichGUIGameBar_Button
 		{
 			if(icon!=null)
 			{
-				if(!((EvilGuiImageButton)icon).imageScript.gameObject.renderer.enabled)
-					((EvilGuiImageButton)icon).imageScript.gameObject.renderer.enabled = true;
+				if(!icon.imageScript.gameObject.renderer.enabled)
+					icon.imageScript.gameObject.renderer.enabled = true;
 				
 				icon.y = (int)val;
 			}
@@ -612,14 +612,14 @@ public class EymerichGUIPointsNotifier : EymerichGUIGameBar_Button
 			Easing.easeFloat(1, 0, 1, EasingType.InCubic).setOnEasingProgressFloat((Easing es, float val) =>
 			{
 				if (icon != null)
-					((EvilGuiImageButton)icon).imageScript.setColor (new Color (1, 1, 1, val));
+					icon.imageScript.setColor (new Color (1, 1, 1, val));
 			}).setOnEasingComplete(() => 
 			{
 				if (icon == null)
 					return;
 				icon.y = 0;
-				if (((EvilGuiImageButton)icon).imageScript.gameObject.renderer.enabled)
-					((EvilGuiImageButton)icon).imageScript.gameObject.renderer.enabled = false;
+				if (icon.imageScript.gameObject.renderer.enabled)
+					icon.imageScript.gameObject.renderer.enabled = false;
 			});
 			
 			Easing.easeFloat(icon.y, 0, 0.2f, EasingType.InCubic).setOnEasingProgressFloat((Easing es, float val) => 

@@ -123,7 +123,7 @@ namespace PelveTec.AdventureEngine{
 			}
 
 			Type type = ResourcesManager.Self.GetTypeOfMyAssembly(adventureCommandLogicType);
-			AdventureCommandLogic newCommand = AdventureCommandLogic.CreateCommand(type,adventureCommandLogicType) as AdventureCommandLogic;
+			AdventureCommandLogic newCommand = AdventureCommandLogic.CreateCommand(type,adventureCommandLogicType);
 			newCommand.variables.SetString("SourceID",parent.Def.ID);
 			newCommand.variables.SetString("Args",args);
 
@@ -142,7 +142,7 @@ namespace PelveTec.AdventureEngine{
 		
 		public AdventureCommandLogic AddCommandCloning(AdventureCommandLogic otherCommandLogic){
 			StopAllCommands();
-			AdventureCommandLogic newCommand = AdventureCommandLogic.CreateCommand(otherCommandLogic.GetType(),otherCommandLogic.Def.ID + "_Clone") as AdventureCommandLogic;
+			AdventureCommandLogic newCommand = AdventureCommandLogic.CreateCommand(otherCommandLogic.GetType(),otherCommandLogic.Def.ID + "_Clone");
 			newCommand.SetVariableGroupLogicFromOtherVariableGroupDef(otherCommandLogic.elementDef.variables);
 			AddChild(newCommand);
 			return newCommand;

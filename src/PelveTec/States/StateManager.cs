@@ -47,7 +47,7 @@ namespace PelveTec.States
 				OnStateChange();
 			}
 			
-			return _currentState as IState;
+			return _currentState;
 		}
 		
 		public IState Change(Type type)

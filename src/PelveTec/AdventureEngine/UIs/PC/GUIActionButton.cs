@@ -60,7 +60,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
 			string actionTextureName = GUIActionButton.GetTextureNameOfAction(logicAction);
 			this._offTexture = ResourcesManager.Self.LoadGUIActionTexture(actionTextureName + "Off") as Texture2D;
 			this._onTexture = ResourcesManager.Self.LoadGUIActionTexture(actionTextureName + "On") as Texture2D;
-			this._imageButton = (EvilGuiImageButton)EvilGuiImageButton.create(this.GUIID + ".ActionButton_" + logicAction.actionID, this._offTexture, (int)normalizedAngle.x, (int)normalizedAngle.y, 100, 100, 100, 100, this.parentGUI.container, EvilGuiComponent.Align.Middle, EvilGuiComponent.Align.Middle);
+			this._imageButton = EvilGuiImageButton.create(this.GUIID + ".ActionButton_" + logicAction.actionID, this._offTexture, (int)normalizedAngle.x, (int)normalizedAngle.y, 100, 100, 100, 100, this.parentGUI.container, EvilGuiComponent.Align.Middle, EvilGuiComponent.Align.Middle);
 			this._imageButton.setSkin("EmptyImageButton");
 			Easing.easeFloat(normalizedAngle.x, this.positionDest.x, 0.25f, EasingType.InOutCubic).setOnEasingProgressFloat(delegate (Easing easing, float val)
 			{

@@ -73,7 +73,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
 
 			int buttonSize = 64 * 4;
 			_position = new Vector2(normalizedMousePosition.x, Screen.height - normalizedMousePosition.y);
-			this.container = (EvilGuiPanel)EvilGuiPanel.create(GUIID + ".Panel", (int)_position.x - buttonSize / 2, (int)_position.y - buttonSize / 2, buttonSize, buttonSize, null, EvilGuiComponent.Align.Top, EvilGuiComponent.Align.Left);
+			this.container = EvilGuiPanel.create(GUIID + ".Panel", (int)_position.x - buttonSize / 2, (int)_position.y - buttonSize / 2, buttonSize, buttonSize, null, EvilGuiComponent.Align.Top, EvilGuiComponent.Align.Left);
 			this.container.setSkin("EmptyContainer");
 
 			string idCharacterElement = AdventureLogicUtils.Self.currentCharacterElement.Def.ID;

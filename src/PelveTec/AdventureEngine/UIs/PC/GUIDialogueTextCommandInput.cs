@@ -58,16 +58,16 @@ namespace PelveTec.AdventureEngine.UIs.PC
 				_inputText = null;
 				_suggestText = null;
 			}
-			this._container = (EvilGuiPanel)EvilGuiPanel.create(GUIID + ".CommandInputBlackpanelDown", -64, Screen.height - 192, Screen.width + 128, 80, null, EvilGuiComponent.Align.Top, EvilGuiComponent.Align.Left);
+			this._container = EvilGuiPanel.create(GUIID + ".CommandInputBlackpanelDown", -64, Screen.height - 192, Screen.width + 128, 80, null, EvilGuiComponent.Align.Top, EvilGuiComponent.Align.Left);
 			this._container.setSkin("AnswerButton");
 			Vector3 scaleRotationHack = this._container.gameObject.transform.localScale;
 			scaleRotationHack.z = -scaleRotationHack.z;
 			this._container.gameObject.transform.localScale = scaleRotationHack;
-			this._inputText = (EvilGuiText)EvilGuiText.create(GUIID + ".CommandInputText", this._startString, AspectRatioScript.offsetX + 70, 80, Screen.width - 128, 32, this._container, EvilGuiComponent.Align.Middle, EvilGuiComponent.Align.Left);
+			this._inputText = EvilGuiText.create(GUIID + ".CommandInputText", this._startString, AspectRatioScript.offsetX + 70, 80, Screen.width - 128, 32, this._container, EvilGuiComponent.Align.Middle, EvilGuiComponent.Align.Left);
 			this._inputText.setSkin("InputText");
 			this._updater = this._inputText.gameObject.AddComponent<UpdaterScript>();
 			this._updater.OnUpdate += new UpdaterScript.UpdaterScriptEvent(this.Update);
-			this._suggestText = (EvilGuiLabel)EvilGuiLabel.create(GUIID + ".CommandSuggestedText", string.Empty, 0, -4, this._inputText.cursorScript, EvilGuiComponent.Align.Middle, EvilGuiComponent.Align.Left);
+			this._suggestText = EvilGuiLabel.create(GUIID + ".CommandSuggestedText", string.Empty, 0, -4, this._inputText.cursorScript, EvilGuiComponent.Align.Middle, EvilGuiComponent.Align.Left);
 			this._suggestText.setSkin("InputTextSuggestion");
 
 

@@ -37,7 +37,7 @@ namespace PelveTec.AdventureEngine.ViewModes.Default.View
 			if(sourceElementView==null) return;
 			if(sourceElementView.gameObject==null) return;
 				
-			SkeletalAnimationManager sam = sourceElementView.gameObject.GetComponent<SkeletalAnimationManager>() as SkeletalAnimationManager;
+			SkeletalAnimationManager sam = sourceElementView.gameObject.GetComponent<SkeletalAnimationManager>();
 			if(sam==null) return; // il preset di animazioni vuoto !
 			
 			_animated = true;
