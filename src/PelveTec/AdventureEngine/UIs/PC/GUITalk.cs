@@ -86,7 +86,7 @@ namespace PelveTec.AdventureEngine.UIs.PC {
 			int.TryParse(textID,out idInt);
 			if(LanguageModes.isTextOn || forceTextOn) {
 				string localizedText = idInt > 0 ? ResourcesManager.Self.GetText(LanguageModes.currentDialogueText.GetLangID(), idInt) : ResourcesManager.Self.GetText(LanguageModes.currentDialogueText.GetLangID(), textID); 
-				string tText =localizedText;
+				string tText;
 				if(!string.IsNullOrEmpty( localizedText ) && localizedText.ToLower() != AdventureViewNames.EMPTYSENTENCE) {
 					tText = localizedText;
 				}

@@ -254,17 +254,15 @@ namespace PelveTec.AdventureEngine.UIs.PC
             AdventureAccessibility.PlayChar(_inputText.text);
 
             _hidden = false;
-            int yfrom = Screen.height - 192;
-            int toy = yfrom;
-			toy =128;
-            Easing.easeFloat(Screen.height + 256, toy, 0.75f, EasingType.OutElasticTiny).setOnEasingProgressFloat(
+            int targetY = 128;
+            Easing.easeFloat(Screen.height + 256, targetY, 0.75f, EasingType.OutElasticTiny).setOnEasingProgressFloat(
                 delegate(Easing es, float val)
                 {
                     if (_container != null)
                         _container.y = (int)val;
                 }).setOnEasingComplete(delegate()
                 {
-                    _container.y = toy;
+                    _container.y = targetY;
                 });
 
             _inputText.registerDelegate ("onPressEnter", hPressEnter);
