@@ -108,13 +108,13 @@ public class MobileGesturesListener : MonoBehaviour {
         switch (gestureState) {
 		case GESTURE_STATE.NONE:
             if (Input.GetMouseButton (0)) {
-				if (position.y < 64) {
+				if (position.y < BORDERSPAN) {
 					swipeState = SWIPE_DIRECTIONS.TOPBOTTOM;
 					gestureState = GESTURE_STATE.SWIPEFROMBORDER;
 				} else if (position.y > Screen.height - BORDERSPAN) {
 					swipeState = SWIPE_DIRECTIONS.BOTTOMTOP;
 					gestureState = GESTURE_STATE.SWIPEFROMBORDER;
-				} else if (position.x < 64) {
+				} else if (position.x < BORDERSPAN) {
 					swipeState = SWIPE_DIRECTIONS.LEFTRIGHT;
 					gestureState = GESTURE_STATE.SWIPEFROMBORDER;
 				} else if (position.x > Screen.width - BORDERSPAN) {
@@ -132,7 +132,7 @@ public class MobileGesturesListener : MonoBehaviour {
                 switch (swipeState)
                 {
 				case SWIPE_DIRECTIONS.TOPBOTTOM:
-					if (position.y > 64 + SWIPESPAN) {
+					if (position.y > BORDERSPAN + SWIPESPAN) {
 						
 						if (OnSwipeFromTopBorder != null) {
 							OnSwipeFromTopBorder();				
@@ -150,7 +150,7 @@ public class MobileGesturesListener : MonoBehaviour {
                     break;
 				
 				case SWIPE_DIRECTIONS.LEFTRIGHT:
-					if (position.x > 64 + SWIPESPAN) {
+					if (position.x > BORDERSPAN + SWIPESPAN) {
 						if (OnSwipeFromLeftBorder != null) {
 							OnSwipeFromLeftBorder();
 						}						

@@ -76,9 +76,9 @@ public class PageFlipBaseScript : MonoBehaviour
 		points = new VerletPoint[ROWS * COLS];
 		sticks = new VerletStick[ROWS * 46];
 		int st = 0;
-		for (int y = 0; y < 24; y++)
+		for (int y = 0; y < ROWS; y++)
 		{
-			for (int x = 0; x < 24; x++)
+			for (int x = 0; x < COLS; x++)
 			{
 				points[y * ROWS + x] = new VerletPoint(240f - (y - COLS) * -pageWidth, 120f - ((x - COLS) + 1) * -pageHeight, 0f);
 				if (x > 0)

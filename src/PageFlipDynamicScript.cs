@@ -212,7 +212,7 @@ public class PageFlipDynamicScript : PageFlipBaseScript
 			for (int x = 0; x < COLS; x++)
 			{
 				float off = Mathf.Cos((x + 2) / 3f) * 2;
-				points[(y*24) + x].SetPosition(spread + off, ((float)x * (float)pageHeight * 1.0f) - yHeight+3, -calc - off*3);
+				points[(y*ROWS) + x].SetPosition(spread + off, ((float)x * (float)pageHeight * 1.0f) - yHeight+3, -calc - off*3);
 			}
 			points[y].SetPosition(0f, -yHeight + y * pageHeight, 0f);
 		}

@@ -91,8 +91,8 @@ public class PageFlipFixedScript : PageFlipBaseScript
 
 
 			points[y].SetPosition(0f, -yHeight + y * pageHeight, 0f);
-			points[y * 24].SetPosition(spread, -yHeight, -calc);
-			points[(y + 1) * 24 - 1].SetPosition(spread, yHeight, -calc);
+			points[y * ROWS].SetPosition(spread, -yHeight, -calc);
+			points[(y + 1) * ROWS - 1].SetPosition(spread, yHeight, -calc);
 		}
 		float off = Mathf.Cos(45f + pageAngle / 45f) * 200f;
 		int apl = lastVertex;
@@ -115,7 +115,7 @@ public class PageFlipFixedScript : PageFlipBaseScript
 			{
 				float off = Mathf.Cos((x + 2) / 3f) * 2;
 				float oo = Mathf.Cos((float)y / 5.0f) * (float) Side;
-				points[(y * 24) + x].SetPosition(spread + off, ((float)x * (float)pageHeight * 1.0f) - yHeight + 3, -calc + oo*16);
+				points[(y * ROWS) + x].SetPosition(spread + off, ((float)x * (float)pageHeight * 1.0f) - yHeight + 3, -calc + oo*16);
 			}
 			points[y].SetPosition(0f, -yHeight + y * pageHeight, 0f);
 		}

@@ -80,7 +80,7 @@ namespace PelveTec.AdventureEngine
 			ScriptManager.Locator.AddExternalLocator(new ScriptApplicationManagerLocator());
 			ApplicationManager.current.Run(new ScriptManager(ResourcesManager.Self.GetXMLScriptAliasFilePath()));
 			Adventure.current.Run();
-			if (index != -2) Adventure.current.Load(index); else Adventure.current.LoadLast();
+			if (index != ResourcesManager.SAVESYSTEM_LASTSAVE_SLOT) Adventure.current.Load(index); else Adventure.current.LoadLast();
 			
 			AdventureServicesLocator.viewImplementation = ViewImplementations.DEFAULT;
 			Adventure.current.CreateViewFromLogic();

@@ -62,7 +62,7 @@ namespace PelveTec.AdventureEngine.UIs.PC
 				extraX = 6;
 			}
 			
-			Vector3 pos = new Vector3(_iconSize / 2 + (index * (78)) + extraX, py);
+			Vector3 pos = new Vector3(_iconSize / 2 + (index * GUIInventory.ITEMSPACE) + extraX, py);
 			_originalPosition = pos;
 			_imageButton = EvilGuiImageButton.create(GUIID + "." + logicItem.Def.ID + "_" + index, texture, (int)pos.x, (int)pos.y, _iconSize, _iconSize, _iconSize, _iconSize, parentGUI.itemcontainer, EvilGuiComponent.Align.Top, EvilGuiComponent.Align.Left);
 			_imageButton.setSkin("InventoryItem");			
