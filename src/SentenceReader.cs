@@ -38,8 +38,8 @@ public class SentenceReader : MonoBehaviour
 	/// </summary>
 	private int _currentSubAudio;
 	/// <summary>
-	/// Countdown in seconds for the current element, taken from its len when Update advances to it;
-	/// it only matters while the clip is null.
+	/// Countdown in seconds for the current element, taken from its len when playback starts on it
+	/// or Update advances to it; it only matters while the clip is null.
 	/// </summary>
 	private float timeLen;
 	/// <summary>
@@ -125,8 +125,8 @@ public class SentenceReader : MonoBehaviour
 			}
 			if (sentenceElements.Count > 0)
 			{
-				// Setting the flag hands control to Update. A null first clip is not played, so
-				// the source is idle and Update moves on at the next frame.
+				// Setting the flag hands control to Update. A null first clip is not played, and
+				// its zero countdown lets Update move on at the next frame.
 				_playSentence = true;
 				_currentSubAudio = 0;
 				
@@ -647,9 +647,9 @@ public class SentenceReader : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Stops the source and empties the queue but leaves the playing flag set. On the next Update
-	/// the index passes the empty queue's count and the flag drops. If no AudioSource exists, one
-	/// is added so later calls have a source to use.
+	/// Stops the source and empties the queue but leaves the playing flag set. When Update next
+	/// advances, after any pause countdown, the index passes the empty queue's count and the flag
+	/// drops. If no AudioSource exists, one is added so later calls have a source to use.
 	/// </summary>
 	public void Stop()
 	{

@@ -320,9 +320,9 @@ namespace PelveTec.Variables
 
         /// <summary>
         /// Float variables parse their definition text and String variables take it as is; any
-        /// other type leaves the value unchanged. A non-numeric Float value makes float.Parse
-        /// throw. The highest and lowest reached values are not reset, and the change event fires
-        /// when the value differs.
+        /// other type leaves the value unchanged. A non-numeric Float value makes
+        /// ScriptUtils.float_Parse throw. The highest and lowest reached values are not reset, and
+        /// the change event fires when the value differs.
         /// </summary>
         public void RevertToDef()
         {
@@ -693,7 +693,8 @@ namespace PelveTec.Variables
         }
 
         /// <summary>
-        /// Each parsed value goes through float.Parse, and unknown names are created as variables.
+        /// Each parsed value goes through ScriptUtils.float_Parse, and unknown names are created as
+        /// variables.
         /// </summary>
         public void Unserialize(string str)
         {
