@@ -41,5 +41,11 @@ public class SaveLoadTests : Play
 		Assert.NotNull(Element("ITEM_Door_AMCARC05").actions.GetActionByID("GO"));
 		Assert.NotNull(Element("CHARACTER_Guardia").actions.GetActionByID("TALK"));
 		Assert.Equal("DIALOGUE_GuardiaWatchword", Element("CHARACTER_Guardia").variables.GetString("DialogueID"));
+
+		// an empty slot leaves the running game and its mode as they are
+		AdventureMainState_Game.mode = AdventureMainState_Game.MODES.INTERACTIVE_NOVEL;
+		Adventure.current.Load(5);
+		Assert.Equal("IN_INVENTORY", Element("ITEM_AMCARC01_Chiave").CurrentStateID);
+		Assert.True(AdventureMainState_Game.isInteractiveNovel);
 	}
 }

@@ -224,6 +224,16 @@ namespace PelveTec.AdventureEngine
 		
 		public void Load(int slotIndex)
 		{
+			string s = PlayerPrefs.GetString(
+				ResourcesManager.SAVESYSTEMKEYS_SLOTNAME+slotIndex,
+				string.Empty
+			);
+				
+			if(string.IsNullOrEmpty(s))
+			{
+				Debug.LogError("Slot " + slotIndex + " IS EMPTY!!");
+				return;
+			}
 			if(logic != null)
 				logic.Destroy();
 			logic = null;
@@ -238,16 +248,6 @@ namespace PelveTec.AdventureEngine
 			else
 			{
 				AdventureMainState_Game.mode = AdventureMainState_Game.MODES.DEFAULT;
-			}
-			string s = PlayerPrefs.GetString(
-				ResourcesManager.SAVESYSTEMKEYS_SLOTNAME+slotIndex,
-				string.Empty
-			);
-				
-			if(string.IsNullOrEmpty(s))
-			{
-				Debug.LogError("Slot " + slotIndex + " IS EMPTY!!");
-				return;
 			}
 				
 			this.def.rootElement = new XMLLoader().LoadFromString<AdventureElementHeaderDef>(s);
