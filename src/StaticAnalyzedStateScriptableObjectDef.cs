@@ -64,6 +64,7 @@ public class StaticAnalyzedStateScriptableObjectDef {
 
 	public void AnalyzeMe() {
 		
+        linksToOtherStates = new List<ScriptConditionToState>();
 		foreach(StateScriptableObjectStateDef stateDef in parentObjectDef.States) {
 			AnalyzeState(stateDef);
 		}
@@ -73,9 +74,6 @@ public class StaticAnalyzedStateScriptableObjectDef {
 	public void AnalyzeState(StateScriptableObjectStateDef stateDef) {
 		
 		currentStateDef = stateDef;
-        // The list is replaced for every state, so after AnalyzeMe it holds only the links found
-        // in the last state analysed.
-        linksToOtherStates = new List<ScriptConditionToState>();
 
 		if(stateDef.Script != null) {
 			foreach(ScriptConditionDef conditionDef in stateDef.Script.Conditions) {

@@ -95,6 +95,12 @@ public class ScriptEngineTests : Play
 		ActionEnds("ITEM_AMCARC01_Quadro", "ACTION_OBSERVE_END");
 		next = analyzer.GetNextAction(analyzer.GetListOfConditionsToNextStates());
 		Assert.DoesNotContain(next, link => link.sourceObject.ID == "ITEM_AMCARC01_Quadro");
+
+		// an element analysed whole keeps the links of every state
+		StaticAnalyzedStateScriptableObjectDef quadro = Element("ITEM_AMCARC01_Quadro").Def.StaticAnalysis;
+		Element("ITEM_AMCARC01_Quadro").Def.ByID["SEEN"].Script.Conditions.Add(new ScriptConditionDef { Expression = "X", OnTrue = "THIS_LOGIC.ChangeState(WALL)" });
+		quadro.AnalyzeMe();
+		Assert.Equal(new[] { "WALL", "SEEN" }, quadro.linksToOtherStates.Select(link => link.sourceState.ID));
 	}
 
 	[Fact]

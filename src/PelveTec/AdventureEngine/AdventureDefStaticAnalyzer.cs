@@ -64,9 +64,7 @@ namespace PelveTec.AdventureEngine
 					}
 					try
 					{
-						// AnalyzeState keeps only the links of the state it analysed last.
 						analysis.AnalyzeState(stateDef);
-						_linksToStates.AddRange(analysis.linksToOtherStates);
 						foreach (ScriptConditionDef conditionDef in stateDef.Script.Conditions)
 						{
 							ScanCondition(elementDef, stateDef, conditionDef, conditionDef, counted);
@@ -77,6 +75,7 @@ namespace PelveTec.AdventureEngine
 						ScriptManager.Error("static analysis of " + elementDef.ID + ">" + stateDef.ID + ": " + e.Message);
 					}
 				}
+				_linksToStates.AddRange(analysis.linksToOtherStates);
 			}
 		}
 
