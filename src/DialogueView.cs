@@ -98,10 +98,10 @@ public class DialogueView : MonoBehaviour
             if (_loadScene)
             {
                 DontDestroyOnLoad(gameObject);
-                Application.LoadLevel(dialogue.scene);
+                PelveTec.AdventureEngine.UnityLevelLoader.Self.Load(dialogue.scene, delegate(string level) { UpdateDialogueViewItems(); });
             }
-
-            UpdateDialogueViewItems();
+            else
+                UpdateDialogueViewItems();
            
         }
 
