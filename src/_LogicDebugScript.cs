@@ -14,6 +14,7 @@ public class _LogicDebugScript : MonoBehaviour
     void Start()
     {
         style.fontSize = 10;
+        _rect = new Rect(0, 0, Screen.width, Screen.height);
     }
 
     // Update is called once per frame
@@ -23,9 +24,9 @@ public class _LogicDebugScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Sized once at construction from the screen, so a later resize leaves it unchanged.
+    /// Sized once at Start from the screen, so a later resize leaves it unchanged.
     /// </summary>
-    Rect _rect = new Rect(0, 0, Screen.width, Screen.height);
+    Rect _rect;
 
     void OnGUI()
     {
