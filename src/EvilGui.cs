@@ -91,11 +91,7 @@ public class EvilGui : MonoBehaviour {
 		comp.gameObject.layer = guiLayerID;
 		comp.guiCamera = guiCamera;
 		attach(comp);
-		try {
-			components.Add (comp.name, comp);
-		} catch {
-			Console.debug (comp.name + " already exists");
-		}
+		components[comp.guiID + "." + comp.name] = comp;
 	}
 	
 	public void attach(EvilGuiComponent comp) {
@@ -123,7 +119,7 @@ public class EvilGui : MonoBehaviour {
 						if(_cmp != null) {
 							lst.RemoveAt(0);
 							if(_cmp.name != null) {
-								components.Remove(_cmp.name);
+								components.Remove(_cmp.guiID + "." + _cmp.name);
 								if(scannable!=null && scannable.ContainsKey(scanKey(_cmp)))
 									scannable.Remove(scanKey(_cmp));
 							}
@@ -163,7 +159,7 @@ public class EvilGui : MonoBehaviour {
 		cmplist.Remove(_cmp);
 		if(_cmp != null) {
 			GameObject.Destroy(_cmp.gameObject);
-			components.Remove(_cmp.name);
+			components.Remove(_cmp.guiID + "." + _cmp.name);
 			if(scannable!=null && scannable.ContainsKey(scanKey(_cmp)))
 				scannable.Remove(scanKey(_cmp));
 		}
@@ -230,7 +226,7 @@ public class EvilGui : MonoBehaviour {
 					foreach(KeyValuePair<string,EvilGuiComponent> item in components) {
 						if(hoverComponent == null || item.Value == null)
 							continue;
-						if(item.Value.name != hoverComponent.name && item.Value.focused()) {
+						if(item.Value != hoverComponent && item.Value.focused()) {
 							item.Value.unfocus(item.Value);
 						}
 					}

@@ -41,8 +41,8 @@ public class EvilGuiButton : EvilGuiComponent
 		gui.horizontalAlign = horizontalAlign;
 		
 			
-		gui.panelScript = EvilGui.instance ().getComponent (gui.name + "_frame") as EvilGuiPanel;
-		gui.labelScript = EvilGui.instance ().getComponent (gui.name + "_label") as EvilGuiLabel;
+		gui.panelScript = EvilGui.instance ().getComponent (gui.guiID + "." + gui.name + "_frame") as EvilGuiPanel;
+		gui.labelScript = EvilGui.instance ().getComponent (gui.guiID + "." + gui.name + "_label") as EvilGuiLabel;
 		gui.setSkin ("Button");
 		gui.panelScript.gatherClicks = false;
 		gui.masterComponent = gui.panelScript;

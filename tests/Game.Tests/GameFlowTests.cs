@@ -51,7 +51,7 @@ public class GameFlowTests : Play
 	// Clicks the middle of a GUI piece.
 	static void ClickGui(string name)
 	{
-		EvilGuiComponent piece = EvilGui.instance().getComponent(name);
+		EvilGuiComponent piece = Gui(name);
 		Click(piece.rx + piece.w / 2, piece.ry + piece.h / 2);
 	}
 
@@ -93,7 +93,7 @@ public class GameFlowTests : Play
 		ClickAt(GameObject.Find("GameModePlayPlaceHolder"));
 		Seconds(2);
 		Assert.IsType<AdventureMainState_GameIntro>(adventure.StateManager.Current);
-		Assert.NotNull(EvilGui.instance().getComponent("Title03"));
+		Assert.NotNull(Gui("Title03"));
 
 		Seconds(6);
 		Assert.Equal("AMCARC01", Application.loadedLevelName);
@@ -164,11 +164,11 @@ public class GameFlowTests : Play
 		Seconds(3);
 		Assert.Equal("DEMO_END", CharacterPlace);
 		Assert.Equal("DEMO_END", Application.loadedLevelName);
-		Assert.StartsWith("The demo ends here.", ((EvilGuiLabel)EvilGui.instance().getComponent("DEMO_ENDTalkMainLabel0")).text);
+		Assert.StartsWith("The demo ends here.", ((EvilGuiLabel)Gui("DEMO_ENDTalkMainLabel0")).text);
 		Click(500, 300);
 		Seconds(5);
 		Assert.Equal("DEMO_END", CharacterPlace);
-		Assert.Null(EvilGui.instance().getComponent("DEMO_ENDTalkMainLabel0"));
+		Assert.Null(Gui("DEMO_ENDTalkMainLabel0"));
 
 		Keys(KeyCode.Escape);
 		ClickGui("GUIPauseContainerButton" + ResourcesManager.Self.GetText("eng", "MENU_Exit"));

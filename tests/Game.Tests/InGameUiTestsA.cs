@@ -43,11 +43,6 @@ public class InGameUiTestsA : Play
 		Click(p.x, p.y);
 	}
 
-	static EvilGuiComponent Gui(string name)
-	{
-		return EvilGui.instance().components.ContainsKey(name) ? EvilGui.instance().components[name] : null;
-	}
-
 	static void ClickGui(string name)
 	{
 		EvilGuiComponent c = Gui(name);
@@ -163,6 +158,9 @@ public class InGameUiTestsA : Play
 		Func<string, int> live = name => UnityEngine.Object.FindObjectsOfType(typeof(EvilGuiComponent)).Count(c => ((EvilGuiComponent)c).name == name);
 		Assert.Equal(1, live("Panel"));
 		Assert.Equal(1, live("ActionButton_GO"));
+		// the GUI's table holds the new ring's pieces, named as the old ring's
+		Assert.Contains(EvilGui.instance().components.Values, c => c.name == "Panel");
+		Assert.Contains(EvilGui.instance().components.Values, c => c.name == "ActionButton_GO");
 	}
 
 	[Fact]
@@ -313,6 +311,11 @@ public class InGameUiTestsA : Play
 			Assert.Equal(round[1], GUITalk.current._textLabels[0].text);
 			WaitFor<AdventureView_Default_State_Navigation>(4);
 		}
+
+		// the fifth of five answers stands on the screen too
+		GUIAnswer fifth = GUIAnswer.Create("FiveAnswers", 4, 5, "fifth", null);
+		Seconds(0.5f);
+		Assert.InRange(fifth.button.y + fifth.button.h, 0, Screen.height);
 	}
 
 	static void Command(string text)

@@ -17,7 +17,7 @@ public class InGameUiTestsB : Play
 {
 	static void ClickOn(string name)
 	{
-		EvilGuiComponent c = EvilGui.instance().getComponent(name);
+		EvilGuiComponent c = Gui(name);
 		Click(c.rx + c.w / 2, c.ry + c.h / 2);
 		Frames(1);
 	}
@@ -48,7 +48,7 @@ public class InGameUiTestsB : Play
 		Assert.DoesNotContain("help", ConsoleText);
 		Keys(KeyCode.UpArrow);
 		Keys(KeyCode.UpArrow);
-		Assert.Equal("bogus", ((EvilGuiText)EvilGui.instance().getComponent("CommandLine")).text);
+		Assert.Equal("bogus", ((EvilGuiText)Gui("CommandLine")).text);
 		Assert.IsType<AdventureView_Default_State_Pause>(ViewState);
 	}
 
@@ -152,7 +152,7 @@ public class InGameUiTestsB : Play
 		Vector3 cell = Camera.main.WorldToScreenPoint(GameObject.Find("_ViewOf_btAMCARC01").transform.position);
 		EnginePlayer.MoveMouse(cell.x, cell.y);
 		Frames(2);
-		Assert.Equal("Cell", ((EvilGuiLabel)EvilGui.instance().getComponent("SELECTEDLABEL")).text);
+		Assert.Equal("Cell", ((EvilGuiLabel)Gui("SELECTEDLABEL")).text);
 		Assert.Contains("[audio] 1348", Printed(() => { Click(cell.x, cell.y); Seconds(3); }));
 		Assert.Equal(0f, typeof(FadeScript).GetField("_alpha", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(FadeScript.Self));
 		Assert.Equal("SCENE_AMCARC01", Scene);
@@ -198,7 +198,7 @@ public class InGameUiTestsB : Play
 		Assert.Equal(0, EymerichGUISubGoalNotifier.N_NOTIFY);
 		Assert.DoesNotContain("[audio] subgoal_01", Printed(() => { Click(500, 400); Frames(10); }));
 		Assert.Contains("[audio] subgoal_01", Printed(() => { Element("SUBGOAL_01").ChangeState("ON"); Frames(5); }));
-		Assert.Equal("1", ((EvilGuiLabel)EvilGui.instance().getComponent("infoIconNotifyLabel")).text);
+		Assert.Equal("1", ((EvilGuiLabel)Gui("infoIconNotifyLabel")).text);
 	}
 
 	// Each god's help (the cross of the game bar) costs one of the full version's ten and waits out

@@ -175,10 +175,10 @@ public class MenuTests : MenuPlay
 		ClickOn("Back");
 		ClickOn("Tutorial");
 		Assert.IsType<MainMenuState_TutorialV4>(MainMenu.instance.currentState);
-		Assert.NotNull(EvilGui.instance().getComponent("tutorial"));
+		Assert.NotNull(Gui("tutorial"));
 		Click(10, 10);
 		Assert.IsType<MainMenuState_OptionsV4>(MainMenu.instance.currentState);
-		Assert.Null(EvilGui.instance().getComponent("tutorial"));
+		Assert.Null(Gui("tutorial"));
 		ClickOn("Back");
 		Assert.IsType<MainMenuState_MainMenuV4>(MainMenu.instance.currentState);
 		Keys(KeyCode.Escape);

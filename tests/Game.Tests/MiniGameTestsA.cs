@@ -81,7 +81,7 @@ public class MiniGameTestsA : Play
 	static void ClickGui(string name)
 	{
 		Seconds(1);
-		EvilGuiComponent piece = EvilGui.instance().getComponent(name);
+		EvilGuiComponent piece = Gui(name);
 		Click(piece.rx + piece.w / 2, piece.ry + piece.h / 2);
 	}
 
@@ -358,7 +358,7 @@ public class MiniGameTestsA : Play
 		Assert.IsType<MiniGames.AMCARC02SFI01.AMCARC02_SFI01_State2>(MiniGame.current.StateManager.Current);
 		Assert.Equal("SUCCESS", minigame.CurrentStateID);
 		EndTalk();
-		Assert.NotNull(EvilGui.instance().getComponent("ITEM_DemetraPage"));
+		Assert.NotNull(Gui("ITEM_DemetraPage"));
 		EndTalk();
 		Ended(minigame, true);
 	}

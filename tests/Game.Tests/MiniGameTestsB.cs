@@ -69,7 +69,7 @@ public class MiniGameTestsB : Play
 		Assert.Equal(((AMCARC07_SFI01)MiniGame.current).RandomTitleList[1].Title, AdventureView_Default_State_Talk.textID);
 		Seconds(3);
 		Assert.IsAssignableFrom<MiniGames.AMCARC07SFI01.AMCARC07_SFI01_BaseState0>(MiniGame.current.StateManager.Current);
-		EvilGuiComponent back = EvilGui.instance().getComponent("backIcon");
+		EvilGuiComponent back = Gui("backIcon");
 		Click(back.rx + back.w / 2, back.ry + back.h / 2);
 		Ended(minigame, false);
 	}

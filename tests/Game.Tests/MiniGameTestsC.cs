@@ -28,13 +28,13 @@ public class MiniGameTestsC : Play
 
 	static void ClickGui(string name)
 	{
-		EvilGuiComponent piece = EvilGui.instance().getComponent(name);
+		EvilGuiComponent piece = Gui(name);
 		Click(piece.rx + piece.w / 2, piece.ry + piece.h / 2);
 	}
 
 	static string GuiText(string prefix)
 	{
-		return string.Concat(EvilGui.instance().components.Where(c => c.Key.StartsWith(prefix)).OrderBy(c => c.Key).Select(c => ((EvilGuiLabel)c.Value).text));
+		return string.Concat(EvilGui.instance().components.Where(c => c.Value.name.StartsWith(prefix)).OrderBy(c => c.Value.name).Select(c => ((EvilGuiLabel)c.Value).text));
 	}
 
 	static T View<T>(string path, string elementID) where T : AdventureElementViewBehaviour

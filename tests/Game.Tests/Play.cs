@@ -120,6 +120,12 @@ public class Play : IDisposable
 		EnginePlayer.LevelLoaded += name => { if (name == scene) build(); };
 	}
 
+	// The GUI piece of this name, in whichever GUI holds it.
+	public static EvilGuiComponent Gui(string name)
+	{
+		return EvilGui.instance().components.Values.FirstOrDefault(c => c.name == name);
+	}
+
 	// Finds or builds objects by path ("Root/Child"), each with the given components.
 	public static GameObject Objects(string path, params Type[] components)
 	{

@@ -52,14 +52,14 @@ namespace PelveTec.AdventureEngine.UIs.PC{
 			hardcodedAnswerPositions.Add(1,new List<Vector2>(){ new Vector2(0.25f,0.75f),new Vector2(0.75f,0.75f) } );
 			hardcodedAnswerPositions.Add(2,new List<Vector2>(){ new Vector2(0.25f,0.75f),new Vector2(0.75f,0.75f), new Vector2(0.5f,0.85f)} );
 			hardcodedAnswerPositions.Add(3,new List<Vector2>(){ new Vector2(0.25f,0.75f),new Vector2(0.75f,0.75f), new Vector2(0.25f,0.85f),new Vector2(0.75f,0.85f) } );
-			hardcodedAnswerPositions.Add(4,new List<Vector2>(){ new Vector2(0.25f,0.75f),new Vector2(0.75f,0.75f), new Vector2(0.25f,0.85f),new Vector2(0.75f,0.85f), new Vector2(0.75f,1.85f) } );
+			hardcodedAnswerPositions.Add(4,new List<Vector2>(){ new Vector2(0.25f,0.75f),new Vector2(0.75f,0.75f), new Vector2(0.25f,0.85f),new Vector2(0.75f,0.85f), new Vector2(0.75f,0.65f) } );
 			
 			hardcodedAnswerPositions_small = new Dictionary<int, List<Vector2>>();
 			hardcodedAnswerPositions_small.Add(0,new List<Vector2>(){ new Vector2(0.5f,0.35f) } );
 			hardcodedAnswerPositions_small.Add(1,new List<Vector2>(){ new Vector2(0.25f,0.35f),new Vector2(0.75f,0.35f) } );
 			hardcodedAnswerPositions_small.Add(2,new List<Vector2>(){ new Vector2(0.25f,0.35f),new Vector2(0.75f,0.35f), new Vector2(0.5f,0.65f)} );
 			hardcodedAnswerPositions_small.Add(3,new List<Vector2>(){ new Vector2(0.25f,0.35f),new Vector2(0.75f,0.35f), new Vector2(0.25f,0.65f),new Vector2(0.75f,0.65f) } );
-			hardcodedAnswerPositions_small.Add(4,new List<Vector2>(){ new Vector2(0.25f,0.35f),new Vector2(0.75f,0.35f), new Vector2(0.25f,0.65f),new Vector2(0.75f,0.65f), new Vector2(0.75f,1.65f) } );
+			hardcodedAnswerPositions_small.Add(4,new List<Vector2>(){ new Vector2(0.25f,0.35f),new Vector2(0.75f,0.35f), new Vector2(0.25f,0.65f),new Vector2(0.75f,0.65f), new Vector2(0.75f,0.05f) } );
 		}
 		
 		public void Initialize()
